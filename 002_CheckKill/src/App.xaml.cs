@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Check_Kill
+{
+  public partial class App : Application
+  {
+  }
+}

@@ -1,0 +1,22 @@
+using MODAPI.Peripherals;
+using MODKyeDeviceLib;
+
+namespace LedLib2.GSKillLedDevice
+{
+    public enum GskDevice
+    {
+        Unknown = -1,
+        Keyboard_KM780 = 0,
+        Mouse_MX780 = 1
+    }
+
+    public enum GskKM780_LedMode : uint
+    {
+        /// <summary>
+        /// Values are sparse (0, 4, 9), so they cannot be used as indexes into an ordered list.
+        /// </summary>
+        Still = 0,
+        Breath = 4,
+        Cycle = 9,
+    }
+}

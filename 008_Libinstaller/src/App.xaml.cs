@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace Libinstaller
+{
+    public partial class App : System.Windows.Application
+    {
+    }
+}

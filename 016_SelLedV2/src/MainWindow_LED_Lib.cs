@@ -1,0 +1,107 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+
+
+namespace SelLedV2
+{
+    public partial class MainWindow : Window
+    {
+        private void Array_Color_Click(object sender, RoutedEventArgs e)
+        {
+            int ms;
+            var iii =(System.Windows.Controls.Primitives.ToggleButton ) sender;
+            // A non-numeric Uid ignores the click.
+            if (Int32.TryParse(iii.Uid, out ms)) { Set_Array_Color_Button(ms); }
+        }
+
+        private void Array_Sel_Mouse_Leave(object sender, MouseEventArgs e)
+        {
+        }
+
+        private void Array_Sel_Mouse_Click(object sender, RoutedEventArgs e)
+        {
+            int ms = 0;
+            var iii =(Button ) sender;
+            if (Int32.TryParse(iii.Uid, out ms)) { Set_Array_But(ms); }
+        }
+     
+   
+
+        private void Array_Pattern_but_Click(object sender, RoutedEventArgs e)
+        {
+            int ms = 0 ;
+
+            var iii = (Button)sender;
+            Display_Msg(1);
+            if (Int32.TryParse(iii.Uid, out ms))
+            {
+
+                // Uid 4 and 5 pick patterns 4 and 5 when the current picture is 7, otherwise 1 and
+                // 2; Uid 2 always picks 3.
+                switch (ms)
+                {
+                    case 4:
+
+                        if (Led_Fun.LED_array_Obj.Current_Array_Pic == 7) Set_Array_Pic_Pattern(4);
+                        else Set_Array_Pic_Pattern(1);
+                        break;
+                    case 5:
+                        if (Led_Fun.LED_array_Obj.Current_Array_Pic == 7) Set_Array_Pic_Pattern(5);
+                        else Set_Array_Pic_Pattern(2);
+                        break;
+                    case 2:
+                        Set_Array_Pic_Pattern(3);
+                        break;
+
+                }
+                // This runs for any numeric Uid, including one with no matching case.
+                Led_Fun.Array_mode_Apply();
+            }
+        }
+
+        private void Real_Exit(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+
+            if (CalbeVex.CommUI.Message_Box("Close RGB Fusion", 2, this, Lang_Obj.Get_Lang_Resource("check_msg"), Lang_Obj.Right_To_Left, "", ""))
+            {
+                // The lighting is reset before the kill loop, so the reset is done even if this
+                // copy is among those ended.
+                Led_Fun.Reboot_Setting(false, true);
+
+
+                System.Diagnostics.Process[] applications =
+                       System.Diagnostics.Process.GetProcessesByName("SelLedV2");
+
+                foreach (System.Diagnostics.Process app in applications)
+                {
+                    app.Kill();
+                }
+
+            }
+
+        }
+
+        private void window_Closed(object sender, EventArgs e)
+        {
+           
+
+        }
+
+        private void window_Closing(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+
+        }
+
+        private void Sp_Slider_LostMouseCapture(object sender, MouseEventArgs e)
+        {
+            int ss = 5;
+            // Value is a double, so only a whole value such as 4 prints as "4" and parses; 4.5
+            // fails and the speed stays unchanged.
+            if (Int32.TryParse(((Slider)sender).Value.ToString(),out ss))
+                On_Sel_Speed(ss);
+        }
+    }
+
+}
