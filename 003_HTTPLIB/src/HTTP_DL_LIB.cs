@@ -130,6 +130,7 @@ public class HTTP_DL_LIB{
                 {
                     File.Delete(Full_filename);
                 }
+                Clear_DL_status();
                 Temp_St.DL_number = mDL_number;
 
                 measurements = 0;
