@@ -438,6 +438,9 @@ namespace VGAUI
                         Str = "Area14_";
                         Mouse_select = Mouse_area_14;
                         break;
+                    case Click_selection.ENE_DDR:
+                        Str = "Area13_";
+                        break;
                     case Click_selection.Power1200:
                         Str = "Area18_";
                         Mouse_select = Mouse_area_18;

@@ -15,6 +15,8 @@ namespace VGAUI
         {
             nXtremeType = 1,
             nSupportGetFan = 2,
+            RTX20_Series = 4,
+            Iris_X6_Check = 8,
         }
 
         /// <summary>

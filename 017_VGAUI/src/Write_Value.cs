@@ -34,6 +34,10 @@ namespace VGAUI
         LIQUID_V2_Fan_Set,
         AIOV2EX,
         AIOV2EX_Fan_Set,
+        None,
+        RGB,
+        Key,
+        Original,
     }
 
     /// <summary>
@@ -46,6 +50,13 @@ namespace VGAUI
         Pattern,
         Speed,
         Brightness,
+        Default_Block,
+        Set_Block,
+        Set_by_user,
+        Set_by_ColorDivide_Solid,
+        Byte5_Colorindex,
+        Byte6_Colorindex,
+        AREA_LIST,
         all,
     }
 }
