@@ -155,8 +155,8 @@ namespace InvkSMB
         public static void ReGetSMBusInfo() { }
         public static void DelayMicroSeconds(int us) => Thread.Sleep(us / 1000);
 
-        public static uint MCU_Rw(byte addr, byte reg, byte val, ref byte data, byte rw = 0, uint waitMs = 0)
-            => ByteRW(addr, reg, val, ref data, rw);
+        public static uint MCU_Rw(int addr, byte reg, byte val, ref byte data, byte rw = 0, uint waitMs = 0)
+            => ByteRW((byte)addr, reg, val, ref data, rw);
         public static uint MCU_Rw2(byte addr, byte reg, byte val, ref byte data, byte rw = 0)
             => ByteRW(addr, reg, val, ref data, rw);
         public static uint Skx_SMB_ByteRW(byte ch, byte addr, byte reg, byte val, ref byte data, byte rw = 0)
