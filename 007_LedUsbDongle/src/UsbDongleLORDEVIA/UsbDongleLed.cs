@@ -1,6 +1,5 @@
 using LedUsbDongle.LORDEVIA;
 using LedUsbDongle.LED_V4;
-using LedUsbDongle.Ea;
 
 using System;
 using System.Collections.Generic;
@@ -1099,7 +1098,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 setting_buf[0] = m_reportId;
                 setting_buf[1] = (byte)(GROUP_LED_COUT + i);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1114,7 +1113,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             setting_buf[0] = m_reportId;
             setting_buf[1] = (byte)(GROUP_LED_COUT + iDivs);
             Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
 
             Apply(-1);
 
@@ -1162,7 +1161,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 setting_buf[1] = (byte)(GROUP_LED_COUT + i);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
 
-                iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+                iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1430,7 +1429,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             Array.Copy(cal_strip, cal_strip_default, cal_strip.Length);
             Array.Copy(cal_strip, 0, lBuf, 2, cal_strip.Length);
 
-            int  iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
+            int  iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
             UpdateCorrectionValue();
             if (iResult != 1)
             {
@@ -1550,7 +1549,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             buf[0] = m_reportId;
             buf[1] = 94;
             
-            if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, buf, (byte)uFeatureLength) != 1)
+            if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, buf, (byte)uFeatureLength) != 1)
             {
                 return ERROR_INVALID_OPERATION;
             }
@@ -1601,7 +1600,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             {
                 lBuf[1] = (byte)(GROUP_LED_COUT + i);
 
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1673,7 +1672,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             info_array[1] = 96;
             // Report 96 reads the device info. A positive result means the read succeeded, and the
             // constructor treats exactly 1 as connected.
-            int iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.ReadDataFromDevice(m_vid, m_pid, (byte)devHandle, info_array, 64);
+            int iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.ReadDataFromDevice(m_vid, m_pid, (byte)devHandle, info_array, 64);
 
             if (iResult > 0)
             {
@@ -1848,7 +1847,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 }
                 setting_buf[1] = (byte)(GROUP_LED_COUT + iDivis);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-                if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength) != 1)
+                if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength) != 1)
                 {
                     iRet = ERROR_INVALID_OPERATION;
                 }
@@ -2443,7 +2442,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             lbuf[0] = 0xCC;
             lbuf[1] = 52;
             lbuf[2] = tmp;
-            if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lbuf, (byte)uFeatureLength) != 1)
+            if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lbuf, (byte)uFeatureLength) != 1)
             {
                 return false;
             }
@@ -2523,9 +2522,9 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             {
                 for (int i = 0; i < iCount; i++)
                 {
-                    LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(1);
+                    global::LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(1);
                     System.Threading.Thread.Sleep(iOn);
-                    LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(0);
+                    global::LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(0);
                     System.Threading.Thread.Sleep(iOff);
                 }
                 System.Threading.Thread.Sleep(iRest);
@@ -2697,7 +2696,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 _wBuf[3] = (byte)((_pos >> 8) & 0xff);
                 _wBuf[4] = 57;
                 Array.Copy(lBuf, _pos, _wBuf, 5, 57);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
                 _pos += 57;
             }
 
@@ -2711,7 +2710,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             _wBuf[3] = (byte)((_pos >> 8) & 0xff);
             _wBuf[4] = (byte)(iLed1);
             Array.Copy(lBuf, _pos, _wBuf, 5, iLed1);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
         }
 
         void DStrip1_Out_LED(byte[] lBuf)
@@ -2729,7 +2728,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 _wBuf[3] = (byte)((_pos >> 8) & 0xff);
                 _wBuf[4] = 57;
                 Array.Copy(lBuf, _pos, _wBuf, 5, 57);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
                 _pos += 57;
             }
 
@@ -2740,7 +2739,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             _wBuf[3] = (byte)((_pos >> 8) & 0xff);
             _wBuf[4] = (byte)(iLed2);
             Array.Copy(lBuf, _pos, _wBuf, 5, iLed2);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
         }
 
         void CopyWaveData(int sel_strip)
