@@ -226,6 +226,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
         string current_path = "";
         object lockObj3 = new object();
         List<byte[]> lstDLedScene0 = new List<byte[]>();
+        List<byte[]> lstDLedScene1 = new List<byte[]>();
         List<myColorObj> lstRainbow = new List<myColorObj>(7);
         WaveObject DStrip0_WavObj = new WaveObject();
         WaveObject DStrip1_WavObj = new WaveObject();
@@ -1739,6 +1740,8 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 ProductString = System.Text.Encoding.ASCII.GetString(it8297_info.ProductString).TrimEnd('\0');
 
                 STRIP0_MAX_LED_COUNT = GetStripLedCount(it8297_info.Strip_Ctrl_Length0, 0);
+                MbId2 = (MBIdentify)InvkSMBCtrl.GetMBId();
+                m_LedId = InvkSMBCtrl.GetLEDId();
                 if (MbId2 == MBIdentify.I_Z390 && m_LedId == 0x19F6F1F)
                 {
                     STRIP1_MAX_LED_COUNT = 6;
@@ -1916,6 +1919,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                     {
                         return ERROR_INVALID_OPERATION;
                     }
+                    lstDLedScene1.Clear();
                     out_cout = (int)STRIP1_MAX_LED_COUNT;
                     STRIP1_MAX_DATA_BYTES = out_cout * 3;
                     strip1_display_buff = new byte[STRIP1_MAX_DATA_BYTES];
@@ -2378,7 +2382,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                         }
                     }
 
-                    byte[] listColorBuffer0 = new byte[STRIP0_MAX_DATA_BYTES];
+                    byte[] listColorBuffer0 = new byte[out_cout * 3];
                     ipos = 0;
                     for (int j0 = 0; j0 < out_times; j0++)
                     {
@@ -2389,7 +2393,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                     {
                         Array.Copy(listLedBuf, 0, listColorBuffer0, ipos, led_remainder * 3);
                     }
-                    lstDLedScene0.Add(listColorBuffer0);
+                    (_strip == LEDStrip.Strip_0 ? lstDLedScene0 : lstDLedScene1).Add(listColorBuffer0);
                 }
             }
 
@@ -2891,10 +2895,9 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 }
                 else
                 {
-                    // Strip 1 plays frames from the same list as strip 0, lstDLedScene0.
-                    byte[] tmpBuff = lstDLedScene0[iSceneBuffIdx];
+                    byte[] tmpBuff = lstDLedScene1[iSceneBuffIdx];
                     access_display_buffer1(1, tmpBuff, ref zero_buf);
-                    if (iSceneBuffIdx < lstDLedScene0.Count - 1)
+                    if (iSceneBuffIdx < lstDLedScene1.Count - 1)
                     {
                         iSceneBuffIdx++;
                     }
