@@ -134,15 +134,17 @@ namespace Tests.Dongle
             InvkSMB.InvkSMBCtrl.LEDId = 0x19F6F1F;
             var led = new UsbDongleLed(0, 64, Dir);
             int start = Hid.ghid_log_count();
-            led.SetLedEffect(LedUsbDongleMode_8297.StarSlide, 0xFF0000, 0, 9, 6, true);
-            System.Threading.Thread.Sleep(300);
-            led.Enable_DLedStripCtrl(1, false);
+            led.SetLedEffect(LedUsbDongleMode_8297.SMeteor, 0xFF0000, 9, 9, 5, true);
+            led.SetLedEffect(LedUsbDongleMode_8297.StarSlide, 0xFF0000, 9, 9, 6, true);
+            System.Threading.Thread.Sleep(400);
+            led.Enable_DLedStripCtrl(2, false);
 
-            // Strip 1 of this board has 6 LEDs: 18 bytes a frame, one lit star sliding along.
+            // Strip 1 of this board has 6 LEDs: 18 bytes a frame, at most one star lit (no meteor tails).
             var frames = Hid.Written(start).Where(x => x.dev == 0 && x.data[1] == 0x59).Select(x => x.data).ToList();
-            Assert.NotEmpty(frames);
             Assert.All(frames, f => Assert.Equal(18, f[4]));
-            Assert.Contains(frames, f => f.Skip(5).Take(18).Count(v => v != 0) == 1);
+            var lit = frames.Select(f => f.Skip(5).Take(18).Count(v => v != 0)).ToList();
+            Assert.Contains(1, lit);
+            Assert.All(lit, n => Assert.True(n <= 1));
         }
 
         [Fact]
