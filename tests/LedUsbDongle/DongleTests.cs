@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -48,7 +47,7 @@ namespace Tests.Dongle
 
     public class DongleTests
     {
-        static readonly string Dir = Path.GetTempPath();
+        static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
 
         static LedUsbDongle.LedUsbDongle TwoDongles()
         {
