@@ -12,7 +12,6 @@ namespace InvkSMB
     public static class hr
     {
         public const uint S_OK = 0;
-        public const uint E_FAIL = 0x80004005;
     }
 
     /// <summary>One SMBus slave: byte registers, word registers and block registers.</summary>
