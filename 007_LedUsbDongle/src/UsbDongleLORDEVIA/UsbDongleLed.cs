@@ -1,6 +1,5 @@
 using LedUsbDongle.LORDEVIA;
 using LedUsbDongle.LED_V4;
-using LedUsbDongle.Ea;
 
 using System;
 using System.Collections.Generic;
@@ -227,6 +226,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
         string current_path = "";
         object lockObj3 = new object();
         List<byte[]> lstDLedScene0 = new List<byte[]>();
+        List<byte[]> lstDLedScene1 = new List<byte[]>();
         List<myColorObj> lstRainbow = new List<myColorObj>(7);
         WaveObject DStrip0_WavObj = new WaveObject();
         WaveObject DStrip1_WavObj = new WaveObject();
@@ -1099,7 +1099,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 setting_buf[0] = m_reportId;
                 setting_buf[1] = (byte)(GROUP_LED_COUT + i);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1114,7 +1114,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             setting_buf[0] = m_reportId;
             setting_buf[1] = (byte)(GROUP_LED_COUT + iDivs);
             Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
 
             Apply(-1);
 
@@ -1162,7 +1162,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 setting_buf[1] = (byte)(GROUP_LED_COUT + i);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
 
-                iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
+                iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1430,7 +1430,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             Array.Copy(cal_strip, cal_strip_default, cal_strip.Length);
             Array.Copy(cal_strip, 0, lBuf, 2, cal_strip.Length);
 
-            int  iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
+            int  iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
             UpdateCorrectionValue();
             if (iResult != 1)
             {
@@ -1550,7 +1550,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             buf[0] = m_reportId;
             buf[1] = 94;
             
-            if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, buf, (byte)uFeatureLength) != 1)
+            if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, buf, (byte)uFeatureLength) != 1)
             {
                 return ERROR_INVALID_OPERATION;
             }
@@ -1601,7 +1601,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             {
                 lBuf[1] = (byte)(GROUP_LED_COUT + i);
 
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lBuf, (byte)uFeatureLength);
             }
 
             Apply(-1);
@@ -1673,7 +1673,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             info_array[1] = 96;
             // Report 96 reads the device info. A positive result means the read succeeded, and the
             // constructor treats exactly 1 as connected.
-            int iResult = LedUsbDongle.LORDEVIA.InvkGHidApi.ReadDataFromDevice(m_vid, m_pid, (byte)devHandle, info_array, 64);
+            int iResult = global::LedUsbDongle.LORDEVIA.InvkGHidApi.ReadDataFromDevice(m_vid, m_pid, (byte)devHandle, info_array, 64);
 
             if (iResult > 0)
             {
@@ -1740,6 +1740,8 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 ProductString = System.Text.Encoding.ASCII.GetString(it8297_info.ProductString).TrimEnd('\0');
 
                 STRIP0_MAX_LED_COUNT = GetStripLedCount(it8297_info.Strip_Ctrl_Length0, 0);
+                MbId2 = (MBIdentify)InvkSMBCtrl.GetMBId();
+                m_LedId = InvkSMBCtrl.GetLEDId();
                 if (MbId2 == MBIdentify.I_Z390 && m_LedId == 0x19F6F1F)
                 {
                     STRIP1_MAX_LED_COUNT = 6;
@@ -1848,7 +1850,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 }
                 setting_buf[1] = (byte)(GROUP_LED_COUT + iDivis);
                 Array.Copy(arr, 0, setting_buf, 2, arr.Length);
-                if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength) != 1)
+                if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, setting_buf, (byte)uFeatureLength) != 1)
                 {
                     iRet = ERROR_INVALID_OPERATION;
                 }
@@ -1917,6 +1919,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                     {
                         return ERROR_INVALID_OPERATION;
                     }
+                    lstDLedScene1.Clear();
                     out_cout = (int)STRIP1_MAX_LED_COUNT;
                     STRIP1_MAX_DATA_BYTES = out_cout * 3;
                     strip1_display_buff = new byte[STRIP1_MAX_DATA_BYTES];
@@ -2379,7 +2382,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                         }
                     }
 
-                    byte[] listColorBuffer0 = new byte[STRIP0_MAX_DATA_BYTES];
+                    byte[] listColorBuffer0 = new byte[out_cout * 3];
                     ipos = 0;
                     for (int j0 = 0; j0 < out_times; j0++)
                     {
@@ -2390,7 +2393,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                     {
                         Array.Copy(listLedBuf, 0, listColorBuffer0, ipos, led_remainder * 3);
                     }
-                    lstDLedScene0.Add(listColorBuffer0);
+                    (_strip == LEDStrip.Strip_0 ? lstDLedScene0 : lstDLedScene1).Add(listColorBuffer0);
                 }
             }
 
@@ -2443,7 +2446,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             lbuf[0] = 0xCC;
             lbuf[1] = 52;
             lbuf[2] = tmp;
-            if (LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lbuf, (byte)uFeatureLength) != 1)
+            if (global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, lbuf, (byte)uFeatureLength) != 1)
             {
                 return false;
             }
@@ -2523,9 +2526,9 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             {
                 for (int i = 0; i < iCount; i++)
                 {
-                    LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(1);
+                    global::LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(1);
                     System.Threading.Thread.Sleep(iOn);
-                    LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(0);
+                    global::LedUsbDongle.LED_V4.InvkSMBCtrl.BeatGpioCtrl(0);
                     System.Threading.Thread.Sleep(iOff);
                 }
                 System.Threading.Thread.Sleep(iRest);
@@ -2697,7 +2700,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 _wBuf[3] = (byte)((_pos >> 8) & 0xff);
                 _wBuf[4] = 57;
                 Array.Copy(lBuf, _pos, _wBuf, 5, 57);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
                 _pos += 57;
             }
 
@@ -2711,7 +2714,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             _wBuf[3] = (byte)((_pos >> 8) & 0xff);
             _wBuf[4] = (byte)(iLed1);
             Array.Copy(lBuf, _pos, _wBuf, 5, iLed1);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
         }
 
         void DStrip1_Out_LED(byte[] lBuf)
@@ -2729,7 +2732,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 _wBuf[3] = (byte)((_pos >> 8) & 0xff);
                 _wBuf[4] = 57;
                 Array.Copy(lBuf, _pos, _wBuf, 5, 57);
-                LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+                global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
                 _pos += 57;
             }
 
@@ -2740,7 +2743,7 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             _wBuf[3] = (byte)((_pos >> 8) & 0xff);
             _wBuf[4] = (byte)(iLed2);
             Array.Copy(lBuf, _pos, _wBuf, 5, iLed2);
-            LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
+            global::LedUsbDongle.LORDEVIA.InvkGHidApi.WriteDataToDevice(m_vid, m_pid, (byte)devHandle, _wBuf, (byte)uFeatureLength);
         }
 
         void CopyWaveData(int sel_strip)
@@ -2892,10 +2895,9 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 }
                 else
                 {
-                    // Strip 1 plays frames from the same list as strip 0, lstDLedScene0.
-                    byte[] tmpBuff = lstDLedScene0[iSceneBuffIdx];
+                    byte[] tmpBuff = lstDLedScene1[iSceneBuffIdx];
                     access_display_buffer1(1, tmpBuff, ref zero_buf);
-                    if (iSceneBuffIdx < lstDLedScene0.Count - 1)
+                    if (iSceneBuffIdx < lstDLedScene1.Count - 1)
                     {
                         iSceneBuffIdx++;
                     }
