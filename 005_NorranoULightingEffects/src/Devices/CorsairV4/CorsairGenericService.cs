@@ -504,7 +504,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             // 500 gives 50 ms.
             iLimitDelay = LEDTiming.Mem_CycleTiming[iTimeingLevelIdx, 1] / iEffectConStep;
             iLightChangedCCount = LEDTiming.Mem_CycleTiming[iTimeingLevelIdx, 0] - LEDTiming.Mem_CycleTiming[iTimeingLevelIdx, 1];
-            Norrano.ULightingEffects.Drawing.HSLObject HSLColorObj = new Norrano.ULightingEffects.Drawing.HSLObject();
+            global::Norrano.ULightingEffects.Drawing.HSLObject HSLColorObj = new global::Norrano.ULightingEffects.Drawing.HSLObject();
            
             HSLColorObj.Init_Obj(0, 9, iEffectConLED);
 

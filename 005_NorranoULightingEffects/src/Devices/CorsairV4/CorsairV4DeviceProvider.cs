@@ -5,9 +5,9 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
     using System.Collections.ObjectModel;
     using System.Linq;
     using System.Threading;
-    using Norrano.ULightingEffects;
-    using Norrano.ULightingEffects.Devices.CorsairV4.Native;
-    using Norrano.ULightingEffects.Utilities;
+    using global::Norrano.ULightingEffects;
+    using global::Norrano.ULightingEffects.Devices.CorsairV4.Native;
+    using global::Norrano.ULightingEffects.Utilities;
 
     /// <summary>
     /// Represents a provider to provide a list of all corsair RGB-devices via the Corsair-SDK.

@@ -1,6 +1,6 @@
 namespace Norrano.ULightingEffects.Devices.CorsairV4
 {
-    using Norrano.ULightingEffects.Devices.CorsairV4.Native;
+    using global::Norrano.ULightingEffects.Devices.CorsairV4.Native;
 
     /// <summary>
     /// Represents a basic information of a corsair USB-Device.

@@ -4,10 +4,10 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
     using System.Drawing;
     using System.Linq;
     using System.Threading;
-    using Norrano.ULightingEffects;
-    using Norrano.ULightingEffects.Devices.CorsairV4.Native;
-    using Norrano.ULightingEffects.Drawing;
-    using Norrano.ULightingEffects.Utilities;
+    using global::Norrano.ULightingEffects;
+    using global::Norrano.ULightingEffects.Devices.CorsairV4.Native;
+    using global::Norrano.ULightingEffects.Drawing;
+    using global::Norrano.ULightingEffects.Utilities;
 
     /// <summary>
     /// Memory-module lighting for one maker's RAM, driven through the shared

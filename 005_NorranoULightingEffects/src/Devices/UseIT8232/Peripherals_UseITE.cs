@@ -7,9 +7,9 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Timers;
 
-namespace Norrano.ULightingEffects.Devices.UseIT8232
+namespace Norrano.ULightingEffects.Devices
 {
-    public class Peripherals_UseIT8232
+    public class Peripherals_UseITE
     {
         public const uint ERROR_INVALID_OPERATION = 4317;
         public const uint ERROR_NOT_SUPPORTED = 50;
@@ -46,7 +46,7 @@ namespace Norrano.ULightingEffects.Devices.UseIT8232
         private PeripheralsUseIT8295_DataFormat PphData;
         private System.Timers.Timer pphSyncTimer = new System.Timers.Timer();
 
-        public Peripherals_UseIT8232(Peripheral_Device _dev, Peripheral_Manufacturer _mft, int LED_Zone, bool _bSkxPlatf, string _curPath, bool bIsAmdTrx40 = false)
+        public Peripherals_UseITE(Peripheral_Device _dev, Peripheral_Manufacturer _mft, int LED_Zone, bool _bSkxPlatf, bool bIsAmdTrx40 = false)
         {
             uFwVerOnSPD = 0;
             phDevice = _dev;
@@ -56,7 +56,6 @@ namespace Norrano.ULightingEffects.Devices.UseIT8232
             bInAdvMode = false;
             bIsWrongVColorModule = false;
             bInitSucc = true;
-            currentPath5 = _curPath;
             curMode = Peripheral_LedMode.Static;
             isSetOneDimmFlag = false;
             isNewSelteviaDDR2 = false;
