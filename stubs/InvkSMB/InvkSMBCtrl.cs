@@ -19,6 +19,8 @@ namespace InvkSMB
     public class SmbDevice
     {
         public byte[] Regs = new byte[256];
+        /// <summary>Second 256-byte page of a DDR4 SPD EEPROM (read while page 1 is selected).</summary>
+        public byte[] Page1 = new byte[256];
         public Dictionary<byte, ushort> Words = new Dictionary<byte, ushort>();
         public Dictionary<byte, byte[]> Blocks = new Dictionary<byte, byte[]>();
     }
@@ -53,6 +55,9 @@ namespace InvkSMB
         public static string LedModeSetup, LedPwrStateSetup, LedPwrOnStateSetup;
         public static int LedMode, LedPwrState, LedPwrOnState, TrueColor, BiosSaves;
 
+        /// <summary>SPD page selected by the last write to 0x6C (page 0) or 0x6E (page 1), as DDR4 SPDs do.</summary>
+        public static int SpdPage;
+
         public static readonly Dictionary<byte, SmbDevice> Devices = new Dictionary<byte, SmbDevice>();
         public static readonly List<SmbWrite> Writes = new List<SmbWrite>();
         static readonly object sync = new object();
@@ -62,7 +67,7 @@ namespace InvkSMB
         /// <summary>Clears the board: no slaves, no writes, empty identity and BIOS.</summary>
         public static void Reset()
         {
-            lock (sync) { Devices.Clear(); Writes.Clear(); }
+            lock (sync) { Devices.Clear(); Writes.Clear(); SpdPage = 0; }
             ModelName = ""; MBId = SIVId = I2CReady = SkxCpuType = BeatGpio = 0; LEDId = 0;
             SmbMutex = EzSetup = false; PchGpio = new int[3];
             LedModeSetup = LedPwrStateSetup = LedPwrOnStateSetup = null;
@@ -90,10 +95,11 @@ namespace InvkSMB
 
         static uint ByteRW(byte addr, byte reg, byte val, ref byte data, byte rw)
         {
+            if (rw != 1 && (addr == 0x6C || addr == 0x6E)) { SpdPage = addr == 0x6E ? 1 : 0; return StatusSuccess; }
             byte r = data;
             uint st = Access(addr, d =>
             {
-                if (rw == 1) r = d.Regs[reg];
+                if (rw == 1) r = (SpdPage == 1 && addr >= 0xA0 && addr <= 0xAE ? d.Page1 : d.Regs)[reg];
                 else { d.Regs[reg] = val; Log("byte", addr, reg, val); }
                 return true;
             });

@@ -633,7 +633,7 @@ namespace Norrano.ULightingEffects.Devices
         /// Like SetLEDEffect, but with a packed colour and explicit brightness. Corsair generic
         /// devices are not routed here and get S_OK without any action.
         /// </summary>
-        public uint SetLEDEffect2(int Pattern, int iColor, int Speed, int Brightness, bool bSync, bool bApplyNow = true)
+        public uint SetLEDEffect2(int Pattern, int iColor, int Speed = 0, int Brightness = 9, bool bSync = false, bool bApplyNow = true)
         {
             uint retval = InvkSMB.hr.S_OK;
 
@@ -673,7 +673,7 @@ namespace Norrano.ULightingEffects.Devices
         }
 
         // Software Control 
-        public uint Software_Control(int Pattern, int iColor, int Speed, int Brightness, bool bApplyNow = true)
+        public uint Software_Control(int Pattern, int iColor, int Speed = 0, int Brightness = 9, bool bApplyNow = true)
         {
             uint retval = InvkSMB.hr.S_OK;
 
@@ -796,6 +796,21 @@ namespace Norrano.ULightingEffects.Devices
             }
 
             return uVal;
+        }
+
+        /// <summary>
+        /// Waits delayMs, then sends the current memory effect (pattern, colour and speed kept)
+        /// again, so modules that were re-initialised show it in step with the others.
+        /// </summary>
+        public uint MemSetColorSync(int delayMs, int reserved)
+        {
+            if (!this.IsSupported || this.Type != UleDeviceTypes.MemoryModule)
+            {
+                return ERROR_INVALID_OPERATION;
+            }
+
+            Thread.Sleep(delayMs);
+            return this.SetLEDEffect(-1, -1, -1, -1, -1);
         }
 
         /// <summary>
@@ -1002,6 +1017,7 @@ namespace Norrano.ULightingEffects.Devices
             }
 
             this.GetMemoryType(memFile, ref DramTemp, ref lstRamInfos);
+            this.slot = lstRamInfos.Count;
 
             // Falls back to a second SPD read only if GetMemoryType produced nothing.
             if (lstRamInfos == null || lstRamInfos.Count == 0)
@@ -2645,6 +2661,11 @@ namespace Norrano.ULightingEffects.Devices
         /// </summary>
         private int newPattern { get; set; }
         public ArrayList ActiveDeviceArray;
+
+        /// <summary>
+        /// The number of memory modules that the last RAM_LED_Object found.
+        /// </summary>
+        public int slot { get; private set; }
         #endregion
 
         #region PeripheralDeviceManagement data members

@@ -46,6 +46,7 @@ namespace Norrano.ULightingEffects.Devices
         Micron = 4,
         Use_IT8295 = 5,
         ENE = 6,
+        Stream_ENE_RGB = ENE,
         Patriot = 7,
         Ballistix = 8,
         Seltevia = 9,
@@ -56,12 +57,11 @@ namespace Norrano.ULightingEffects.Devices
         Patriot_UH = 14,
         Seltevia_Mixed = 15,
         Seltevia_ENE = 16,
+        Strider_ENE_RGB = Seltevia_ENE,
         Kingston_D5 = 17,
         NuvoTon = 18,
         Teamgroup = 19,
-        Stream_ENE_RGB = 20,
-        Strider_ENE_RGB = 21,
-        In_One_Based = 22,
+        In_One_Based = 20,
     }
 
     public enum UleDeviceTypes
