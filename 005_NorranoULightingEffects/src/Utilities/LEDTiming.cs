@@ -30,19 +30,19 @@ namespace Norrano.ULightingEffects.Utilities
         public static int[] TriColorTiming = { 2400, 2200, 2000, 1800, 1600, 1400, 1200, 1000, 800, 600 };
 
         // Memory modules (IT8295/IT8232 records): breath up/down, flash on/off/period, wave, meteor, ripple.
-        public static int[,] DDR_PluseTiming = PluseTiming;
+        public static int[,] DDR_PluseTiming = (int[,])PluseTiming.Clone();
         public static int[,] DDR_FlashTiming = { { 100, 200, 2400 }, { 100, 200, 2200 }, { 100, 200, 2000 }, { 100, 200, 1800 }, { 100, 200, 1600 }, { 100, 200, 1400 }, { 100, 200, 1200 }, { 100, 200, 1000 }, { 100, 200, 800 }, { 100, 200, 600 } };
         public static int[,] DDR_DFlashTiming = { { 100, 200, 2600 }, { 100, 200, 2400 }, { 100, 200, 2200 }, { 100, 200, 2000 }, { 100, 200, 1800 }, { 100, 200, 1600 }, { 100, 200, 1400 }, { 100, 200, 1200 }, { 100, 200, 1000 }, { 100, 200, 800 } };
-        public static int[] DDR_CycleTiming = CycleTiming;
+        public static int[] DDR_CycleTiming = (int[])CycleTiming.Clone();
         public static int[,] DDR_WaveTiming = { { 300, 300, 300 }, { 250, 250, 250 }, { 205, 205, 205 }, { 165, 165, 165 }, { 130, 130, 130 }, { 100, 100, 100 }, { 75, 75, 75 }, { 55, 55, 55 }, { 40, 40, 40 }, { 30, 30, 30 } };
         public static int[,] DDR_MeteorTiming = { { 150, 150, 1500 }, { 130, 130, 1300 }, { 110, 110, 1100 }, { 90, 90, 900 }, { 70, 70, 700 }, { 50, 50, 500 }, { 35, 35, 350 }, { 20, 20, 200 }, { 15, 15, 150 }, { 10, 10, 100 } };
         public static int[,] DDR_RippleTiming = { { 230, 230, 1800 }, { 185, 185, 1600 }, { 145, 145, 1400 }, { 110, 110, 1200 }, { 80, 80, 1000 }, { 55, 55, 800 }, { 35, 35, 700 }, { 20, 20, 600 }, { 15, 15, 500 }, { 10, 10, 400 } };
         public static int[,] Mem_CycleTiming = { { 2400, 2200 }, { 1100, 900 }, { 1000, 800 }, { 900, 700 }, { 800, 600 }, { 700, 500 }, { 600, 400 }, { 500, 300 }, { 400, 200 }, { 300, 100 } };
 
         // Disks and PCIe cards.
-        public static int[,] SSD_PluseTiming = PluseTiming;
-        public static int[,] SSD_FlashTiming = FlashTiming;
-        public static int[,] SSD_DFlashTiming = DFlashTiming;
+        public static int[,] SSD_PluseTiming = (int[,])PluseTiming.Clone();
+        public static int[,] SSD_FlashTiming = (int[,])FlashTiming.Clone();
+        public static int[,] SSD_DFlashTiming = (int[,])DFlashTiming.Clone();
         public static int[,] SSD_CycleTiming = Mem_CycleTiming;
         public static int[,] SSD_WaveTiming = DDR_WaveTiming;
         public static int[] ENE_PCIE_PluseTiming = { 3200, 2800, 2400, 2000, 1800, 1600, 1400, 1200, 1000, 800 };

@@ -16,11 +16,10 @@ namespace Norrano.ULightingEffects.Metadata.SPD
         {
             // Looks only at the first instance returned. Any WMI error leaves the result null, and
             // callers must handle that.
-            ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
-
             currentPhysicalMemoryArrayInfo = null;
             try
             {
+                ManagementObjectSearcher searcher = new ManagementObjectSearcher("root\\CIMV2", "SELECT * FROM Win32_PhysicalMemoryArray");
                 // There have only one item.
                 foreach(ManagementObject queryObj in searcher.Get())
                 {
