@@ -7,6 +7,7 @@ using InvkSMB;
 using Norrano.ULightingEffects.Devices;
 using Norrano.ULightingEffects.Devices.ENE.DiskModule;
 using Norrano.ULightingEffects.Metadata.SPD;
+using Norrano.ULightingEffects.Utilities;
 using Xunit;
 
 namespace Tests.ULighting
@@ -53,6 +54,16 @@ namespace Tests.ULighting
     [Collection("SMBus")]
     public class RamLightingTests
     {
+        /// <summary>The last 32-byte effect record written to the memory MCU, and whether it was applied (0x28 = 0x0F) after it.</summary>
+        static byte[] LastRecord()
+        {
+            var writes = Board.WritesTo(Board.MemoryMcu);
+            int last = writes.FindLastIndex(w => w.Kind == "block" && w.Reg == 0x20);
+            Assert.True(last >= 0, "no effect record was written");
+            Assert.Contains(writes.Skip(last), w => w.Kind == "byte" && w.Reg == 0x28 && w.Data[0] == 0x0F);
+            return writes[last].Data;
+        }
+
         [Fact]
         public void It8295KitIsFoundAndTakesStaticColour()
         {
@@ -62,9 +73,58 @@ namespace Tests.ULighting
             Assert.Equal(UleMemDeviceVendor.Use_IT8295, pdm.Manufacturer);
             Assert.True(pdm.bCtrl_By_IT8295);
 
-            InvkSMBCtrl.Writes.Clear();
             Assert.Equal(0u, pdm.SetLEDEffect(0x12, 0x34, 0x56, 5, (int)UleLightingEffectModes.Still));
-            foreach (var w in InvkSMBCtrl.Writes) Console.WriteLine(w);
+            byte[] record = LastRecord();
+            Assert.Equal(0x1F, record[0]);                                   // all five zones
+            Assert.Equal((byte)Peripheral_LedMode.Static, record[9]);
+            Assert.Equal(0x123456u, BitConverter.ToUInt32(record, 12));
+        }
+
+        [Fact]
+        public void It8232KitBreathesAtTheTableTiming()
+        {
+            Board.Ddr4Kit(0x32, 0x0198, 0x0198);
+            var pdm = Board.DetectRam();
+            Assert.Equal(UleMemDeviceVendor.Use_IT8232, pdm.Manufacturer);
+
+            Assert.Equal(0u, pdm.SetLEDEffect(0, 0xFF, 0, 3, (int)UleLightingEffectModes.Breath));
+            byte[] record = LastRecord();
+            Assert.Equal((byte)Peripheral_LedMode.Pulse, record[9]);
+            Assert.Equal(0x00FF00u, BitConverter.ToUInt32(record, 12));
+            int period = LEDTiming.DDR_PluseTiming[3, 0];
+            Assert.Equal(period - period / 2, BitConverter.ToUInt16(record, 20));
+        }
+
+        [Fact]
+        public void MixedVendorKitIsRefused()
+        {
+            Board.Ddr4Kit(0x95, 0x04CD, 0x0198);
+            var modules = new List<UleRamModuleInformation>();
+            var pdm = new PeripheralDeviceManagement();
+            pdm.RAM_LED_Object("", "", modules, UleMcuTypes.Mcu_IT8295, 0, UleMBIdentifyNumber.A_X570, false);
+
+            Assert.False(pdm.IsSupported);
+            Assert.Equal(new[] { "04CD", "0198" }, modules.Select(m => m.Manufacture));
+            pdm.SetLEDEffect(0xFF, 0, 0, 5, (int)UleLightingEffectModes.Still);
+            Assert.Empty(Board.WritesTo(Board.MemoryMcu));
+        }
+    }
+
+    public class DiskLightingTests
+    {
+        [Fact]
+        public void EneSsdIsFoundAndLit()
+        {
+            Board.ene_reset();
+            Board.ene_attach(1, 1, 0, 0);
+            var ssd = new EneDiskDevice();
+            Assert.True(ssd.IsSupported);
+            Assert.Equal(UleDiskDeviceVendor.Ene, ssd.Vendor4Disk);
+
+            Assert.Equal(0u, ssd.SetLedEffect(UleLightingEffectModes.Still, 0x00FF8000, 7, 0));
+            int[] state = new int[6];
+            Assert.Equal(1, Board.ene_state(1, state));
+            Assert.Equal(new[] { 1, 0xFF, 0x80, 0x00, 2, 7 }, state);
         }
     }
 }
