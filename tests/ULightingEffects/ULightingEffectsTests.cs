@@ -154,5 +154,21 @@ namespace Tests.ULighting
             Assert.Equal(1, Board.ene_state(1, state));
             Assert.Equal(new[] { 1, 0xFF, 0x80, 0x00, 2, 7 }, state);
         }
+    
+        [Fact]
+        public void EnePcieCardIsListedAndLitByIndex()
+        {
+            Board.ene_reset();
+            Board.ene_attach(2, 0, 0, 0);
+            var pdm = new PeripheralDeviceManagement();
+            pdm.Miscellaneous_LED_Object();
+            Assert.True(pdm.IsSupported);
+            Assert.Equal(new object[] { UleMiscDeviceVendor.ENE_PCIE_SSD }, pdm.ActiveDeviceArray.ToArray());
+
+            Assert.Equal(0u, pdm.MiscENESingleDeviceLedEffect(0, (int)UleLightingEffectModes.Still, 0x00112233, 0, 9, true));
+            int[] state = new int[6];
+            Board.ene_state(2, state);
+            Assert.Equal(new[] { 1, 0x11, 0x22, 0x33 }, state.Take(4));
+        }
     }
 }
