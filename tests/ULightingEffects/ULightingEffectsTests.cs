@@ -154,7 +154,7 @@ namespace Tests.ULighting
             Assert.Equal(1, Board.ene_state(1, state));
             Assert.Equal(new[] { 1, 0xFF, 0x80, 0x00, 2, 7 }, state);
         }
-    
+
         [Fact]
         public void EnePcieCardIsListedAndLitByIndex()
         {
