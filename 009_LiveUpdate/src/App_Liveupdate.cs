@@ -192,6 +192,8 @@ namespace LiveUpdate
                                 DL_Cmp_Fun_delegate(Dl_Status);
                             }
                         }
+                        else
+                            goto default;
                         break;
 
                     case DL_APIni_Number:
