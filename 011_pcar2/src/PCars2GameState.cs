@@ -359,6 +359,8 @@ namespace pcar2
         /// </summary>
         private void RaiseEvent(MulticastDelegate handler, object data)
         {
+            if (handler == null)
+                return;
             foreach (Delegate subscriber in handler.GetInvocationList())
             {
                 if (subscriber.Target is ISynchronizeInvoke)
