@@ -228,6 +228,8 @@ namespace picker
             // item.
             cmbx_FilesType.SelectedIndex = 0;
 
+            // textmode "false" is the save mode: the name box takes a typed name
+            txtb_fName.IsReadOnly = textmode != "false";
             LoadDirectories();
             tri_Desktop.IsExpanded = true;
             if ((defaultPath != "") && (Directory.Exists(defaultPath)))
