@@ -71,6 +71,8 @@ namespace Tests.LiveUpdate
             server.Files["fList.xml"] = Encoding.ASCII.GetBytes("<list><folder name=\"Other\" ap_num=\"3\"/><folder name=\"RGBFusion\" ap_num=\"5\"/></list>");
             server.Files["RGBFusion/ver.ini"] = Encoding.ASCII.GetBytes("[Info]\r\nVer=1.2.0\r\nSize=" + pack.Length + "\r\n");
             server.Files["RGBFusion/UpdPack.exe"] = pack;
+            using (var k = RegistryKey.OpenBaseKey(RegistryHive.LocalMachine, RegistryView.Registry32).CreateSubKey("SOFTWARE\\NORRANO\\AppCenter"))
+                k.DeleteValue("InstallPath", false); // AppCenter not installed
             lu = new App_Liveupdate(5);
             lu.DL_Cmp_Fun_delegate = s => done.Add(s);
         }
