@@ -3,7 +3,7 @@ using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using CommUI;
+using static CalbeVex.CommUI;
 using LedLib2;
 
 namespace CalbeVex

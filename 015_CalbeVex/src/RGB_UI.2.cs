@@ -1,6 +1,4 @@
-using AsyncUILib;
 using HardwareHelperLib;
-using HWMonitorLib;
 using LedLib2;
 using System;
 using System.Security.Principal;

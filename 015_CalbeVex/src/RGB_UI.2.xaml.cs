@@ -1,4 +1,3 @@
-using AudioUtil;
 using HardwareHelperLib;
 using LedLib2;
 using Microsoft.Win32;

@@ -842,58 +842,5 @@ namespace CalbeVex
 				this.Set_Need_Save(true);
 			}
 		}
-		private void But_AdvmodePattern_Click(object sender, RoutedEventArgs e)
-		{
-			CommUI.Pattern_Comb_Item pattern_Comb_Item = null;
-			this.Cal_grid.Visibility = Visibility.Hidden;
-			int num = 0;
-			if (int.TryParse(((Button)sender).Uid, out num))
-			{
-				pattern_Comb_Item = new CommUI.Pattern_Comb_Item(this.Get_Comb_Pattern_Index(num));
-				if (pattern_Comb_Item != null)
-				{
-					int item_Number = this.Device_But_Array[this.Select_adv_devcie].Item_Number;
-					// Item_Number 999 means the pattern goes to the selected board area. Otherwise
-					// its fields are copied into the device's existing pattern object, so any
-					// other holders of that object see the change.
-					if (item_Number == 999)
-					{
-						this.Area_info[this.Area_index_num].Pattern_info = pattern_Comb_Item;
-						this.Reset_Area_But(false);
-					}
-					else
-					{
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Sel_Item = pattern_Comb_Item.Sel_Item;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Bg_Brush_Linear = pattern_Comb_Item.Bg_Brush_Linear;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Bg_Brush_Solid = pattern_Comb_Item.Bg_Brush_Solid;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Bri = pattern_Comb_Item.Bri;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.But_Args = pattern_Comb_Item.But_Args;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Speed = pattern_Comb_Item.Speed;
-						this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Type = pattern_Comb_Item.Type;
-						switch (this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Type)
-						{
-					    case 6:
-					    case 9:
-					    case 23:
-					    case 24:
-					    case 26:
-					    case 28:
-					    case 33:
-						    {
-							    this.Show_But.Foreground = this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Bg_Brush_Linear;
-							    break;
-						    }
-					    default:
-						    {
-							    this.Show_But.Foreground = this.Device_But_Array[this.Select_adv_devcie].Adv_Pattern.Bg_Brush_Solid;
-							    break;
-						    }
-						}
-						this.Set_Adv_Pattern_Status(pattern_Comb_Item);
-						this.Set_Need_Save(true);
-					}
-				}
-			}
-		}
 	}
 }

@@ -15,7 +15,6 @@ using LedLib2;
 using System.Windows.Media.Effects;
 using System.Windows.Threading;
 using UIEffect;
-using CommOBJ;
 
 using HardwareHelperLib;
 
@@ -1067,5 +1066,44 @@ namespace CalbeVex
 
 
         #endregion
+        private void On_Sel_Color()
+        {
+            // Only R, G and B are taken from the wheel; alpha is always 255.
+            Led_Fun.Current_Easy_Color = System.Windows.Media.Color.FromRgb(Color_wheel_Obj.Selected_Color.Color.R, Color_wheel_Obj.Selected_Color.Color.G, Color_wheel_Obj.Selected_Color.Color.B);
+            // Any mode other than 1 redraws easy mode through Switch_Mode(0), which rebuilds every
+            // pattern button on each commit.
+            switch ( Led_Fun.Current_Mode )
+            {
+                case 1:
+                    int Item_num = Device_But_Array[Select_adv_devcie].Item_Number;
+                    if (Item_num == 999)
+                    {
+                        Area_info[Area_index_num].Pattern_info.Bg_Brush_Solid = new SolidColorBrush(Led_Fun.Current_Easy_Color);
+                        Area_info[Area_index_num].Pattern_info.But_Args[0].Color = CommUI.Color_To_Int(Led_Fun.Current_Easy_Color);
+                        // A colour that converts to uint.MaxValue is never stored; it is replaced
+                        // with 0xFFF0F0F0.
+                        if (Area_info[Area_index_num].Pattern_info.But_Args[0].Color == uint.MaxValue)
+                        {
+                            Area_info[Area_index_num].Pattern_info.But_Args[0].Color = 0xFFF0F0F0u;
+                        }
+                        // The area path neither calls Set_Need_Save nor updates Show_But;
+                        // Reset_Area_But(false) refreshes the area buttons.
+                        Reset_Area_But(false);
+                        break;
+                    }
+                    Device_But_Array[Select_adv_devcie].Adv_Pattern.Bg_Brush_Solid = new SolidColorBrush(Led_Fun.Current_Easy_Color);
+                    Device_But_Array[Select_adv_devcie].Adv_Pattern.But_Args[0].Color = CommUI.Color_To_Int(Led_Fun.Current_Easy_Color);
+                    if (Device_But_Array[Select_adv_devcie].Adv_Pattern.But_Args[0].Color == uint.MaxValue)
+                    {
+                        Device_But_Array[Select_adv_devcie].Adv_Pattern.But_Args[0].Color = 0xFFF0F0F0u;
+                    }
+                    Show_But.Foreground = Device_But_Array[Select_adv_devcie].Adv_Pattern.Bg_Brush_Solid;
+                    Set_Need_Save(true);
+                    break;
+                default:
+                    Switch_Mode(0);
+                    break;
+            }
+        }
     }
 }

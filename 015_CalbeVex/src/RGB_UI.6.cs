@@ -1,5 +1,3 @@
-using Ext_MB_SDK;
-using SelRGBControl;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,7 +8,7 @@ using System.Windows.Input;
 using System.Windows.Media;
 using VGAUI;
 using UIEffect;
-using CommUI;
+using static CalbeVex.CommUI;
 using LedLib2;
 
 namespace CalbeVex

@@ -13,8 +13,8 @@ using CalbeVex;
 using LedLib2;
 using UIEffect;
 using HardwareHelperLib;
-using CommUI;
-using RGBAni;
+using static CalbeVex.CommUI;
+using static CalbeVex.RGBAni;
 using Gamemode;
 using VGAUI;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using CommUI;
+using static CalbeVex.CommUI;
 
 namespace CalbeVex
 {

@@ -10,17 +10,12 @@ using System.Security.Principal;
 using LedLib2;
 using UIEffect;
 using System.IO;
-using CommUI;
-using Brush_color_str;
+using static CalbeVex.CommUI;
 using System.Windows.Threading;
 using System.Xml.Serialization;
-using PELRAVEL_HWMonitor_Lib;
-using CalbeVex.Small_Widget;
 using VGAUI;
 
 using Path = System.IO.Path;
-using PELRAVEL_Props_Api.RGB;
-using static PELRAVEL_Props_Api.RGB.New_Comm_Fun;
 
 namespace CalbeVex
 {

@@ -1,11 +1,9 @@
-using ColorPicker;
 using LedLib2;
 using System;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
-using VGACanvasUI;
 
 namespace CalbeVex
 {

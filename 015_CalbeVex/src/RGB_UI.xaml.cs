@@ -17,12 +17,9 @@ using LedLib2;
 using System.Diagnostics;
 using Microsoft.Win32.SafeHandles;
 using System.Windows.Media.Animation;
-using AudioUtil;
-using AudioUtil.Data;
 using HardwareHelperLib;
-using LedMLib;
 using System.Management;
-using RGBAni;
+using static CalbeVex.RGBAni;
 using VGAUI;
 using Color = System.Windows.Media.Color;
 

@@ -1,5 +1,4 @@
-using ColorPicker;
-using CommUI;
+using static CalbeVex.CommUI;
 using System;
 using System.Collections.Generic;
 using System.Windows;

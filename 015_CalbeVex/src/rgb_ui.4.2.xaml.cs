@@ -4,10 +4,8 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 using System.Windows.Threading;
 using System.Windows.Input;
-using RGBAni;
-using LedLib;
-using CommUI;
-using LedEffLib;
+using static CalbeVex.RGBAni;
+using static CalbeVex.CommUI;
 using System.Threading;
 
 namespace CalbeVex
