@@ -20,7 +20,7 @@ namespace CalbeVex
         /// the zone label. Any other value takes the attached-device path, where the device type
         /// picks a fixed set of buttons.
         /// </summary>
-        private void Create_Adv_Pattern_Button()
+        private void Create_Adv_Pattern_Button(bool Pattern_repeat = false)
         {
             // Every call starts from an empty list. Without this, switching zones or devices would
             // stack the new buttons on top of the old ones.

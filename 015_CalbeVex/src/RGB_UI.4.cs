@@ -169,7 +169,7 @@ namespace CalbeVex
 
             Style item_style = this.FindResource("CmbxItmStyle") as Style;
 
-            Color Red_color = CommUI.Int_To_Color(CommUI.Get_Default_Color_from_Appcenter());
+            Color Red_color = CommUI.Int_To_Color((uint)CommUI.Get_Default_Color_from_Appcenter());
 
             if (!File.Exists(Profile_file_path))
             {
@@ -238,7 +238,7 @@ namespace CalbeVex
             string Program_profile_dir_Path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + @"\NORRANO\RGBFusion\ExtPro" + Pro_index.ToString() + ".xml";
             string Program_profile_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + @"\NORRANO\RGBFusion\TempP.xml";
 
-            Color Red_color = CommUI.Int_To_Color(CommUI.Get_Default_Color_from_Appcenter());
+            Color Red_color = CommUI.Int_To_Color((uint)CommUI.Get_Default_Color_from_Appcenter());
 
             if (!File.Exists(Program_profile_dir_Path))
             {
@@ -264,7 +264,7 @@ namespace CalbeVex
             bool result = true;          
             Style item_style = this.FindResource("CmbxItmStyle") as Style;
 
-            Color Red_color = CommUI.Int_To_Color(CommUI.Get_Default_Color_from_Appcenter());
+            Color Red_color = CommUI.Int_To_Color((uint)CommUI.Get_Default_Color_from_Appcenter());
 
             if (!File.Exists(Profile_file_path))
             {
@@ -300,7 +300,7 @@ namespace CalbeVex
 
             string Program_profile_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + @"\NORRANO\RGBFusion\Pro" + Pro_index.ToString() + ".xml";
 
-            Color Red_color = CommUI.Int_To_Color(CommUI.Get_Default_Color_from_Appcenter());
+            Color Red_color = CommUI.Int_To_Color((uint)CommUI.Get_Default_Color_from_Appcenter());
 
             if (!File.Exists(Program_profile_path))
             {

@@ -407,12 +407,12 @@ namespace CalbeVex
                 switch (mSel_Pattern.Type)
                 {
                     case 38:
-                        Show_VGA_Sel_Color(Only_Gard_Color: false, Visibility.Visible, Visibility.Hidden);
+                        Show_VGA_Sel_Color(Show: false, Visibility.Visible, Visibility.Hidden);
                         break;
                     case 42:
                     case 50:
                     case 56:
-                        Show_VGA_Sel_Color(Only_Gard_Color: false, Visibility.Collapsed, Visibility.Visible);
+                        Show_VGA_Sel_Color(Show: false, Visibility.Collapsed, Visibility.Visible);
                         break;
                     case 39:
                     case 40:
@@ -428,10 +428,10 @@ namespace CalbeVex
                     case 61:
                     case 62:
                     case 66:
-                        Show_VGA_Sel_Color(Only_Gard_Color: false, Visibility.Hidden, Visibility.Hidden);
+                        Show_VGA_Sel_Color(Show: false, Visibility.Hidden, Visibility.Hidden);
                         break;
                     default:
-                        Show_VGA_Sel_Color(Only_Gard_Color: true, Visibility.Hidden, Visibility.Hidden);
+                        Show_VGA_Sel_Color(Show: true, Visibility.Hidden, Visibility.Hidden);
                         break;
                 }
             }
@@ -442,7 +442,7 @@ namespace CalbeVex
                 VGA_Sel_Color_Click_Fun(0);
                 VGA_Default_Color.IsChecked = false;
                 VGA_Cust_Color.IsChecked = true;
-                Show_VGA_Sel_Color(Only_Gard_Color: true, Visibility.Hidden, Visibility.Hidden, Only_Color: true);
+                Show_VGA_Sel_Color(Show: true, Visibility.Hidden, Visibility.Hidden, Only_Color: true);
             }
             return Is_Default_Color;
         }
@@ -488,7 +488,7 @@ namespace CalbeVex
                 }
             }
             // Runs even when the sender is not a button or its Uid does not parse.
-            Set_Need_Save(Save: true);
+            Set_Need_Save(Save_flag: true);
         }
         private void VGA_Sel_Color_Click(object sender, RoutedEventArgs e)
         {
@@ -550,13 +550,13 @@ namespace CalbeVex
                 case 115:
                 case 129:
                 case 130:
-                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area_", Select_ALL: true);
                     break;
                 case 52:
                 case 80:
                 case 117:
                 case 132:
-                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area2_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area2_", Select_ALL: true);
                     break;
                 case 94:
                 case 95:
@@ -578,7 +578,7 @@ namespace CalbeVex
                 case 81:
                 case 116:
                 case 131:
-                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area3_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area3_", Select_ALL: true);
                     break;
                 case 63:
                 case 82:
@@ -588,13 +588,13 @@ namespace CalbeVex
                 case 123:
                 case 133:
                 case 138:
-                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area6_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area6_", Select_ALL: true);
                     break;
                 case 75:
                 case 85:
                 case 121:
                 case 136:
-                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area12_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Default_Pattern, "Area12_", Select_ALL: true);
                     break;
                 case 74:
                 case 84:
@@ -636,7 +636,7 @@ namespace CalbeVex
                     if (Device_But_Array[Select_adv_devcie].Item_Number == 999)
                     {
                         Set_VGA_Sel_Color(Default_Pattern);
-                        Reset_Area_But();
+                        Reset_Area_But(false);
                     }
 
                     break;
@@ -661,13 +661,13 @@ namespace CalbeVex
                 case 115:
                 case 129:
                 case 130:
-                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area_", Select_ALL: true);
                     break;
                 case 52:
                 case 80:
                 case 117:
                 case 132:
-                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area2_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area2_", Select_ALL: true);
                     break;
                 case 94:
                 case 95:
@@ -689,7 +689,7 @@ namespace CalbeVex
                 case 81:
                 case 116:
                 case 131:
-                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area3_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area3_", Select_ALL: true);
                     break;
                 case 63:
                 case 82:
@@ -699,7 +699,7 @@ namespace CalbeVex
                 case 123:
                 case 133:
                 case 138:
-                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area6_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area6_", Select_ALL: true);
                     break;
                 case 143:
                     del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area18_");
@@ -708,7 +708,7 @@ namespace CalbeVex
                 case 85:
                 case 121:
                 case 136:
-                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area12_", IsVGA3: true);
+                    del_list = Reset_VGA_Fan_Area_But(Customized_Pattern, "Area12_", Select_ALL: true);
                     break;
                 case 74:
                 case 84:
@@ -745,7 +745,7 @@ namespace CalbeVex
                     if (Device_But_Array[Select_adv_devcie].Item_Number == 999)
                     {
                         Set_VGA_Sel_Color(Customized_Pattern);
-                        Reset_Area_But();
+                        Reset_Area_But(false);
                     }
 
                     break;
@@ -791,7 +791,7 @@ namespace CalbeVex
                         break;
                 }
             }
-            Set_Need_Save(Save: true);
+            Set_Need_Save(Save_flag: true);
         }
         /// <summary>
         /// Uses the first disabled button, which is the selected slot. Its Uid must index into

@@ -277,13 +277,13 @@ namespace CalbeVex
             VGA_ColorDivide_Comb.Items.Clear();
            
             VGA_ColorDivide_Comb.Items.Add(
-                new Profile_Comb_Class(String.Format("6 {0}", Lang_Obj.Get_Lang_Resource("blocks")), visibility: Visibility.Hidden, Index: 6, PK: "")
+                new Profile_Comb_Class(String.Format("6 {0}", Lang_Obj.Get_Lang_Resource("blocks")), mBut_Vis: Visibility.Hidden, mIndex: 6, mProfile_Path: "")
                );
             VGA_ColorDivide_Comb.Items.Add(
-                new Profile_Comb_Class(String.Format("8 {0}", Lang_Obj.Get_Lang_Resource("blocks")), visibility: Visibility.Hidden, Index: 8, PK: "")
+                new Profile_Comb_Class(String.Format("8 {0}", Lang_Obj.Get_Lang_Resource("blocks")), mBut_Vis: Visibility.Hidden, mIndex: 8, mProfile_Path: "")
                 );
             VGA_ColorDivide_Comb.Items.Add(
-                new Profile_Comb_Class(String.Format("10 {0}", Lang_Obj.Get_Lang_Resource("blocks")), visibility: Visibility.Hidden, Index: 10, PK: "")
+                new Profile_Comb_Class(String.Format("10 {0}", Lang_Obj.Get_Lang_Resource("blocks")), mBut_Vis: Visibility.Hidden, mIndex: 10, mProfile_Path: "")
                );
 
             // Only 6, 8 or 10 blocks can match. Any other Div_number leaves nothing selected and
@@ -333,7 +333,7 @@ namespace CalbeVex
             {
                 // Every gradient item has Index 0, so picking a gradient always writes Colorindex
                 // 0.
-                Profile_Comb_Class Temp_Item = new Profile_Comb_Class("", visibility: Visibility.Hidden, Index: 0, PK: "");
+                Profile_Comb_Class Temp_Item = new Profile_Comb_Class("", mBut_Vis: Visibility.Hidden, mIndex: 0, mProfile_Path: "");
                 Temp_Item.BK_Linear = this.FindResource("VGA_Default_LColor" + i.ToString()) as LinearGradientBrush;
                 if (Temp_Item.BK_Linear != null)
                 {
@@ -399,14 +399,14 @@ namespace CalbeVex
             VGA_Three_Comb.Items.Clear();
 
             //Default
-            Profile_Comb_Class Temp_Item = new Profile_Comb_Class("Default Color 1", visibility: Visibility.Hidden, Index: 0, PK: "");
+            Profile_Comb_Class Temp_Item = new Profile_Comb_Class("Default Color 1", mBut_Vis: Visibility.Hidden, mIndex: 0, mProfile_Path: "");
             // Preset 0 takes mColors_AIO entries 0, 1 and 2.
             Temp_Item.BK1 = new SolidColorBrush(CommUI.Int_To_Color(CommUI.mColors_AIO[0]));
             Temp_Item.BK2 = new SolidColorBrush(CommUI.Int_To_Color(CommUI.mColors_AIO[1]));
             Temp_Item.BK3 = new SolidColorBrush(CommUI.Int_To_Color(CommUI.mColors_AIO[2]));
             VGA_Three_Comb.Items.Add(Temp_Item);
 
-            Temp_Item = new Profile_Comb_Class("Default Color 2", visibility: Visibility.Hidden, Index: 1, PK: "");
+            Temp_Item = new Profile_Comb_Class("Default Color 2", mBut_Vis: Visibility.Hidden, mIndex: 1, mProfile_Path: "");
             // Preset 1 takes mColors entries 7, 6 and 5, in that reversed order.
             Temp_Item.BK1 = new SolidColorBrush(CommUI.Int_To_Color(CommUI.mColors[7]));
             Temp_Item.BK2 = new SolidColorBrush(CommUI.Int_To_Color(CommUI.mColors[6]));

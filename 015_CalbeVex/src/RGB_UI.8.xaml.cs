@@ -145,9 +145,9 @@ namespace CalbeVex
 
             // The Index values 0, 2 and 7, not the list positions, are what Set_KB_Breath_Color
             // switches on and what Set_KB_Args writes to Colorindex.
-            KB_ColorComb.Items.Add(new Profile_Comb_Class("1 Color", Visibility.Hidden, 0));
-            KB_ColorComb.Items.Add(new Profile_Comb_Class("2 Color", Visibility.Hidden, 2));
-            KB_ColorComb.Items.Add(new Profile_Comb_Class("Random", Visibility.Hidden, 7));
+            KB_ColorComb.Items.Add(new Profile_Comb_Class("1 Color", Visibility.Hidden, 0, ""));
+            KB_ColorComb.Items.Add(new Profile_Comb_Class("2 Color", Visibility.Hidden, 2, ""));
+            KB_ColorComb.Items.Add(new Profile_Comb_Class("Random", Visibility.Hidden, 7, ""));
 
             bl_Get_Sel = false;
             for (int i = 0; i < KB_ColorComb.Items.Count; i++)
@@ -236,8 +236,8 @@ namespace CalbeVex
             KB_SComb.SelectionChanged -= KB_SComb_SelectionChanged;
             KB_SComb.Items.Clear();
 
-            KB_SComb.Items.Add(new Profile_Comb_Class("on key press", Visibility.Hidden, 0));
-            KB_SComb.Items.Add(new Profile_Comb_Class("automatic", Visibility.Hidden, 1));
+            KB_SComb.Items.Add(new Profile_Comb_Class("on key press", Visibility.Hidden, 0, ""));
+            KB_SComb.Items.Add(new Profile_Comb_Class("automatic", Visibility.Hidden, 1, ""));
 
             bl_Get_Sel = false;
 
@@ -265,8 +265,8 @@ namespace CalbeVex
 
 
 
-            KB_EComb.Items.Add(new Profile_Comb_Class("never", Visibility.Hidden, 0));
-            KB_EComb.Items.Add(new Profile_Comb_Class("time", Visibility.Hidden, 1));
+            KB_EComb.Items.Add(new Profile_Comb_Class("never", Visibility.Hidden, 0, ""));
+            KB_EComb.Items.Add(new Profile_Comb_Class("time", Visibility.Hidden, 1, ""));
 
             bl_Get_Sel = false;
 
@@ -336,16 +336,16 @@ namespace CalbeVex
                 KB_Label.Content = Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str1");
                 KB_Labe2.Content = Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str6");
 
-                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str2"), Visibility.Hidden, 0));
-                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str3"), Visibility.Hidden, 90));
-                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str4"), Visibility.Hidden, 180));
-                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str5"), Visibility.Hidden, 270));
+                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str2"), Visibility.Hidden, 0, ""));
+                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str3"), Visibility.Hidden, 90, ""));
+                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str4"), Visibility.Hidden, 180, ""));
+                KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Keyboard_Wave_str5"), Visibility.Hidden, 270, ""));
 
                 // Only Sel == 1 offers the customized entry (Index -1), which is then the last
                 // item.
                 if (Sel == 1)
                 {
-                    KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Pattern_Customized"), Visibility.Hidden, -1));
+                    KB_Comb.Items.Add(new Profile_Comb_Class(Lang_Obj.Get_Lang_Resource("Pattern_Customized"), Visibility.Hidden, -1, ""));
                     KB_value.Visibility = Visibility.Hidden;
                     KB_value.IsEnabled = true;
                 }

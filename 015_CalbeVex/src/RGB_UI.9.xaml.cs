@@ -12,6 +12,7 @@ using System.Runtime.InteropServices;
 using HardwareHelperLib;
 using UIEffect;
 using static CalbeVex.CommUI;
+using static VGAUI.Power_But;
 
 namespace CalbeVex
 {

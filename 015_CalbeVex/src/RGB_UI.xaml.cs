@@ -348,7 +348,7 @@ namespace CalbeVex
                                     First_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
 
                             break;
@@ -367,7 +367,7 @@ namespace CalbeVex
                                     Sec_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                         case 3:
@@ -385,7 +385,7 @@ namespace CalbeVex
                                     Thr_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                         case 4:
@@ -403,7 +403,7 @@ namespace CalbeVex
                                     Four_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                     }
