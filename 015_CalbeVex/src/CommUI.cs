@@ -18,7 +18,7 @@ using System.Threading;
 using System.Security.AccessControl;
 namespace CalbeVex
 {
-    public class CommUI
+    public partial class CommUI
     {
         /// <summary>
         /// The demo profiles use entries 0 to 6, and Animation_Text_Color cycles through all eight

@@ -1,4 +1,3 @@
-using LedApi.Samples;
 using System.Collections.Generic;
 using System.Windows.Media;
 

@@ -1,4 +1,3 @@
-using SYVIVIA.Clockworks_lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,15 +10,9 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using Microsoft.Win32;
-using SYVIVIA.GUI_Plugin;
 using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using SYVIVIA;
-using VGA;
-using SYVIVIA.Data_Manager;
-using SYVIVIA.DeviceHelper;
-using SYVIVIA.TimeLine;
 
 namespace CalbeVex
 {
