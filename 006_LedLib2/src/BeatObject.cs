@@ -1,6 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
-using GVolume.CoreAudioApi;
+using NAudio.CoreAudioApi;
 using System.Timers;
 
 namespace LedLib2
@@ -108,7 +108,7 @@ namespace LedLib2
 				MMDeviceEnumerator dc = new MMDeviceEnumerator();
 
 				//defalut audio in
-				device = dc.GetDefaultAudioEndpoint(GVolume.CoreAudioApi.DataFlow.In, GVolume.CoreAudioApi.Role.Multimedia);
+				device = dc.GetDefaultAudioEndpoint(DataFlow.In, Role.Multimedia);
 				if (device != null)
 				{
 					//取得0-1000的相對數值

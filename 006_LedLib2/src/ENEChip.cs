@@ -1,6 +1,4 @@
-using Norrano.Engine.Utility;
 using System.Runtime.InteropServices;
-using Norrano.Engine.Commands;
 namespace LedLib2
 {
     namespace RAMLed

@@ -5,70 +5,21 @@ using System.Threading.Tasks;
 using System.ServiceProcess;
 using System.Timers;
 using LedLib2.JalmeVik;
-using LedLib2.OldRgbStripDevice;
 using LedLib2.LED_V4;
 using LedLib2.IT8295;
 using LedLib2.GSKillLedDevice;
 using LedLib2.CoolerMasterLedDevice;
 using LedLib2.CreativeLedDevice;
-using LedLib2.HyperXLedDevice;
 using LedLib2.LedDevsUseIT8295;
 using monocled;
 using Norrano.ULightingEffects.Devices;
-using Norrano.ULightingEffects.Common.API;
-using Norrano.Engine;
-using Norrano.Engine.Utilities;
-using Norrano.Engine.EasyTune;
-using Norrano.Engine.EasyTune.Fusion;
-using Norrano.Engine.EasyTune.Devices;
-using Norrano.Engine.EnvironmentControl;
 using Norrano.EnvironmentControl.LowPinCount;
-using Norrano.Engine.EasyTune.DeviceElementNum;
 using Color = System.Drawing.Color;
 
 namespace LedLib2
 {
     public partial class LedObject
     {
-        public uint siv_Pid;
-        private bool bRandom = false;
-        public uint LedFuncType = 5;
-        private bool bBeat = false;
-        public bool bSyncVGA { get; set; }
-        public bool bSyncRAM { get; set; }
-        public bool bSyncGskLedDevs { get; set; }
-        public bool bSyncCMLedDevs { get; set; }
-        public bool bSyncCRLedDevs { get; set; }
-
-        IT8295.MCU_8295 mcu8295;
-        DivisState EasyState;
-
-        #region Local Mono Obj
-        MncLedCtrl mncLedObj;
-        BeatObject beatObj;
-        VgaLedCtrlObject vgaObj;
-        PeripheralDeviceManagement ram_led_obj;
-        GSKLedDevCtrlObject gsk_ldev_obj;
-        CMLedDevCtrlObject cm_ldev_obj;
-        CRLedDevCtrlObject cr_ldev_obj;
-        FenleRio gb_led_periphs;
-        PCIeMDot2Card pcie_md2_card_ldev_obj;
-        #endregion
-
-        MonocPlatform monoPaltform;
-        public int LedVer;
-        int it8295_sp;// Speed        
-        int selected_Mcu = 0; // Selected MCU index
-        int selected_Divs = 0; // Selected Division index
-        int iLedFunc = 0; // 0 = Monochrome , 1 = RGB
-        List<MCU> lstMcu;
-        System.Timers.Timer cpuusageTimer;
-        System.Timers.Timer hwmTimer;
-        System.Timers.Timer lanSpeedTimer;
-        System.Timers.Timer DayTimeTimer;
-        System.Timers.Timer SyncTimer;
-        System.Timers.Timer StartRandomTaskTimer;
-        System.Timers.Timer RgbStripColorCycleTimer;
 
         //  Set LED Mode Functions
         private bool SetLedMode_IT7236(bool bSetAll, int iMcu, int iDivision, LedMode LMode)

@@ -8,10 +8,8 @@ using LedLib2.JalmeVik;
 using Norrano.ULightingEffects.Devices;
 using System.IO.Ports;
 using Microsoft.Win32;
-using Norrano.EasyTune.Engine;
 using Norrano.ULightingEffects;
 
-using Module;
 using monocled;
 using LedUsbDongle;
 using LedLib2.LedDevsUseIT8232;

@@ -1,20 +1,11 @@
-using Norrano.DeviceSupportBase;
-using Norrano.Engine;
-using Norrano.ULighting;
-using Norrano.ULighting.Cube;
-using Norrano.ULighting.G25UMonitor;
-using Norrano.ULighting.PeripheralsLed;
 using LedUsbDongle;
-using M800ULedDLL;
 using Microsoft.Win32;
-using Monitor;
 using System.Drawing;
 using System.Management;
 using System.Threading;
 using static Norrano.ULighting.PeripheralEventHandlerArgEx;
 using static Norrano.ULighting.PeripheralsLancoolNedLighting;
 using static Device.VR;
-using MTECH_25K_1455;
 using static XG27AQ;
 
 namespace LedLib2

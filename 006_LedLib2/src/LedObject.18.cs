@@ -1,17 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Management;
-using Norrano.Features;
-using Norrano.Remote;
 using Norrano.ULightingEffects;
 using Norrano.ULightingEffects.Devices;
 
-using MonOLED;
 
 using Norrano.EnvironmentControl;
 
-using FUSION;
-using eXcessive.GSkillLed;
 using System.Runtime.Remoting.Messaging;
 using LedLib2.JalmeVik;
 using LedLib2.GSKillLedDevice;
@@ -21,7 +16,6 @@ using static System.Net.WebRequestMethods;
 using System.Timers;
 using System.Windows.Interop;
 using System.Net.NetworkInformation;
-using Norrano.Engine;
 
 namespace LedLib2
 {

@@ -59,18 +59,19 @@ namespace LedLib2
 		#endregion
 		
 		#region LedObject Initial		
-		private sealed partial class ScanPeripherals
-        {
-            internal void ScanXXXPeriph()
+            private void ScanXXXPeriph()
             {
+                bool wait_spd_timeout = true;
+                bool bFound = false;
+                List<UleRamModuleInformation> lstRamInfoEx = new List<UleRamModuleInformation>();
                 // One retry per second, so SPD data gets about 40 seconds before memory lighting
                 // is skipped.
                 int maxRetryCount = 40;
 
                 LogFile.wrLog("[msg_341]: Initial ConditionClass() start.");
-                hh.condiObj = new condition.ConditionClass();
+                condiObj = new condition.ConditionClass();
                 LogFile.wrLog("[msg_342]: Initial ConditionClass() done.");
-                if (hh.condiObj.bInitHMSucc)
+                if (condiObj.bInitHMSucc)
                 {
                     LogFile.wrLog("[msg_343]: Waiting for SPD ready.");
                     // The loop leaves early through break once SPD is ready. If the count runs
@@ -78,7 +79,7 @@ namespace LedLib2
                     // logged.
                     while (maxRetryCount > 0)
                     {
-                        if (hh.condiObj.bSPDReady)
+                        if (condiObj.bSPDReady)
                         {
                             LogFile.wrLog("[msg_344]: SPD is ready now.");
                             // Cleared before any setup is attempted, so an exception during RAM
@@ -87,37 +88,37 @@ namespace LedLib2
                             try
                             {
                                 McuOnMB mcu = McuOnMB.Mcu_Unknown;
-                                if (hh.bUseIT8297 || hh.bUseIT5702)
+                                if (bUseIT8297 || bUseIT5702)
                                 {
                                     mcu = McuOnMB.Mcu_IT8297;
                                 }
-                                else if (hh.bUseIT8295)
+                                else if (bUseIT8295)
                                 {
                                     mcu = McuOnMB.Mcu_IT8295;
                                 }
-                                else if (hh.bUseIT7236)
+                                else if (bUseIT7236)
                                 {
                                     mcu = McuOnMB.Mcu_IT7236;
                                 }
                                 // The install path is inserted at index 0 of spddumpXml, which is
                                 // assumed to hold only a file name at this point. Running this
                                 // twice would add the path twice.
-                                string dsdt_path = hh.GetETServiceInatallPath();
-                                hh.spddumpXml = hh.spddumpXml.Insert(0, dsdt_path);
-                                LogFile.wrLog("[msg_320]: Initial ram_led_obj start. spd_dump.xml path = " + hh.spddumpXml);
-                                hh.ram_led_obj = new PeripheralDeviceManagement();
-                                LedConverter.To(hh.condiObj.lstRaModu, ref lstRamInfoEx);
-                                hh.ram_led_obj.RAM_LED_Object(hh.CurrentPath, hh.spddumpXml, lstRamInfoEx, mcu, hh.uIT8295_FwVer, hh.MB_Id, hh.bIsX299_SKX);
-                                if (hh.ram_led_obj.IsSupported)
+                                string dsdt_path = GetETServiceInatallPath();
+                                spddumpXml = spddumpXml.Insert(0, dsdt_path);
+                                LogFile.wrLog("[msg_320]: Initial ram_led_obj start. spd_dump.xml path = " + spddumpXml);
+                                ram_led_obj = new PeripheralDeviceManagement();
+                                LedConverter.To(condiObj.lstRaModu, ref lstRamInfoEx);
+                                ram_led_obj.RAM_LED_Object(CurrentPath, spddumpXml, lstRamInfoEx, mcu, uIT8295_FwVer, MB_Id, bIsX299_SKX);
+                                if (ram_led_obj.IsSupported)
                                 {
-                                    hh.DDR_Manufacturer = hh.ram_led_obj.szManufacturer;
-                                    if (hh.ram_led_obj.Manufacturer == UleMemDeviceVendor.Mem_VENDOR_HYPER_X ||
-                                    hh.ram_led_obj.Manufacturer == UleMemDeviceVendor.Mem_VENDOR_CORSAIR)
+                                    DDR_Manufacturer = ram_led_obj.szManufacturer;
+                                    if (ram_led_obj.Manufacturer == UleMemDeviceVendor.Mem_VENDOR_HYPER_X ||
+                                    ram_led_obj.Manufacturer == UleMemDeviceVendor.Mem_VENDOR_CORSAIR)
                                     {
-                                        hh.ram_led_obj.MemENEGetLedCapability(ref  hh.eneRams, ref  hh.eneLeds);
+                                        ram_led_obj.MemENEGetLedCapability(ref  eneRams, ref  eneLeds);
                                     }
-                                    hh.bSyncRAM = true;
-                                    LogFile.wrLog("[msg_163]: RAM LED control is supported, Manafacture = " + hh.ram_led_obj.szManufacturer, true);
+                                    bSyncRAM = true;
+                                    LogFile.wrLog("[msg_163]: RAM LED control is supported, Manafacture = " + ram_led_obj.szManufacturer, true);
                                 }
                                 else
                                 {
@@ -146,24 +147,24 @@ namespace LedLib2
                     {
                         // In this branch the XML is expected next to the program, not under the
                         // service install path.
-                        hh.spddumpXml = hh.spddumpXml.Insert(0, hh.CurrentPath);
+                        spddumpXml = spddumpXml.Insert(0, CurrentPath);
 
                         // On first run any old spddump.xml is deleted and spddump.exe is always
                         // launched, so stale SPD data is not reused.
-                        if (hh.ChkIsFirstRun())
+                        if (ChkIsFirstRun())
                         {
-                            if (File.Exists(hh.spddumpXml))
+                            if (File.Exists(spddumpXml))
                             {
                                 LogFile.wrLog("[msg_558]: Delete spddump.xml");
-                                File.Delete(hh.spddumpXml);
+                                File.Delete(spddumpXml);
                                 // Pauses one second after the delete, before spddump.exe is
                                 // launched to write the file again.
                                 Thread.Sleep(1000);
                             }
-                            LogFile.wrLog("[msg_559]: Launch spddump.exe, path = " + hh.spddumpExe);
-                            if (hh.LaunchApp(hh.spddumpExe, "", true) == 0)
+                            LogFile.wrLog("[msg_559]: Launch spddump.exe, path = " + spddumpExe);
+                            if (LaunchApp(spddumpExe, "", true) == 0)
                             {
-                                hh.InitRamLedObj();
+                                InitRamLedObj();
                             }
                             else
                             {
@@ -175,13 +176,13 @@ namespace LedLib2
                             // r starts at 0, so an XML that already exists counts as success and
                             // the RAM object is built without launching spddump.exe.
                             int r = 0;
-                            if (!File.Exists(hh.spddumpXml))
+                            if (!File.Exists(spddumpXml))
                             {
-                                r = hh.LaunchApp(hh.spddumpExe, "", true);
+                                r = LaunchApp(spddumpExe, "", true);
                             }
                             if (r == 0)
                             {
-                                hh.InitRamLedObj();
+                                InitRamLedObj();
                             }
                             else
                             {
@@ -196,29 +197,29 @@ namespace LedLib2
                 }
                 // Set on every path, including timeout and failure, so anything waiting on it does
                 // not block forever.
-                hh.bReadSpdDone = true;
+                bReadSpdDone = true;
 				
 				byte origVal = 0;
                 object regVal = new object();
-                hh.GetRegVal("SwitchDisabled", ref regVal);
+                GetRegVal("SwitchDisabled", ref regVal);
                 // The registry value is cast straight to int. The switch is probed only when the
                 // value is 0, and any other value leaves bNCT5945_Exist unchanged.
                 if ((int)regVal == 0)
                 {
-                    hh.bNCT5945_Exist = hh.Read_NCT5945(ref origVal);
+                    bNCT5945_Exist = Read_NCT5945(ref origVal);
                 }
-                if (hh.bNCT5945_Exist)
+                if (bNCT5945_Exist)
                     LogFile.wrLog(string.Format("[msg_618]: SMBus switch is found, default value = 0x{0}", origVal.ToString("X2")));
                 else
                     LogFile.wrLog("[msg_619]: SMBus switch is not found.");
 
 
-                hh.aor_md2_obj.MbIden = hh.MB_Id;
-                hh.aor_md2_obj.bSwitchExist = hh.bNCT5945_Exist;
+                aor_md2_obj.MbIden = MB_Id;
+                aor_md2_obj.bSwitchExist = bNCT5945_Exist;
                 LogFile.wrLog("[msg_620]: Enumrate AOURS M.2 start.");
-                if (hh.bNCT5945_Exist) //PRO-Series
+                if (bNCT5945_Exist) //PRO-Series
                 {
-                    if (hh.bI2cReady) //PRO-Series with particular M.2 layout, ex:Z370 Seltevia Gaming 7 PRO
+                    if (bI2cReady) //PRO-Series with particular M.2 layout, ex:Z370 Seltevia Gaming 7 PRO
                     {
                         List<byte> lstSlot = new List<byte>();
                         lstSlot.Add(0x01); //see GPPI_CPU1_NVME_1
@@ -231,13 +232,13 @@ namespace LedLib2
                         // again.
                         foreach (byte nEach in lstSlot)
                         {
-                            hh.Write_NCT5945(nEach, false);
-                            AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(hh.CurrentPath, hh.m_Platform);
+                            Write_NCT5945(nEach, false);
+                            AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(CurrentPath, m_Platform);
                             bFound = aorSSD.IdentifyDevice();
                             if (bFound)
                             {
                                 aorSSD.smbus_ch = nEach;
-                                hh.aor_md2_obj.Add(aorSSD);
+                                aor_md2_obj.Add(aorSSD);
                                 LogFile.wrLog(string.Format("[msg_6182]: Found Seltevia M.2 in Ch = 0x{0}", nEach.ToString("X2")));
                             }
                         }
@@ -252,33 +253,33 @@ namespace LedLib2
                         {
                             // A non-zero write routes the switch to one slot, and the write of 0
                             // below routes it to none, which is used for the built-in slot.
-                            hh.Write_NCT5945(nEach, false);
-                            AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(hh.CurrentPath, hh.m_Platform);
+                            Write_NCT5945(nEach, false);
+                            AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(CurrentPath, m_Platform);
                             bFound = aorSSD.IdentifyDevice();
                             if (bFound)
                             {
                                 aorSSD.smbus_ch = nEach;
-                                hh.aor_md2_obj.Add(aorSSD);
+                                aor_md2_obj.Add(aorSSD);
                             }
                         }
 
-                        hh.Write_NCT5945(0, false);
-                        AOR_MDot2SSD aorssdBuildIn = new AOR_MDot2SSD(hh.CurrentPath, hh.m_Platform);
+                        Write_NCT5945(0, false);
+                        AOR_MDot2SSD aorssdBuildIn = new AOR_MDot2SSD(CurrentPath, m_Platform);
                         bFound = aorssdBuildIn.IdentifyDevice();
                         if (bFound)
                         {
                             aorssdBuildIn.smbus_ch = 0;
-                            hh.aor_md2_obj.Add(aorssdBuildIn);
+                            aor_md2_obj.Add(aorssdBuildIn);
                         }
                     }
                 }
                 else
                 {
-                    AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(hh.CurrentPath, hh.m_Platform);
+                    AOR_MDot2SSD aorSSD = new AOR_MDot2SSD(CurrentPath, m_Platform);
                     bFound = aorSSD.IdentifyDevice();
                     if (bFound)
                     {
-                        hh.aor_md2_obj.Add(aorSSD);
+                        aor_md2_obj.Add(aorSSD);
                     }
                 }
                 // bFound holds only the result of the last probe, so an SSD found on an earlier
@@ -293,10 +294,10 @@ namespace LedLib2
                 bFound = false;
                 // Channel 2 is selected only for the PCIe SSD probe, and the switch is restored to
                 // its default value right after, so later SMBus traffic sees the default routing.
-                hh.Write_NCT5945((byte)NCT5945_Channel.Ch2, hh.bI2cReady);
-                hh.aor_pcie_ssd = new AOR_PCIeSSDCard(hh.CurrentPath, hh.m_Platform);
-                bFound = hh.aor_pcie_ssd.IdentifyDevice();
-                hh.Write_NCT5945(hh.NCT5945_DEFAULT_VAL, hh.bI2cReady);
+                Write_NCT5945((byte)NCT5945_Channel.Ch2, bI2cReady);
+                aor_pcie_ssd = new AOR_PCIeSSDCard(CurrentPath, m_Platform);
+                bFound = aor_pcie_ssd.IdentifyDevice();
+                Write_NCT5945(NCT5945_DEFAULT_VAL, bI2cReady);
                 if (bFound)
                     LogFile.wrLog("[msg_624]: Enumrate AOURS PCIe SSD done, SSD is found.");
                 else
@@ -304,44 +305,43 @@ namespace LedLib2
 
                 // A found PCIe SSD together with a RAM module flagged bWrongVColorModule turns off
                 // RAM sync.
-                if(null!=hh.ram_led_obj && bFound)
+                if(null!=ram_led_obj && bFound)
                 {
-                    if (hh.ram_led_obj.bWrongVColorModule)
+                    if (ram_led_obj.bWrongVColorModule)
                     {
-                        hh.bSyncRAM = false;
+                        bSyncRAM = false;
                     }
                 }
                 
 
                 LogFile.wrLog("[msg_6271]: Enumrate pdmLedDevs start.");
-                hh.pdmLedDevs = new PeripheralDeviceManagement();
-                hh.pdmLedDevs.Miscellaneous_LED_Object();
-                if (hh.pdmLedDevs.IsSupported)
+                pdmLedDevs = new PeripheralDeviceManagement();
+                pdmLedDevs.Miscellaneous_LED_Object();
+                if (pdmLedDevs.IsSupported)
                 {
                     int intMiscArray=0;
-                    ArrayList alMiscArray = new ArrayList(hh.pdmLedDevs.ActiveDeviceArray);
+                    ArrayList alMiscArray = new ArrayList(pdmLedDevs.ActiveDeviceArray);
                     // Each active misc device is mapped to its index in ActiveDeviceArray.
                     // Dictionary.Add throws if the same vendor appears twice or if dicMiscDevs
                     // already holds it.
                     foreach(UleMiscDeviceVendor umdv in alMiscArray)
                     {
-                        hh.dicMiscDevs.Add(umdv,intMiscArray);
+                        dicMiscDevs.Add(umdv,intMiscArray);
                         intMiscArray++;
                     }
                 }
                 LogFile.wrLog("[msg_628]: Enumrate pdmLedDevs done.");
 
                 LogFile.wrLog("[msg_626]: Enumrate pdmDisk start.");
-                hh.pdmDisk = new PeripheralDeviceManagement();
+                pdmDisk = new PeripheralDeviceManagement();
                 // Always passes Mcu_IT8297 here, whatever mcu was chosen for RAM above.
-                hh.pdmDisk.Disk_LED_Object(UleMcuTypes.Mcu_IT8297, 0, UleMBIdentifyNumber.SMART_BOX_LINK_NAME, false);
-                if (hh.pdmDisk.IsSupported)
+                pdmDisk.Disk_LED_Object(UleMcuTypes.Mcu_IT8297, 0, UleMBIdentifyNumber.SMART_BOX_LINK_NAME, false);
+                if (pdmDisk.IsSupported)
                 {
-                    hh.DiskVendor = hh.pdmDisk.Manufacturer4Disk;
+                    DiskVendor = pdmDisk.Manufacturer4Disk;
                 }
                 LogFile.wrLog("[msg_627]: Enumrate pdmDisk done. Then enumrate pdmLedDevs start.");
             }
-        }
 		#endregion
     }
 }

@@ -8,10 +8,8 @@ using System.Threading; // 2025-02-08 - add
 using AppEC = Norrano.EnvironmentControl;
 using AppECCommon = Norrano.EnvironmentControl.Common;
 using AppECLowPinCount = Norrano.EnvironmentControl.LowPinCount;
-using Norrano.Engine;
 using monocled;
 using Norrano.ULightingEffects.Devices;
-using Norrano.ULightingEffects.Devices.MemoryDevices;
 using LedLib2.IT8295;
 using LedLib2.JalmeVik;
 using LedLib2.IT8297;

@@ -2,7 +2,6 @@ using System;
 using System.Management;
 using System.Threading;
 using System.Timers;
-using gvolume;
 
 namespace LedLib2
 {

@@ -5,20 +5,15 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Norrano.ULightingEffects.Devices;
-using Norrano.ULightingEffects.Common.Devices;
 using VGA = Norrano.Monaco.UILED.VGA;
-using LedLib2.IT7236;
 using LedLib2.IT8295;
 using LedLib2.LED_V4;
 using LEDBox = LedLib2.LED_V4.LEDBox;
-using MonoLib;
 using LedUsbDongle;
 using LedLib2.JalmeVik;
-using Norrano.EasyTune.Common;
 using Norrano.EnvironmentControl.LowPinCount;
 using LedLib2.GSKillLedDevice;
 using LedLib2.IT8297;
-using Norrano.Engine.Sensor.Utilities;
 using LedLib2.condition;
 
 namespace LedLib2

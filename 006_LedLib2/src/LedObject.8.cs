@@ -491,57 +491,10 @@ namespace LedLib2
         /// </summary>
         private void ScanPeripherals()
         {
-            bool bRes = true;
-            bool wait_spd_timeout = true;
-            bool bFound = false;
             LogFile.wrLog("[msg_340]: ScanPeripherals() start.", false);
-            List<UleRamModuleInformation> lstRamInfoEx = new List<UleRamModuleInformation>();
             Task.Factory.StartNew(() =>
             {
-                while (true)
-                {
-                    bRes = MotherBoard.MB_CheckHDState(out iHD);
-                    // While the HD state is 4 (busy) on the first pass, the loop spins without
-                    // sleeping. After any non-busy, not-ready pass, wait_spd_timeout is false, so
-                    // a later busy state falls into the one-second sleep branch.
-                    if (iHD == 4 && wait_spd_timeout) // Busy
-                    {
-                        // Busy
-                    }
-                    else if (iHD == 2 && bRes) // Not ready
-                    {
-                        if (bFound)
-                        {
-                            LogFile.wrLog("[msg_307]: ScanPeripherals() iHD == 2, Re-Init HD');");
-                            InitRamLedObj();
-                            // Vendors other than the unknown and In_One_Based devices take the
-                            // same sync path as In_One_Based. Both wait 200 ms, set the SPD
-                            // timeout, and then start the colour sync.
-                            if (ram_led_obj != null && ram_led_obj.Manufacturer != UleMemDeviceVendor.Unknonw_Device && ram_led_obj.Manufacturer != UleMemDeviceVendor.In_One_Based)
-                            {
-                                Thread.Sleep(200);
-                                RAM_SetTimeout((byte)ram_led_obj.slot, wait_for_spd, 15);
-                                ram_led_obj.MemSetColorSync(150, 0);
-                                LogFile.wrLog("[msg_301]: ScanPeripherals() syncing for " + ram_led_obj.GetHashCode());
-                            }
-                            else if (ram_led_obj != null && ram_led_obj.Manufacturer == UleMemDeviceVendor.In_One_Based)
-                            {
-                                Thread.Sleep(200);
-                                RAM_SetTimeout((byte)ram_led_obj.slot, wait_for_spd, 15);
-                                ram_led_obj.MemSetColorSync(150, 0);
-                                LogFile.wrLog("[msg_302]: ScanPeripherals() syncing for " + ram_led_obj.GetHashCode());
-                            }
-                            bFound = false;
-                        }
-                        break;
-                    }
-                    else
-                    {
-                        Thread.Sleep(1000);
-                        wait_spd_timeout = false;
-                        bFound = true;
-                    }
-                }
+                ScanXXXPeriph();
             });
         }
         /// <summary>

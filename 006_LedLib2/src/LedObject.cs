@@ -13,9 +13,6 @@ using System.Drawing;
 
 using Norrano.ULightingEffects.Devices;
 
-using Norrano.EasyTune.Engine;
-using Norrano.GV;
-using Norrano.GV.EngineDefines;
 
 using monocled;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Threading;
 using System.Threading.Tasks;
-using Norrano.ULightingEffects.Effects;
-using Norrano.ULightingEffects.Catalog;
 using Norrano.ULightingEffects.Devices;
 using LedLib2.IT8297;
 using LedLib2.JalmeVik;
@@ -10,11 +8,6 @@ using LedLib2.LedDevsUseIT8232;
 using monocled;
 using System.Management;
 using Norrano.EnvironmentControl.LowPinCount;
-using LedLib2.BetaExtend;
-using Norrano.Engine;
-using Norrano.Engine.EasyTune;
-using Norrano.Engine.EnvironmentControl;
-using RGBLedTest;
 using LedUsbDongle;
 
 namespace LedLib2

@@ -1,5 +1,3 @@
-using MODAPI.Peripherals;
-using MODKyeDeviceLib;
 
 namespace LedLib2.GSKillLedDevice
 {

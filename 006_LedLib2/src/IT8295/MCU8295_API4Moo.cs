@@ -1,6 +1,5 @@
 using System;
 using LedLib2.IT8297;
-using MODKyeDeviceLib;
 
 namespace LedLib2.IT8295
 {

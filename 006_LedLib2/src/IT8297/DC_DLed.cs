@@ -1,4 +1,3 @@
-using LedLib2.HID_Common;
 using System;
 using System.Threading;
 

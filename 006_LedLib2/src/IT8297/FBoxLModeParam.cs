@@ -1,4 +1,3 @@
-using LedLib2.Device;
 using System.Drawing;
 
 namespace LedLib2.IT8297

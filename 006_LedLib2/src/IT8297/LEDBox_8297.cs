@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GVolume.ITE_USB;
 using System.Threading;
 using System.IO;
 using System.Runtime.InteropServices;

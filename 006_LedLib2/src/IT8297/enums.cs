@@ -1,6 +1,3 @@
-using Norrano.ULightingEffects.API.Peripherals;
-using MODAPI.Peripherals;
-using MODKyeDeviceLib;
 using System;
 using System.Runtime.InteropServices;
 
@@ -240,5 +237,19 @@ namespace LedLib2.IT8297
     {
         public int devNum;
         public McuOnDevice device;
+    }
+
+    public enum RW_Flag
+    {
+        Write = 0,
+        Read = 1
+    }
+
+    /// <summary>
+    /// Brightness levels of the IT8297 effects (0..9).
+    /// </summary>
+    public static class LED_LEVEL_8297
+    {
+        public const int LEVEL_MAX = 9;
     }
 }

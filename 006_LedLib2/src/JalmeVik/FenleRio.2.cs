@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GLedLib;
 using Norrano;
 using LedLib2.LED_V4;
 

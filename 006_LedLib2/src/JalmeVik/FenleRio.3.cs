@@ -6,7 +6,7 @@ namespace LedLib2.JalmeVik
     /// <summary>
     /// LED peripherals
     /// </summary>
-    public class FenleRio
+    public partial class FenleRio
     {
         private uint n30_panel_bk_color;
         private GVLED_N30WATER_CFG n30wat_card1_cfg;

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
-using Norrano.Engine;
 using LedLib2.LED_V4;
 using monocled;
 using Norrano.EnvironmentControl;
-using GVCPUTemp;
 using LedLib2;
 
 namespace LedLib2.JalmeVik

@@ -1,5 +1,3 @@
-using Norrano.ULightingEffects.API;
-using Norrano.ULightingEffects.API.Peripherals;
 
 namespace LedLib2.JalmeVik
 {
@@ -123,6 +121,13 @@ namespace LedLib2.JalmeVik
         DEVICE_X_P1200W = 0x4014,
         DEVICE_X_AIOV2H = 0x4015,
         DEVICE_X_AIOV2EX = 0x4016,
+        DEVICE_X_XTC700LC = 0x4017,
+        DEVICE_X_360AIO_EX = 0x4018,
+        DEVICE_X_640AIO = 0x4019,
+        DEVICE_X_640AIO_H = 0x401A,
+        DEVICE_INNER_VGA = 0x1320,
+        DEVICE_VGA_N20_BK = 0x1321,
+        DEVICE_VGA_N20_FAN_BK = 0x1322,
         DEVICE_MB = 0x5001
     }
 

@@ -1,7 +1,4 @@
 using System;
-using Norrano.ULightingEffects.API.Peripherals;
-using MODAPI.Peripherals;
-using MODKyeDeviceLib;
 
 
 namespace LedLib2.LedDevsUseIT8232

@@ -1,4 +1,3 @@
-using LedLib2.LedDev.IT5702V1.AND.EXT;
 
 namespace LedLib2.LedDevsUseIT8295
 {

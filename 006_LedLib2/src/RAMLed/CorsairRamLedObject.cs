@@ -5,8 +5,6 @@ using System.Timers;
 using System.Drawing;
 
 using LedLib2.LED_V4;
-using Norrano.UlightingEffects.Lighting.CorsairRgbDefine;
-using Norrano.UlightingEffects.Lighting;
 
 namespace LedLib2.RAMLed
 {

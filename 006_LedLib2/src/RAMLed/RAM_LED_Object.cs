@@ -3,15 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.ServiceProcess;
-using LedLib2.KingstonRamLedObject;
-using LedLib2.CorsairRamLedObject;
 using LedLib2.AACRamLedObject;
-using LedLib2.ApacerRamLedObject;
-using LedLib2.MicronRamLedObject;
-using LedLib2.PatriotRamLedObject;
-using LedLib2.BallistixRamLedObject;
-using LedLib2.CorsairRamLedObjecV2_7236;
-using LedLib2.GalaxRamLedObject;
 
 namespace LedLib2.RAMLed
 {

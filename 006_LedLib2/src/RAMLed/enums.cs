@@ -1,5 +1,3 @@
-using Norrano.ULightingEffects.API.Peripherals;
-using MODKyeDeviceLib;
 
 namespace LedLib2.RAMLed
 {

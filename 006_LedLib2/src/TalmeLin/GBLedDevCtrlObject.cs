@@ -1,4 +1,3 @@
-using GVolume;
 using System;
 using System.Threading.Tasks;
 using System.Timers;

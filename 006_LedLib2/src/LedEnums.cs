@@ -1,0 +1,563 @@
+// Enums of the LED engine, with the members its callers use.
+namespace LedLib2
+{
+    /// <summary>
+    /// Lighting modes. The numbers 0..11 are the ones the lighting UI sends (its shared-memory
+    /// command pairs a pattern with a cast number); names for one mode share its value.
+    /// </summary>
+    public enum LedMode
+    {
+        RandomMode = 0,
+        LED_MODE_FIREFLY = 0,
+        EM_Random = 0,
+        Off = 1,
+        EM_Off = 1,
+        BreathMode = 2,
+        LED_MODE_BREATH = 2,
+        EM_Breath = 2,
+        FlashMode = 3,
+        LED_MODE_FLASH = 3,
+        EM_Flash = 3,
+        WaveMode = 4,
+        LED_MODE_WAVE = 4,
+        Wave1 = 5,
+        LED_MODE_RAINBOW = 5,
+        BeatMode = 6,
+        LED_MODE_MUSIC = 6,
+        AutoMode = 7,
+        LED_MODE_CYCLE = 7,
+        LED_MODE_COLORMIX = 8,
+        DFlashMode = 9,
+        EM_DFlash = 9,
+        ConditionMode = 10,
+        LED_MODE_DAYTIME = 10,
+        EM_Other = 10,
+        StillMode = 11,
+        LED_MODE_STATIC = 11,
+        MODE_STATIC = 11,
+        EM_Sta = 11,
+        DarkOff = 12,
+        RandomByIT8297 = 13,
+        Wave2 = 14,
+        SWaveMode1 = 15,
+        EM_Rear = 16,
+        EM_DFlashM = 17,
+        EM_Sleep = 18,
+        Unknown = 0xFF
+    }
+
+    /// <summary>
+    /// External LED devices found by the peripheral scan; names for one device share its value.
+    /// </summary>
+    public enum ExtLedDev
+    {
+        None = -1,
+        Apacer_RAM,
+        Ballistix_RAM,
+        Case_AC300LITE,
+        Case_AC300W,
+        Case_AC700G,
+        Case_XC300W,
+        Case_XC700W,
+        CoolerMaster_DEV_MKeys_L,
+        CoolerMaster_DEV_MKeys_L_White,
+        CoolerMaster_DEV_MKeys_M,
+        CoolerMaster_DEV_MKeys_M_White,
+        CoolerMaster_DEV_MKeys_S,
+        CoolerMaster_DEV_MKeys_S_White,
+        CoolerMaster_DEV_MM520,
+        CoolerMaster_DEV_MM530,
+        CoolerMaster_DEV_MMouse_L,
+        CoolerMaster_DEV_MMouse_S,
+        Corsair_RAM,
+        Corsair_RAM_V2,
+        CpuCooler_ATC700,
+        CpuCooler_ATC800,
+        CpuCooler_XTC700,
+        Creative_K08,
+        Creative_M04,
+        DATABYTE,
+        DDR_USE_IT8295,
+        EC_MousePad,
+        Ene_Tech,
+        Ene_Tech_PCIe_SSD,
+        FLEXM,
+        GB_1070IXEB,
+        GB_1080IXEB,
+        GB_208TIXEB,
+        GB_AIO,
+        GB_AIO_NO_LED,
+        GB_AIO_V2,
+        GB_AIO_V2EX,
+        GB_AIO_V2H,
+        GB_FanBox,
+        GB_GamingBox,
+        GB_LedDongle,
+        GB_P1200W,
+        GB_VGACard,
+        GB_VGACard2Fan,
+        GB_VGACard2Fan_2,
+        GB_VGACard2Fan_3,
+        GB_VGACard2Fan_4,
+        GB_VGACard_2,
+        GB_VGACard_3,
+        GB_VGACard_4,
+        GB_VGACard_WO,
+        GB_VGACard_WO_2,
+        GB_VGACard_WO_3,
+        GB_VGACard_WO_4,
+        GSK_KM780,
+        GSK_MX780,
+        Galax_RAM,
+        Headphone_SELTEVIA_H5,
+        Headphone_XH300,
+        JMICRON,
+        KINGSTOM_D5_RAM,
+        KLEVV_MDot2_SSD,
+        Keyboard_SELTEVIA_K1_104K,
+        Keyboard_SELTEVIA_K1_105K,
+        Keyboard_SELTEVIA_K7,
+        Keyboard_SELTEVIA_K7_104K,
+        Keyboard_SELTEVIA_K7_105K,
+        Keyboard_SELTEVIA_K7_106K,
+        Keyboard_SELTEVIA_K7_109K,
+        Keyboard_SELTEVIA_K9,
+        Keyboard_SELTEVIA_K9_104K,
+        Keyboard_SELTEVIA_K9_105K,
+        Keyboard_XK700,
+        Kingston_RAM,
+        LedPad_P7,
+        LiteOn_PCIeSSD,
+        Micron_RAM,
+        Mouse_SELTEVIA_M2,
+        Mouse_SELTEVIA_M3,
+        Mouse_SELTEVIA_M4,
+        Mouse_SELTEVIA_M5,
+        Mouse_XM300,
+        NUVOTON_D5_RAM,
+        Patriot_RAM,
+        Patriot_UH_RAM,
+        SELTEVIA_CurvMonitor_27,
+        SELTEVIA_DDR_USE_IT8295,
+        SELTEVIA_DDR_V2,
+        SELTEVIA_Ene_RAM,
+        SELTEVIA_MDot2_SSD,
+        SELTEVIA_Monitor_25,
+        SELTEVIA_Monitor_32,
+        SELTEVIA_Monitor_Model_0,
+        SELTEVIA_PCIe_SSD,
+        SELTEVIA_RAM_MIXED,
+        SureFire,
+        VCOLOR_RAM,
+        VGA_3RING,
+        VGA_3RING_2,
+        VGA_3RING_3,
+        VGA_3RING_4,
+        VGA_N166,
+        VGA_N166_2,
+        VGA_N166_3,
+        VGA_N166_4,
+        VGA_N208SAORUSX,
+        VGA_N208SAORUSX_2,
+        VGA_N208SAORUSX_3,
+        VGA_N208SAORUSX_4,
+        VGA_N20_FAN,
+        VGA_N20_FAN_2,
+        VGA_N20_FAN_3,
+        VGA_N20_FAN_4,
+        VGA_N20_FAN_NO_BK,
+        VGA_N20_FAN_NO_BK_2,
+        VGA_N20_FAN_NO_BK_3,
+        VGA_N20_FAN_NO_BK_4,
+        VGA_N20_WC,
+        VGA_N20_WC_2,
+        VGA_N20_WC_3,
+        VGA_N20_WC_4,
+        VGA_N20_WO,
+        VGA_N20_WO_2,
+        VGA_N20_WO_3,
+        VGA_N20_WO_4,
+        VGA_N30,
+        VGA_N307_SELTEVIA,
+        VGA_N307_SELTEVIA_2,
+        VGA_N307_SELTEVIA_3,
+        VGA_N307_SELTEVIA_4,
+        VGA_N30_2,
+        VGA_N30_3,
+        VGA_N30_4,
+        VGA_N30_GAMING,
+        VGA_N30_GAMING_2,
+        VGA_N30_GAMING_3,
+        VGA_N30_GAMING_4,
+        VGA_N30_WC,
+        VGA_N30_WC_2,
+        VGA_N30_WC_3,
+        VGA_N30_WC_4,
+        VGA_N30_WO,
+        VGA_N30_WO_2,
+        VGA_N30_WO_3,
+        VGA_N30_WO_4,
+        VGA_NVLINK,
+        VGA_SLI_BRIDGE,
+        WD_AN1500,
+        WD_D50,
+        CPU_spot1,
+        CPU_spot2,
+        CPU_spot3,
+        CPU_spot4,
+        CorB,
+        CoreBIOS,
+        Cory,
+        DEV_HEADERLED1,
+        DEV_HEADERLED2,
+        DEV_HEADERLED3,
+        DEV_HEADERLED4,
+        DEV_MCUHEADER1,
+        DEV_MCUHEADER2,
+        DEV_MCUHEADER3,
+        DEV_MCUHEADER4,
+        DEV_MCUHEADER5,
+        DEV_MCUONBOARD1,
+        DEV_MONITOR1,
+        DEV_MONITOR2,
+        DEV_MONITOR3,
+        DEV_MONITOR4,
+        Keyboard_ALL_RGB,
+        Keyboard_ALL_RGB_R17,
+        Keyboard_ALL_RGB_R20,
+        Keyboard_TKL_RGB,
+        MB,
+        Mouse_RGB,
+        Mouse_RGB_R15_R16,
+        Mouse_RGB_R17,
+        Mouse_RGB_R20,
+        N3070_LED,
+        N30_LED,
+        SYNCX,
+        Sidepot,
+        TRIDENT_Z3,
+        VGA,
+        Viper,
+        WS2805,
+        WS8205,
+        XDG_BOARD,
+        XDG_BOARD_2,
+        XDG_FRONT,
+        XDG_REAR,
+        XDG_REMAIN,
+        XDG_SIDE,
+        XDG_TOP,
+        cRNC,
+        dG,
+        dG2,
+        dG3,
+        dG3Pro,
+        dG3_88,
+        dG4,
+        dG4Pro,
+        dL,
+        dL2,
+        dLR,
+        dPro,
+        dPro2,
+        dPro3,
+        dPro3Pro,
+        dPro4Pro,
+        dPro4_OBSOLETE,
+        eRNC,
+        reAIDA64,
+        sRNC,
+        Unknown = None,
+        NORRANO_KM780 = GSK_KM780,
+        NORRANO_MX780 = GSK_MX780,
+        NORRANO_XC300 = Case_XC300W,
+        NORRANO_XC700 = Case_XC700W,
+        NORRANO_XH300 = Headphone_XH300,
+        NORRANO_XK700 = Keyboard_XK700,
+        NORRANO_XM300 = Mouse_XM300,
+        NORRANO_XTC700 = CpuCooler_XTC700,
+        NORRANO_VGA = GB_VGACard,
+        Corsair_DDR4 = Corsair_RAM,
+        Kingsten_DDR4 = Kingston_RAM,
+        Apacer_DDR4 = Apacer_RAM,
+        Crucial_DDR4 = Ballistix_RAM
+    }
+
+    /// <summary>
+    /// Category of an external LED device; names for one category share its value.
+    /// </summary>
+    public enum ExtLedDevCategory
+    {
+        Case,
+        CpuCooler,
+        ExternalStorage,
+        FanBox,
+        GamingBox,
+        Headphone,
+        Keyboard,
+        LedPad,
+        MDot2SSD,
+        Monitor,
+        Mouse,
+        PCIeSSD,
+        Power,
+        Ram,
+        UsbDongle,
+        VGA_Bridge,
+        VgaCard,
+        VgaCard2Fan,
+        WaterCoolingFan,
+        CateChassis = Case,
+        CateCooler = CpuCooler,
+        CateGpu = VgaCard,
+        CateHeadset = Headphone,
+        CateKb = Keyboard,
+        CateMem = Ram,
+        CateMouse = Mouse
+    }
+
+    /// <summary>
+    /// Boards with mono LED control. NONE..A_AM4_Mono (1..6) drive an RGB strip; IT7236 and the 8 after it reserve two LED indexes.
+    /// </summary>
+    public enum MonocPlatform
+    {
+        NONE,
+        I_Z270_Mono,
+        I_Z370_Mono,
+        I_H370_Mono,
+        I_B360_Mono,
+        I_H310_Mono,
+        A_AM4_Mono,
+        I_B365_Mono,
+        IT7236,
+        I_X470,
+        I_X470_1ST_THTest,
+        I_X470_2ND_ETest,
+        I_X470_2ND_FTest,
+        I_B450_2ND_STest,
+        I_B450_2ND_TTest,
+        I_B365_AERO,
+        A_B450_Mono,
+        I_Z390_Mono,
+        I_Z390_Mono_IT8688,
+        I_Z390_Mono_PCH,
+        I_Z490_Mono,
+        I_Z590_Mono,
+        I_Z590M_MONO,
+        I_Z690_Mono,
+        I_Z690M_MONO,
+        I_Z690U_MONO,
+        I_W580_MONO
+    }
+
+    /// <summary>
+    /// Which controller drives the board LEDs.
+    /// </summary>
+    public enum LED_CTRL_BY
+    {
+        Unknown,
+        IT8297,
+        IT5702,
+        IT8688,
+        CannonLake_PCH,
+        IT8297_RGB_HEADER,
+        IT8297_IO_PORT
+    }
+
+    /// <summary>
+    /// Effect speed; Slow..Fast index the timing tables.
+    /// </summary>
+    public enum LED_SPEED
+    {
+        Slow,
+        Normal,
+        Fast,
+        Unknown
+    }
+
+    /// <summary>
+    /// Mode of the IT8295 LED array.
+    /// </summary>
+    public enum LedArrayMode
+    {
+        Off,
+        Still,
+        Flash,
+        Beat,
+        PatternCycle,
+        PatternCycleFlash,
+        NoChange,
+        UnknownMode
+    }
+
+    /// <summary>
+    /// How an MCU runs its effect.
+    /// </summary>
+    public enum McuActMode
+    {
+        Normal,
+        Beat
+    }
+
+    /// <summary>
+    /// LED MCU found on the mainboard.
+    /// </summary>
+    public enum McuOnMB
+    {
+        Mcu_Unknown,
+        Mcu_NonDetected,
+        Mcu_IT7236,
+        Mcu_IT8295,
+        Mcu_IT8297
+    }
+
+    /// <summary>
+    /// CPU vendor.
+    /// </summary>
+    public enum PLATFORM
+    {
+        Intel,
+        AMD
+    }
+
+    /// <summary>
+    /// Pattern of an advanced-mode area.
+    /// </summary>
+    public enum PatternType
+    {
+        Off,
+        Still,
+        Breath,
+        Flash,
+        DFlash,
+        Auto,
+        MixColor,
+        Scenes,
+        VGA_COLOR_SHIFT,
+        VGA_GRADIENT,
+        VGA_THREE_COLOR_CYCLING,
+        VGA_WAVE
+    }
+
+    /// <summary>
+    /// Scene of a scenes-mode area.
+    /// </summary>
+    public enum SceneType
+    {
+        Off,
+        Still,
+        Breath,
+        Flash,
+        DFlash,
+        Wave,
+        Beat,
+        Meteor,
+        DoubleMeteor,
+        ColorRain,
+        ColorStack,
+        Explode,
+        Shaking,
+        StarSlide,
+        Recover
+    }
+
+    /// <summary>
+    /// Graphics-card LED type.
+    /// </summary>
+    public enum VLED_TYPE
+    {
+        NotSupported
+    }
+
+    /// <summary>
+    /// Graphics-card LED style.
+    /// </summary>
+    public enum VLED_STYLE
+    {
+        Off,
+        Still,
+        Breath,
+        Beat
+    }
+
+    /// <summary>
+    /// Hardware-monitor value a condition mode follows.
+    /// </summary>
+    public enum HWMType
+    {
+        Cpu_Temp,
+        Sys_Temp,
+        Cpu_Fan
+    }
+
+    /// <summary>
+    /// Division mode.
+    /// </summary>
+    public enum DivsMode
+    {
+        DivsModeOff
+    }
+
+    /// <summary>
+    /// LED function of an IT8295 board.
+    /// </summary>
+    public enum LedFunction
+    {
+        LF_MONO_8295,
+        LF_ALED_8295
+    }
+
+    /// <summary>
+    /// Mainboard family as the board driver reports it: Intel from 1, AMD from 101, 0 unknown.
+    /// </summary>
+    public enum MBIdentify
+    {
+        UnknownMB = 0,
+        I_200Ser = 1,
+        I_X299,
+        I_B360,
+        I_Z370,
+        I_H370,
+        I_Z390,
+        I_H310,
+        I_B365,
+        I_X299G,
+        I_C621,
+        I_Z490,
+        I_H470,
+        I_B460,
+        I_H410,
+        I_W480,
+        I_B460_V2,
+        I_H410_V2,
+        I_Z590,
+        I_H570,
+        I_B560,
+        I_H510,
+        I_Z690,
+        I_B660,
+        TUF_Z370_PLUS_GAMING_WIFI,
+        MB_210,
+        A_AM4 = 101,
+        A_AX370,
+        A_X399,
+        A_AX470,
+        A_B450,
+        A_X570,
+        A_B550,
+        A_A520,
+        A_X570S,
+        A_X670,
+        A_B650,
+        A_X599
+    }
+
+    /// <summary>
+    /// Brightness argument of a static peripheral effect: Disable keeps the brightness, ChangeLevel_10 sets level 10.
+    /// </summary>
+    public static class STATIC_ADJUST_ULTIMATE
+    {
+        public const int Disable = 0;
+        public const int ChangeLevel_10 = 10;
+    }
+}
