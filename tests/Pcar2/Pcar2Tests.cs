@@ -10,6 +10,7 @@ using Xunit;
 namespace Tests.Pcar2
 {
     // The test plays the game: the Steam keys (Mono keeps the registry in files) and the shared memory $pcars2$.
+    [Collection("pcars2")]
     public class Pcar2Tests : IDisposable
     {
         const string Key = @"Software\valve\steam\apps\378860";
