@@ -1,6 +1,5 @@
 namespace CalbeVex
 {
-    using LedLib;
     using System;
     using System.Collections.Generic;
     using System.Media;

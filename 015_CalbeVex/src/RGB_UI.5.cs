@@ -442,7 +442,7 @@ namespace CalbeVex
                 VGA_Sel_Color_Click_Fun(0);
                 VGA_Default_Color.IsChecked = false;
                 VGA_Cust_Color.IsChecked = true;
-                Show_VGA_Sel_Color(Show: true, Visibility.Hidden, Visibility.Hidden, Only_Color: true);
+                Show_VGA_Sel_Color(Show: true, Visibility.Hidden, Visibility.Hidden, Show_Color_Grid: true);
             }
             return Is_Default_Color;
         }

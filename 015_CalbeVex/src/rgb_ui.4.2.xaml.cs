@@ -7,6 +7,7 @@ using System.Windows.Input;
 using static CalbeVex.RGBAni;
 using static CalbeVex.CommUI;
 using System.Threading;
+using Gamemode;
 
 namespace CalbeVex
 {
