@@ -9,7 +9,6 @@ using System.Drawing;
 using System.ServiceProcess;
 using System.Threading.Tasks;
 using System.Timers;
-using static LedLib2.LedInterface;
 using static LedLib2.LedObject;
 using Color = System.Drawing.Color;
 

@@ -3,10 +3,6 @@ using Microsoft.Win32;
 using System.Drawing;
 using System.Management;
 using System.Threading;
-using static Norrano.ULighting.PeripheralEventHandlerArgEx;
-using static Norrano.ULighting.PeripheralsLancoolNedLighting;
-using static Device.VR;
-using static XG27AQ;
 
 namespace LedLib2
 {

@@ -24,6 +24,8 @@ using System.Security.Principal;
 using System.ServiceProcess;
 using System.Security;
 
+using GskLDevConntNotifydEventArgs = LedLib2.ZalleRaLedDevice.FenrotorLDevConntNotifydEventArgs;
+
 namespace LedLib2
 {
     public partial class LedObject

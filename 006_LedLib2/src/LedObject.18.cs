@@ -12,7 +12,6 @@ using LedLib2.JalmeVik;
 using LedLib2.GSKillLedDevice;
 using LedLib2.CreativeLedDevice;
 using LedLib2.LedDevsUseIT8295;
-using static System.Net.WebRequestMethods;
 using System.Timers;
 using System.Windows.Interop;
 using System.Net.NetworkInformation;

@@ -5,9 +5,6 @@ using System.Drawing;
 using System.ServiceProcess; // 2025-02-08 - add
 using System.Threading; // 2025-02-08 - add
 
-using AppEC = Norrano.EnvironmentControl;
-using AppECCommon = Norrano.EnvironmentControl.Common;
-using AppECLowPinCount = Norrano.EnvironmentControl.LowPinCount;
 using monocled;
 using Norrano.ULightingEffects.Devices;
 using LedLib2.IT8295;

@@ -17,4 +17,12 @@ namespace LedLib2.GSKillLedDevice
         Breath = 4,
         Cycle = 9,
     }
+
+    /// <summary>
+    /// The KM780/MX780 controller; it is the ZalleRa FENROTOR controller under this name.
+    /// </summary>
+    public class GSKLedDevCtrlObject : ZalleRaLedDevice.FENROTORLedDevCtrlObject
+    {
+        public bool GskDevsConnected() => FenrotorDevsConnected();
+    }
 }

@@ -8,6 +8,8 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.Timers;
 
+using FenrotorDevice = LedLib2.GSKillLedDevice.GskDevice;
+
 namespace LedLib2.ZalleRaLedDevice
 {
     #region functions
