@@ -149,26 +149,6 @@ namespace LedLib2
     };
     #endregion
 
-    #region RGBCalibration
-    /// <summary>
-    /// Per-channel calibration values.
-    /// </summary>
-    public struct RGBCalibration
-    {
-        public byte R;
-        public byte G;
-        public byte B;
-
-        public RGBCalibration(int cal_r, int cal_g, int cal_b)
-        {
-            // The casts keep only the low 8 bits, so 256 becomes 0 and -1 becomes 255. No range
-            // check is made.
-            R = (byte)cal_r;
-            G = (byte)cal_g;
-            B = (byte)cal_b;
-        }
-    };
-    #endregion
     #region LEDTime
     /// <summary>
     /// Four 16-bit timing values whose meaning is set by the code that uses them.
