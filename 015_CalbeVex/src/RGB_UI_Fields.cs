@@ -109,10 +109,10 @@ namespace CalbeVex
             Led_Fun.Reboot_Setting(false, true);
         }
 
-        /// <summary>Called by RGBFusion when Windows ends the session.</summary>
-        public void mReboot_Setting(bool Reboot_Flag, bool Exit_Flag)
+        /// <summary>Called by RGBFusion when Windows ends the session: Off darkens the LEDs, Save stores the settings.</summary>
+        public void mReboot_Setting(bool Off, bool Save)
         {
-            Led_Fun.Reboot_Setting(Reboot_Flag, Exit_Flag);
+            Led_Fun.Reboot_Setting(Off, Save);
         }
 
         /// <summary>Starts RGBFusion again through RunLed, then ends this copy when Kill_Self is set.</summary>
