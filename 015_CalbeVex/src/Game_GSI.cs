@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Threading;
 using System.Web.Script.Serialization;
 using pcar2;
 
@@ -51,8 +50,7 @@ namespace Gamemode
                     Listener = new HttpListener();
                     Listener.Prefixes.Add(CSGO_Uri);
                     Listener.Start();
-                    HttpListener Current = Listener;
-                    new Thread(() => Listen(Current)) { IsBackground = true }.Start();
+                    Listener.BeginGetContext(On_Post, Listener);
                     Status(Game_Sel.CS_GO, "waiting for the game");
                     break;
                 case Game_Sel.Project_C:
@@ -94,26 +92,26 @@ namespace Gamemode
             Status(Game_Sel.Project_C, Event);
         }
 
-        void Listen(HttpListener Current)
+        /// <summary>One post of the game: answered at once, then turned into an effect; the next post is awaited.</summary>
+        void On_Post(IAsyncResult Result)
         {
-            while (Current.IsListening)
+            HttpListener Current = (HttpListener)Result.AsyncState;
+            try
             {
-                try
+                HttpListenerContext Ctx = Current.EndGetContext(Result);
+                Current.BeginGetContext(On_Post, Current);
+                string Body;
+                using (StreamReader Reader = new StreamReader(Ctx.Request.InputStream, Ctx.Request.ContentEncoding))
                 {
-                    HttpListenerContext Ctx = Current.GetContext();
-                    string Body;
-                    using (StreamReader Reader = new StreamReader(Ctx.Request.InputStream, Ctx.Request.ContentEncoding))
-                    {
-                        Body = Reader.ReadToEnd();
-                    }
-                    Ctx.Response.StatusCode = 200;
-                    Ctx.Response.Close();
-                    CSGO_State(Body);
+                    Body = Reader.ReadToEnd();
                 }
-                catch (Exception)
-                {
-                    // Closing the listener ends GetContext with an exception; a bad post is skipped.
-                }
+                Ctx.Response.StatusCode = 200;
+                Ctx.Response.Close();
+                CSGO_State(Body);
+            }
+            catch (Exception)
+            {
+                // Closing the listener ends the wait with an exception; a bad post is skipped.
             }
         }
 
