@@ -231,7 +231,7 @@ namespace CalbeVex
             tmp.Bg_Brush_Linear.GradientStops.Add(new GradientStop(defaultColor, Point * 1));
             tmp.Bg_Brush_Linear.GradientStops.Add(new GradientStop(Int_To_Color(0xff505050), Point * 2));
             tmp.Sel_Item.Content = Get_Pattern_Desp("Pattern_Breath");
-            tmp.But_Args = CommUI.Get_Color_Sceenes_class_From_Brush(tmp.Bg_Brush_Linear);
+            tmp.But_Args = CommUI.Get_Color_Sceenes_class_From_Brush(tmp.Bg_Brush_Linear, 0, Default_Duration, 0);
             Pattern_Items.Add(tmp);
 
             tmp = new Pattern_Comb_Item();
