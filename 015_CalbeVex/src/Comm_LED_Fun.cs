@@ -287,12 +287,12 @@ namespace CalbeVex
                 LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
         }
 
-        /// <summary>Sends Speed (0) or Brightness (1) to the devices, then raises ApplyEZ_Success.</summary>
+        /// <summary>Sends Speed (Set_Ctrl.Speed, 1) or Brightness (Set_Ctrl.Bri, 0) to the devices, then raises ApplyEZ_Success.</summary>
         public void Set_Current_SP_Bri(int Sel)
         {
             Run(() =>
             {
-                if (Sel == 0)
+                if (Sel == (int)Set_Ctrl.Speed)
                     LedObj.SetSpeed(Speed);
                 else
                     LedObj.SetLedBrightness(Brightness);

@@ -53,6 +53,12 @@ namespace CalbeVex
         LEGO_8b = 611
     }
 
+    /// <summary>What Comm_LED_Fun.Set_Current_SP_Bri sends (the lighting window passes 1 for speed, 0 for brightness).</summary>
+    public enum Set_Ctrl
+    {
+        Bri = 0, Speed = 1
+    }
+
     /// <summary>A calibration zone button of the board picture: its name, label and zone number.</summary>
     public class Calibration_info_class
     {
