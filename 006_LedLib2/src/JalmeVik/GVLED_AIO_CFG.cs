@@ -8,6 +8,7 @@ namespace LedLib2.JalmeVik
         public int nBright ;
         public int nClrIndex;
         public int nGlobalClr;
+        public int nArea;
         public uint lGlobalClr;
         public uint lFrontClr;
         public uint lSideClr;
@@ -28,6 +29,7 @@ namespace LedLib2.JalmeVik
             nBright = bri;
             nClrIndex = cololr_idx;
             nGlobalClr = glob_flag;
+            nArea = 0;
             lGlobalClr = glob_color;
             lFrontClr  = front_color;
             lSideClr   = side_color;
