@@ -466,7 +466,8 @@ namespace LedLib2
     /// </summary>
     public enum VLED_TYPE
     {
-        NotSupported
+        NotSupported,
+        RGB
     }
 
     /// <summary>
