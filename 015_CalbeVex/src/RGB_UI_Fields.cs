@@ -33,9 +33,6 @@ namespace CalbeVex
     /// <summary>The colour F_Color_8 ("auto", music) stores as the easy colour: FromRgb(2, 2, 2).</summary>
     public enum Color_List : uint { Auto_Sel = 0xFF020202 }
 
-    /// <summary>Set_Current_SP_Bri selector, the same numbers as the sliders' Uids.</summary>
-    public enum Set_Ctrl { Speed = 0, Bri = 1 }
-
     /// <summary>
     /// Pattern types of the areas, as CommUI.PatternType_* numbers (Pattern_info.Type is an int, so
     /// these are int constants).
