@@ -20,9 +20,15 @@ namespace CalbeVex
 
     /// <summary>
     /// Device categories of the advanced device list (Device_But_Class.Item_Number, taken from
-    /// (int)Ext_Led_Array[x].extLDevCate); 16 (AIO) and 17 (power panel) are matched as raw numbers.
+    /// (int)extLDevCate): the device type numbers of Sdk.DeviceIndex, which the device button
+    /// converter reads from the same Tag and where 16 (ALLINON) and 17 (Power) are the raw cases.
+    /// Keyboard is the mice (M4/M5) and Keyboard2 the keyboards.
     /// </summary>
-    public enum LanguageIndex { Fan_Box = 0, Vga = 1, Monitor = 2, Keyboard = 3, Keyboard2 = 4, mousepad = 5, DDR = 6, Game = 7 }
+    public enum LanguageIndex
+    {
+        Vga = Sdk.DeviceIndex.VGA, DDR = Sdk.DeviceIndex.DRAM, Keyboard2 = Sdk.DeviceIndex.Keyboard, Keyboard = Sdk.DeviceIndex.Mouse,
+        mousepad = Sdk.DeviceIndex.Pad, Monitor = Sdk.DeviceIndex.Monitor, Fan_Box = Sdk.DeviceIndex.Fanbox, Game = Sdk.DeviceIndex.GB
+    }
 
     /// <summary>Set_DeviceButton_Color cases: advanced mode paints the preview with Hi_Color.</summary>
     public enum DevType { Wtire_Register = 2 }
