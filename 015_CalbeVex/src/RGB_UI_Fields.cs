@@ -249,12 +249,12 @@ namespace CalbeVex
         private void Set_Adv_GameBox_Layout() { Set_Zone_Layout(10, "Area10_"); }
 
         /// <summary>
-        /// Shows the keyboard options of the first selected area: colour count, direction (with the
-        /// customized angle when Sel is 1), trigger, end and time.
+        /// Shows the keyboard options of the first selected area (the first area when none is):
+        /// colour count, direction (with the customized angle when Sel is 1), trigger, end and time.
         /// </summary>
         private void Set_KB_Args(int Sel)
         {
-            VGA_Area_Class Sel_Area = VGA3FAN.Area_List.Find(x => x.Selected);
+            VGA_Area_Class Sel_Area = VGA3FAN.Area_List.Find(x => x.Selected) ?? VGA3FAN.Area_List.Find(x => true);
             if (Sel_Area == null)
             {
                 return;
