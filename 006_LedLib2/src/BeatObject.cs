@@ -108,7 +108,7 @@ namespace LedLib2
 				MMDeviceEnumerator dc = new MMDeviceEnumerator();
 
 				//defalut audio in
-				device = dc.GetDefaultAudioEndpoint(DataFlow.In, Role.Multimedia);
+				device = dc.GetDefaultAudioEndpoint(DataFlow.Capture, Role.Multimedia);
 				if (device != null)
 				{
 					//取得0-1000的相對數值

@@ -492,14 +492,6 @@ namespace LedLib2
     }
 
     /// <summary>
-    /// Division mode.
-    /// </summary>
-    public enum DivsMode
-    {
-        DivsModeOff
-    }
-
-    /// <summary>
     /// LED function of an IT8295 board.
     /// </summary>
     public enum LedFunction

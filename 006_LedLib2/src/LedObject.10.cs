@@ -133,12 +133,12 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
+                                SyncGskLDev(LMode, 0);
                                 // CoolerMaster gets the current division colour as ARGB, for
                                 // example opaque red 0xFFFF0000, so its static colour matches the
                                 // board.
                                 SyncCoolerMasterLDev(LMode, (uint)EasyState.DivColor.ToArgb());
-                                SyncCreativeLDev(LMode);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             // The mode is written to every MCU in a first pass and reloaded in a
@@ -184,8 +184,8 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
-                                SyncCreativeLDev(LMode);
+                                SyncGskLDev(LMode, 0);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             foreach (MCU m in lstMcu)
@@ -273,7 +273,7 @@ namespace LedLib2
                         {
                             gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.COLOR_CYCLE);
                         }
-                        Task.Factory.StartNew(() => { SyncGskLDev(LMode); SyncCoolerMasterLDev(LMode, 0); });
+                        Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
 
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                         // Each MCU is stopped, filled with red, set to still and reloaded. This
@@ -493,9 +493,9 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
+                                SyncGskLDev(LMode, 0);
                                 SyncCoolerMasterLDev(LMode, 0);
-                                SyncCreativeLDev(LMode);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             if (pcie_md2_card_ldev_obj != null)
@@ -520,8 +520,8 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
-                                SyncCreativeLDev(LMode);
+                                SyncGskLDev(LMode, 0);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             if (pcie_md2_card_ldev_obj != null)
@@ -558,7 +558,7 @@ namespace LedLib2
                             {
                                 gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.COLOR_CYCLE);
                             }
-                            Task.Factory.StartNew(() => { SyncGskLDev(LMode); SyncCoolerMasterLDev(LMode, 0); });
+                            Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
@@ -665,7 +665,7 @@ namespace LedLib2
                         }
                         Task.Factory.StartNew(() => 
                         {
-                            SyncGskLDev(LMode);
+                            SyncGskLDev(LMode, 0);
                         });
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                         mncLedObj.SetMonoLedMode((int)LMode);                        
@@ -676,12 +676,12 @@ namespace LedLib2
                         if (bSyncVGA) Task.Factory.StartNew(() => { uRes = vgaObj.SetVLedMode(-1, VLED_STYLE.Breath, it8295_sp + 1); vgaObj.ApplySetting(); });
                         Task.Factory.StartNew(() => 
                         {
-                            SyncGskLDev(LMode);
+                            SyncGskLDev(LMode, 0);
                         });
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
-                        // SyncGBLDev(2) passes 2 as the breath setting for the GB LED devices; it
+                        // SyncGBLDev(2, ...) passes 2 as the breath setting for the GB LED devices; it
                         // runs on this thread, after the worker tasks have been started.
-                        SyncGBLDev(2);
+                        SyncGBLDev(2, -1, -1, 0);
                         mncLedObj.SetMonoLedMode((int)LMode);
                         break;
                     case LedMode.BeatMode:

@@ -75,7 +75,7 @@ namespace LedLib2
 
                     if (fanboxObj != null && !bSmartFanInUse)
                     {
-                        fanboxObj.SetLedEffect(LMode_8297.Static, setting.lColor);
+                        fanboxObj.SetLedEffect(LMode_8297.Static, setting.lColor, 0, setting.Brightness);
                     }
 
                     if (ram_led_obj != null && (ram_led_obj.bCtrl_By_IT8295 || ram_led_obj.IsRealTimeControl))
@@ -99,12 +99,12 @@ namespace LedLib2
 
                     if ((pdmDisk != null) && (pdmDisk.IsSupported == true))
                     {
-                        pdmDisk.SetLEDEffect2(1, setting.lColor, 0, setting.Brightness);
+                        pdmDisk.SetLEDEffect2(1, setting.lColor, 0, setting.Brightness, true);
                     }
 
                     if ((pdmLedDevs != null) && (pdmLedDevs.IsSupported == true))
                     {
-                        pdmLedDevs.SetLEDEffect2(1, setting.lColor, 0, setting.Brightness);
+                        pdmLedDevs.SetLEDEffect2(1, setting.lColor, 0, setting.Brightness, true);
                     }
 
                     if (monitor_led_obj != null && monitor_led_obj.DevicesCount > 0)
@@ -114,7 +114,7 @@ namespace LedLib2
 
                     if (gb_usb_dongle != null)
                     {
-                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, setting.lColor, 0, setting.Brightness);
+                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, setting.lColor, 0, setting.Brightness, -1, true);
                     }
 
                     SyncCoolerMasterLDev(LedMode.StillMode, (UInt32)setting.lColor);
@@ -155,7 +155,7 @@ namespace LedLib2
 
                     if (fanboxObj != null && !bSmartFanInUse)
                     {
-                        fanboxObj.SetLedEffect(LMode_8297.Static, 0);
+                        fanboxObj.SetLedEffect(LMode_8297.Static, 0, 0, setting.Brightness);
                     }
 
                     if (ram_led_obj != null && (ram_led_obj.bCtrl_By_IT8295 || ram_led_obj.IsRealTimeControl))
@@ -177,12 +177,12 @@ namespace LedLib2
 
                     if ((pdmDisk != null) && (pdmDisk.IsSupported == true))
                     {
-                        pdmDisk.SetLEDEffect2(1, 0, 0, setting.Brightness);
+                        pdmDisk.SetLEDEffect2(1, 0, 0, setting.Brightness, true);
                     }
 
                     if ((pdmLedDevs != null) && (pdmLedDevs.IsSupported == true))
                     {
-                        pdmLedDevs.SetLEDEffect2(1, 0, 0, setting.Brightness);
+                        pdmLedDevs.SetLEDEffect2(1, 0, 0, setting.Brightness, true);
                     }
 
                     if (monitor_led_obj != null && monitor_led_obj.DevicesCount > 0)
@@ -192,7 +192,7 @@ namespace LedLib2
 
                     if (gb_usb_dongle != null)
                     {
-                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, 0, 0, setting.Brightness);
+                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, 0, 0, setting.Brightness, -1, true);
                     }
 
                     SyncCoolerMasterLDev(LedMode.StillMode, 0);
@@ -282,44 +282,44 @@ namespace LedLib2
 
                 if (ram_led_obj != null && (ram_led_obj.bCtrl_By_IT8295 || ram_led_obj.IsRealTimeControl))
                 {
-                    ram_led_obj.Software_Control(1, iColor);
+                    ram_led_obj.Software_Control(1, iColor, 0, 9);
                 }
 
                 if (aor_md2_obj.DevicesCount > 0)
                 {
-                    aor_md2_obj.SetLedEffect(IT8232_LedMode.Static, iColor);
+                    aor_md2_obj.SetLedEffect(IT8232_LedMode.Static, iColor, 0, 9);
                 }
 
                 if (aor_pcie_ssd != null && aor_pcie_ssd.bDevExist)
                 {
                     Write_NCT5945(0x2, bI2cReady);
-                    aor_pcie_ssd.SetLedEffect(IT8232_LedMode.Static, iColor);
+                    aor_pcie_ssd.SetLedEffect(IT8232_LedMode.Static, iColor, 0, 9);
                     Write_NCT5945(NCT5945_DEFAULT_VAL, bI2cReady);
                 }
 
                 if ((pdmDisk != null) && (pdmDisk.IsSupported == true))
                 {
-                    pdmDisk.SetLEDEffect2(1, iColor);
+                    pdmDisk.SetLEDEffect2(1, iColor, 0, 9, true);
                 }
 
                 if ((pdmLedDevs != null) && (pdmLedDevs.IsSupported == true))
                 {
-                    pdmLedDevs.SetLEDEffect2(1, iColor);
+                    pdmLedDevs.SetLEDEffect2(1, iColor, 0, 9, true);
                 }
 
                 if (fanboxObj != null && !bSmartFanInUse)
                 {
-                    fanboxObj.SetLedEffect(LMode_8297.Static, iColor);
+                    fanboxObj.SetLedEffect(LMode_8297.Static, iColor, 0, 9);
                 }
 
                 if (monitor_led_obj != null && monitor_led_obj.DevicesCount > 0)
                 {
-                    monitor_led_obj.SetLedEffect(LMode_8297.Static, iColor);
+                    monitor_led_obj.SetLedEffect(LMode_8297.Static, iColor, 0, 9);
                 }
 
                 if (gb_usb_dongle != null)
                 {
-                    gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, iColor);
+                    gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, iColor, 0, 9, -1, true);
                 }
 
                 SyncCoolerMasterLDev(LedMode.StillMode, (UInt32)iColor);
@@ -328,7 +328,7 @@ namespace LedLib2
                 {
                     if (iSpecial == 0)
                     {
-                        coll97.SetLedEffect(LMode_8297.Static, iColor);
+                        coll97.SetLedEffect(LMode_8297.Static, iColor, 0, 9);
                     }
                     else
                     {

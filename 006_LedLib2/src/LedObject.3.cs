@@ -577,7 +577,7 @@ namespace LedLib2
                             // The fan box is only driven when uConnected is 0.
                             if ((fanboxObj != null) && (fanboxObj.uConnected == 0))
                             {
-                                fanboxObj.TurnOffLed(-1, sendAp: true); // 2023-05-06
+                                fanboxObj.TurnOffLed(-1, bApplyNow: true); // 2023-05-06
                             }
                             if ((monitor_led_obj != null) && (monitor_led_obj.DevicesCount > 0)) // 2021-09-13
                             {
@@ -971,7 +971,7 @@ namespace LedLib2
                     }
                     if (gb_usb_dongle != null) // 2022-10-05
                     {
-                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Still,
+                        gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static,
                             (int)_LedColor, -1, _iBrightness, -1, true);
                     }
                     SyncGskLDev(LedMode.StillMode, 0, false); // 2020-05-20

@@ -920,7 +920,7 @@ namespace LedLib2
             {
                 if (gb_led_periphs != null)
                 {
-                    gb_led_periphs.SetPphsEffect(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.STATIC, 0, -1);
+                    gb_led_periphs.SetPphsEffect(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.STATIC, 0, -1, 9);
                 }
             });
 

@@ -911,7 +911,7 @@ namespace LedLib2
                     // The unsigned cast turns the range check into one comparison: platform values
                     // 1 to 6 pass, and 0 wraps to a large number and fails; the strip is written
                     // only when its mode is not off.
-                    if (((uint)(platform - 1) <= 5u || platform == MonocPlatform.I_B365_Mono) && EasyState.DivMode != DivsMode.DivsModeOff)
+                    if (((uint)(platform - 1) <= 5u || platform == MonocPlatform.I_B365_Mono) && EasyState.DivMode != LedMode.Off)
                     {
                         SetRGBStrip(c.R, c.G, c.B);
                     }

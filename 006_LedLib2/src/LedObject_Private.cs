@@ -1176,7 +1176,7 @@ namespace LedLib2
                     else
                     {
                         MCU mcu = lstMcu[iKind];
-                        mcu.FillDivsColorTable(iRdm % 2, bc);
+                        mcu.FillDivsColorTable(iRdm % 2, bc, 0);
                         // The division shows its colour for 200 ms before it is switched dark
                         // again.
                         Thread.Sleep(200);

@@ -168,7 +168,7 @@ namespace LedLib2
 
                                         if ((gb_usb_dongle != null))
                                         {
-                                            gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, 0, 0, 9);
+                                            gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, 0, 0, 9, -1, true);
                                         }
 
                                         // "Off" is sent to the controller as static colour 0 with
@@ -202,7 +202,7 @@ namespace LedLib2
 
                                                 if (gb_usb_dongle != null)
                                                 {
-                                                    gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, _LedColor, -1, _iBrightness);
+                                                    gb_usb_dongle.SetLedEffect(LedUsbDongleMode_8297.Static, _LedColor, -1, _iBrightness, -1, true);
                                                 }
 
                                                 this.SyncGskLDev(_LMode, (uint)_LedColor, true);
@@ -268,7 +268,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(2, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stBreath1 = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness);
+                                        LED_SETTING stBreath1 = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
 
                                         // The breathing, flashing and colour-cycle effects run on
                                         // background threads, so they do not keep the process
@@ -287,7 +287,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(3, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness);
+                                        LED_SETTING stFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
 
                                         this.FlashThd = new Thread(this.flash_thread);
                                         this.FlashThd.IsBackground = true;
@@ -305,7 +305,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(4, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stDFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness);
+                                        LED_SETTING stDFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
 
                                         this.FlashThd = new Thread(this.flash_thread);
                                         this.FlashThd.IsBackground = true;
@@ -320,7 +320,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(5, _LedColor, _iSpeed_Lv, _iBrightness, true, true);
                                         }
 
-                                        LED_SETTING stRGB = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness);
+                                        LED_SETTING stRGB = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
 
                                         this.CCycleThd = new Thread(this.color_cycle_thread);
                                         this.CCycleThd.IsBackground = true;

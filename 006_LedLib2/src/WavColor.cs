@@ -25,7 +25,7 @@ namespace LedLib2
 
         public byte [] GetColor()
         {
-            myColorObj myC = new myColorObj(ColorGradientObject.GetColor(Sel_CGObj, index));
+            myColorObj myC = new myColorObj(ColorGradientObject.GetColor(Sel_CGObj, index), new RGBCalibration(0, 1, 2));
             byte [] ret_tmp = myC.GetArray();
 
             // Wraps to step 0, not start_idx, so once past the end the cycle runs through every

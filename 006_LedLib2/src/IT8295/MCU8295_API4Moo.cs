@@ -54,6 +54,7 @@ namespace LedLib2.IT8295
         DFlashUseBeatMode = 102,//for test
         Off = 103,//for test
         FlashBySw = 104,//for test
-        DFlashBySw = 105//for test
+        DFlashBySw = 105,//for test
+        oWave = Wave//the wave mode byte that AllWave sends
     }
 }

@@ -53,9 +53,9 @@ namespace LedLib2.IT8297
             return ForAll(m => m.SetLedEffect(mode, iColor, speed_Lv, Brightness_Lv, Divisions, bApplyNow));
         }
 
-        public uint SetLedEffectEx(LMode_8297 mode, int iColor, int speed_Lv, int Brightness_Lv, uint action_zone, bool bApplyNow = false)
+        public uint SetLedEffectEx(LMode_8297 mode, int iColor, int speed_Lv, int Brightness_Lv, int action_zone, bool bApplyNow = false)
         {
-            return ForAll(m => m.SetLedEffectEx(mode, iColor, speed_Lv, Brightness_Lv, action_zone, bApplyNow));
+            return ForAll(m => m.SetLedEffectEx(mode, iColor, speed_Lv, Brightness_Lv, (uint)action_zone, bApplyNow));
         }
 
         public uint AdvancedSetMode2(int iDivision, LMode_8297 mode, uint uColor, bool _bApply)
@@ -73,9 +73,15 @@ namespace LedLib2.IT8297
             return ForAll(m => m.SaveSetting());
         }
 
-        public void ClearParameter(int from = 0)
+        /// <summary>
+        /// Clears the stored parameters of MCU iMcu (-1 every MCU) from block "from" on.
+        /// </summary>
+        public void ClearParameter(int from = 0, int iMcu = -1)
         {
-            foreach (MCU_8297 mcu in lstM97) mcu.ClearIT8297Parameter(from);
+            for (int i = 0; i < lstM97.Count; i++)
+            {
+                if (iMcu == -1 || iMcu == i) lstM97[i].ClearIT8297Parameter(from);
+            }
         }
 
         public uint Run_Random(int iDivs, Color _c, int SpecialNum = 0)

@@ -75,8 +75,8 @@ namespace LedLib2.IT8297
         private LEDBox_IT8297_Info it8297_info;
         private DataFormat_8297 setting_data;
         private System.Reflection.Assembly _assembly;
-        private ModeParam paramStrip0 = null;
-        private ModeParam paramStrip1 = null;
+        private ModeParam paramStrip0 = new ModeParam();
+        private ModeParam paramStrip1 = new ModeParam();
         private RGBCalibration Cal_For_RGBStrip;
         private RGBCalibration Cal_For_DStrip0;
         private RGBCalibration Cal_For_DStrip1;

@@ -113,6 +113,10 @@ namespace LedLib2.IT8297
         SysPattern2,
         SysPattern1_MCU1,
         SysPattern2_MCU1,
+        /// <summary>
+        /// Last of the strip scenes that start with SWave.
+        /// </summary>
+        SWave_R = DoubleMeteor,
     }
 
     public enum SeletStrip

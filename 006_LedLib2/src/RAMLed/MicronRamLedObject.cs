@@ -161,7 +161,7 @@ namespace LedLib2.RAMLed
                     break;
 
                 case RAM_LedMode.Cycle:
-                    iRealPattn = (int)MicronLedMode.Jump;
+                    iRealPattn = (int)MicronLedMode.Cycle;
                     LogFile.wrLog("Set Micron module to Cycle mode");
                     break;
 

@@ -154,4 +154,12 @@ namespace LedLib2.RAMLed
         Unspecified = 0xFF
     }
     
+
+    /// <summary>
+    /// Status of the SMBus calls.
+    /// </summary>
+    internal static class C_EAPI
+    {
+        public const uint ERROR_SUCCESS = 0;
+    }
 }
