@@ -33,5 +33,23 @@ namespace LedLib2
                 destinationInfo.Add(new UleRamModuleInformation(sourceInfo[i].mManufacture, sourceInfo[i].mPartNumber));
             }
         }
+
+        /// <summary>
+        /// The same MCU under 005's name; one 005 has no name for is Mcu_Unknown.
+        /// </summary>
+        public static UleMcuTypes To(McuOnMB mcu)
+        {
+            UleMcuTypes ule;
+            return System.Enum.TryParse(mcu.ToString(), out ule) ? ule : UleMcuTypes.Mcu_Unknown;
+        }
+
+        /// <summary>
+        /// The same board family under 005's name; one 005 has no name for is Unknown.
+        /// </summary>
+        public static UleMBIdentifyNumber To(MBIdentify mb)
+        {
+            UleMBIdentifyNumber ule;
+            return System.Enum.TryParse(mb.ToString(), out ule) ? ule : UleMBIdentifyNumber.Unknown;
+        }
     }
 }

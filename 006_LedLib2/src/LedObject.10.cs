@@ -501,7 +501,7 @@ namespace LedLib2
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -527,7 +527,7 @@ namespace LedLib2
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Pulse);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Pulse, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -563,7 +563,7 @@ namespace LedLib2
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.ColorCycle);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.ColorCycle, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -584,7 +584,7 @@ namespace LedLib2
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Flash);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Flash, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -604,7 +604,7 @@ namespace LedLib2
                         if (pcie_md2_card_ldev_obj != null)
                         {
                             if (pcie_md2_card_ldev_obj.bCanControl)
-                                uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static);
+                                uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static, -1, -1, -1, -1, -1, true);
                         }
                         break;
                     // Random only sets the flags here; the 8295 mode is not changed.

@@ -293,7 +293,7 @@ namespace LedLib2
             GVLED_VCFG_N20 gvled_vcfg_obj = new GVLED_VCFG_N20(7, 2, 100, 0, 1, 0, 0, 0, 0);
             if (gb_led_periphs != null)
                 gb_led_periphs.SetPphsEffect(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.STATIC, 0x000000, -1, 9, false, 1);
-            InvkGvLedApi.GvVGAN20LedSet((int)gb_led_periphs.GraphicsType, gvled_vcfg_obj);
+            JalmeVik.InvkGvLedApi.GvVGAN20LedSet((int)gb_led_periphs.GraphicsType, gvled_vcfg_obj);
           });
           break;
         case 1:
@@ -302,7 +302,7 @@ namespace LedLib2
             GVLED_VCFG_N20 gvled_vcfg_obj = new GVLED_VCFG_N20(5, 2, 100, 0, 1, 0xFFFF42FF, 0, 0, 0);
             if (gb_led_periphs != null)
                 gb_led_periphs.SetPphsEffect(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.STATIC, 0x000000, -1, 9, false, 1);
-            InvkGvLedApi.GvVGAN20LedSet((int)gb_led_periphs.GraphicsType, gvled_vcfg_obj);
+            JalmeVik.InvkGvLedApi.GvVGAN20LedSet((int)gb_led_periphs.GraphicsType, gvled_vcfg_obj);
           });
           break;
       }

@@ -3,6 +3,7 @@ using Microsoft.Win32;
 using System.Drawing;
 using System.Management;
 using System.Threading;
+using Norrano.ULightingEffects.Devices;
 
 namespace LedLib2
 {

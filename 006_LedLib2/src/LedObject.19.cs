@@ -108,7 +108,7 @@ namespace LedLib2
                                 LogFile.wrLog("[msg_320]: Initial ram_led_obj start. spd_dump.xml path = " + spddumpXml);
                                 ram_led_obj = new PeripheralDeviceManagement();
                                 LedConverter.To(condiObj.lstRaModu, ref lstRamInfoEx);
-                                ram_led_obj.RAM_LED_Object(CurrentPath, spddumpXml, lstRamInfoEx, mcu, uIT8295_FwVer, MB_Id, bIsX299_SKX);
+                                ram_led_obj.RAM_LED_Object(CurrentPath, spddumpXml, lstRamInfoEx, LedConverter.To(mcu), uIT8295_FwVer, LedConverter.To(MB_Id), bIsX299_SKX);
                                 if (ram_led_obj.IsSupported)
                                 {
                                     DDR_Manufacturer = ram_led_obj.szManufacturer;

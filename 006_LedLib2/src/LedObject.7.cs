@@ -68,7 +68,7 @@ namespace LedLib2
 				// 20 indices.
 				int ramLedCount = 1;
 				bool ramSupported = true;
-				switch (this.ram_led_obj.Manufacturer)
+				switch ((LedLib2.RAMLed.RAM_Manufacturer)this.ram_led_obj.Manufacturer)
 				{
 				case LedLib2.RAMLed.RAM_Manufacturer.Kingston:
 					this.lstExtLedDev.Add(new ExtLedDevInfo(ledIdx, this.divis_for_random, ExtLedDev.Kingston_RAM, ExtLedDevCategory.Ram));

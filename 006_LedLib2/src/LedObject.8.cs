@@ -468,7 +468,7 @@ namespace LedLib2
                 // The SPD list is converted to the device library's module type before the RAM
                 // object is built from it.
                 LedConverter.To(lstInfo, ref lstRamInfoEx);
-                ram_led_obj.RAM_LED_Object(CurrentPath, spddumpXml, lstRamInfoEx, _emMcu, uIT8295_FwVer, MB_Id, bIsX299_SKX);
+                ram_led_obj.RAM_LED_Object(CurrentPath, spddumpXml, lstRamInfoEx, LedConverter.To(_emMcu), uIT8295_FwVer, LedConverter.To(MB_Id), bIsX299_SKX);
                 if (ram_led_obj.IsSupported)
                 {
                     DDR_Manufacturer = ram_led_obj.szManufacturer;

@@ -5,6 +5,10 @@ using System.Drawing;
 using LedLib2.IT8295;
 using LedLib2.LED_V4;
 
+using Norrano.ULightingEffects.Devices;
+using Peripheral_Device = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Device;
+using Peripheral_Manufacturer = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Manufacturer;
+
 namespace LedLib2
 {
     public class Peripherals_UseIT8295

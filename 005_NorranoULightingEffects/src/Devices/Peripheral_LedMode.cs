@@ -20,6 +20,13 @@ namespace Norrano.ULightingEffects.Devices
         Meteor_Mono     = 0x66,
         Ripple_Mono     = 0x67,
         Breath_Wave_V2  = 0x68,
+        // Firmware 19 and later: the mono and cycling forms the controller runs itself.
+        Breath_Mono     = 0x69,
+        Meteor_CyclingMono = 0x6A,
+        Ripple_Cycling  = 0x6B,
+
+        Off             = Null,
+        Default         = 0xFF,
                 
         /// <summary>
         /// Sentinel asking the controller to keep its running effect, used when only brightness

@@ -1,4 +1,8 @@
 
+using Norrano.ULightingEffects.Devices;
+using Peripheral_Device = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Device;
+using Peripheral_Manufacturer = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Manufacturer;
+
 namespace LedLib2.LedDevsUseIT8295
 {
     /// <summary>

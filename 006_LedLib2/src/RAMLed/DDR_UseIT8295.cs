@@ -6,6 +6,10 @@ using System.Xml;
 using Microsoft.Win32;
 using System.Management;
 
+using Norrano.ULightingEffects.Devices;
+using Peripheral_Device = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Device;
+using Peripheral_Manufacturer = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Manufacturer;
+
 namespace LedLib2.RAMLed
 {
     /// <summary>

@@ -322,8 +322,8 @@ namespace LedLib2.RAMLed
                     switch (it8295_mode)
                     {
                         case IT8295.LMode_8295.Pulse:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.PluseTiming[speed, 0];
-                            s_item.wTime_base1 = (UInt16)IT8295.LEDTiming.PluseTiming[speed, 1];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.PluseTiming[speed, 0];
+                            s_item.wTime_base1 = (UInt16)LEDTiming.PluseTiming[speed, 1];
                             s_item.MaxBrightness = 100;
                             if (!tgRamLedSyncTimer.Enabled)
                             {
@@ -331,7 +331,7 @@ namespace LedLib2.RAMLed
                             }
                             break;
                         case IT8295.LMode_8295.Cycle:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.CycleTiming[speed];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.CycleTiming[speed];
                             s_item.MaxBrightness = 100;
                             s_item.CtrlVal0 = 7;
                             s_item.CtrlVal1 = 0;//flow效果: 0为正常速度, 1为反向
@@ -342,9 +342,9 @@ namespace LedLib2.RAMLed
                             break;
                         case IT8295.LMode_8295.Flash:
                         case IT8295.LMode_8295.DFlash:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 0];
-                            s_item.wTime_base1 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 1];
-                            s_item.wTime_base2 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 2];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.FlashTiming[speed, 0];
+                            s_item.wTime_base1 = (UInt16)LEDTiming.FlashTiming[speed, 1];
+                            s_item.wTime_base2 = (UInt16)LEDTiming.FlashTiming[speed, 2];
                             // bright_level2 can hold 3, 5, 7 or 9 (IT7236) or 0 to 9 (IT8295);
                             // anything 10 or above is clamped to the last brightness table entry.
                             if (bright_level2 < 10)
@@ -497,20 +497,20 @@ namespace LedLib2.RAMLed
                     switch (RunningMode2)
                     {
                         case IT8295.LMode_8295.Pulse:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.PluseTiming[speed, 0];
-                            s_item.wTime_base1 = (UInt16)IT8295.LEDTiming.PluseTiming[speed, 1];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.PluseTiming[speed, 0];
+                            s_item.wTime_base1 = (UInt16)LEDTiming.PluseTiming[speed, 1];
                             break;
                         case IT8295.LMode_8295.Flash:
                         case IT8295.LMode_8295.DFlash:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 0];
-                            s_item.wTime_base1 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 1];
-                            s_item.wTime_base2 = (UInt16)IT8295.LEDTiming.FlashTiming[speed, 2];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.FlashTiming[speed, 0];
+                            s_item.wTime_base1 = (UInt16)LEDTiming.FlashTiming[speed, 1];
+                            s_item.wTime_base2 = (UInt16)LEDTiming.FlashTiming[speed, 2];
                             break;
                         case IT8295.LMode_8295.Cycle:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.CycleTiming[speed];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.CycleTiming[speed];
                             break;
                         case IT8295.LMode_8295.Wave:
-                            s_item.wTime_base0 = (UInt16)IT8295.LEDTiming.WaveTiming[speed];
+                            s_item.wTime_base0 = (UInt16)LEDTiming.WaveTiming[speed];
                             break;
                         case IT8295.LMode_8295.Music:
                             break;
