@@ -21,6 +21,12 @@ namespace LedLib2.IT8295
         Pattern4 = 4, //reserve sample
         Pattern5 = 5,
         Pattern6 = 6, //Factory
+        Pattern7 = 7,
+        // The names the lighting UIs use for the same patterns (015 by number, 016 by picture).
+        Pattern_1 = Pattern1, Pattern_2 = Pattern2, Pattern_3 = Pattern3,
+        Pattern_4 = Pattern4, Pattern_5 = Pattern5, Pattern_6 = Pattern6,
+        RGB = Pattern1, Super_RGB = Pattern2, _619 = Pattern3, _168 = Pattern4,
+        _224 = Pattern5, _42 = Pattern6, _63 = Pattern7,
     }
     
     public enum LMode_8295 : byte
