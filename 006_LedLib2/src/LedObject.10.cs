@@ -5,70 +5,21 @@ using System.Threading.Tasks;
 using System.ServiceProcess;
 using System.Timers;
 using LedLib2.JalmeVik;
-using LedLib2.OldRgbStripDevice;
 using LedLib2.LED_V4;
 using LedLib2.IT8295;
 using LedLib2.GSKillLedDevice;
 using LedLib2.CoolerMasterLedDevice;
 using LedLib2.CreativeLedDevice;
-using LedLib2.HyperXLedDevice;
 using LedLib2.LedDevsUseIT8295;
 using monocled;
 using Norrano.ULightingEffects.Devices;
-using Norrano.ULightingEffects.Common.API;
-using Norrano.Engine;
-using Norrano.Engine.Utilities;
-using Norrano.Engine.EasyTune;
-using Norrano.Engine.EasyTune.Fusion;
-using Norrano.Engine.EasyTune.Devices;
-using Norrano.Engine.EnvironmentControl;
 using Norrano.EnvironmentControl.LowPinCount;
-using Norrano.Engine.EasyTune.DeviceElementNum;
 using Color = System.Drawing.Color;
 
 namespace LedLib2
 {
     public partial class LedObject
     {
-        public uint siv_Pid;
-        private bool bRandom = false;
-        public uint LedFuncType = 5;
-        private bool bBeat = false;
-        public bool bSyncVGA { get; set; }
-        public bool bSyncRAM { get; set; }
-        public bool bSyncGskLedDevs { get; set; }
-        public bool bSyncCMLedDevs { get; set; }
-        public bool bSyncCRLedDevs { get; set; }
-
-        IT8295.MCU_8295 mcu8295;
-        DivisState EasyState;
-
-        #region Local Mono Obj
-        MncLedCtrl mncLedObj;
-        BeatObject beatObj;
-        VgaLedCtrlObject vgaObj;
-        PeripheralDeviceManagement ram_led_obj;
-        GSKLedDevCtrlObject gsk_ldev_obj;
-        CMLedDevCtrlObject cm_ldev_obj;
-        CRLedDevCtrlObject cr_ldev_obj;
-        FenleRio gb_led_periphs;
-        PCIeMDot2Card pcie_md2_card_ldev_obj;
-        #endregion
-
-        MonocPlatform monoPaltform;
-        public int LedVer;
-        int it8295_sp;// Speed        
-        int selected_Mcu = 0; // Selected MCU index
-        int selected_Divs = 0; // Selected Division index
-        int iLedFunc = 0; // 0 = Monochrome , 1 = RGB
-        List<MCU> lstMcu;
-        System.Timers.Timer cpuusageTimer;
-        System.Timers.Timer hwmTimer;
-        System.Timers.Timer lanSpeedTimer;
-        System.Timers.Timer DayTimeTimer;
-        System.Timers.Timer SyncTimer;
-        System.Timers.Timer StartRandomTaskTimer;
-        System.Timers.Timer RgbStripColorCycleTimer;
 
         //  Set LED Mode Functions
         private bool SetLedMode_IT7236(bool bSetAll, int iMcu, int iDivision, LedMode LMode)
@@ -182,12 +133,12 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
+                                SyncGskLDev(LMode, 0);
                                 // CoolerMaster gets the current division colour as ARGB, for
                                 // example opaque red 0xFFFF0000, so its static colour matches the
                                 // board.
                                 SyncCoolerMasterLDev(LMode, (uint)EasyState.DivColor.ToArgb());
-                                SyncCreativeLDev(LMode);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             // The mode is written to every MCU in a first pass and reloaded in a
@@ -233,8 +184,8 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
-                                SyncCreativeLDev(LMode);
+                                SyncGskLDev(LMode, 0);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             foreach (MCU m in lstMcu)
@@ -322,7 +273,7 @@ namespace LedLib2
                         {
                             gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.COLOR_CYCLE);
                         }
-                        Task.Factory.StartNew(() => { SyncGskLDev(LMode); SyncCoolerMasterLDev(LMode, 0); });
+                        Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
 
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                         // Each MCU is stopped, filled with red, set to still and reloaded. This
@@ -542,15 +493,15 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
+                                SyncGskLDev(LMode, 0);
                                 SyncCoolerMasterLDev(LMode, 0);
-                                SyncCreativeLDev(LMode);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -569,14 +520,14 @@ namespace LedLib2
                             }
                             Task.Factory.StartNew(() =>
                             {
-                                SyncGskLDev(LMode);
-                                SyncCreativeLDev(LMode);
+                                SyncGskLDev(LMode, 0);
+                                SyncCreativeLDev(LMode, 0);
                             });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Pulse);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Pulse, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -607,12 +558,12 @@ namespace LedLib2
                             {
                                 gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.COLOR_CYCLE);
                             }
-                            Task.Factory.StartNew(() => { SyncGskLDev(LMode); SyncCoolerMasterLDev(LMode, 0); });
+                            Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
                             if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.ColorCycle);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.ColorCycle, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -633,7 +584,7 @@ namespace LedLib2
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
-                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Flash);
+                                    uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Flash, -1, -1, -1, -1, -1, true);
                             }
                         }
                         break;
@@ -653,7 +604,7 @@ namespace LedLib2
                         if (pcie_md2_card_ldev_obj != null)
                         {
                             if (pcie_md2_card_ldev_obj.bCanControl)
-                                uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static);
+                                uRes = pcie_md2_card_ldev_obj.SetLedEffect(Peripheral_LedMode.Static, -1, -1, -1, -1, -1, true);
                         }
                         break;
                     // Random only sets the flags here; the 8295 mode is not changed.
@@ -714,7 +665,7 @@ namespace LedLib2
                         }
                         Task.Factory.StartNew(() => 
                         {
-                            SyncGskLDev(LMode);
+                            SyncGskLDev(LMode, 0);
                         });
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                         mncLedObj.SetMonoLedMode((int)LMode);                        
@@ -725,12 +676,12 @@ namespace LedLib2
                         if (bSyncVGA) Task.Factory.StartNew(() => { uRes = vgaObj.SetVLedMode(-1, VLED_STYLE.Breath, it8295_sp + 1); vgaObj.ApplySetting(); });
                         Task.Factory.StartNew(() => 
                         {
-                            SyncGskLDev(LMode);
+                            SyncGskLDev(LMode, 0);
                         });
                         if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
-                        // SyncGBLDev(2) passes 2 as the breath setting for the GB LED devices; it
+                        // SyncGBLDev(2, ...) passes 2 as the breath setting for the GB LED devices; it
                         // runs on this thread, after the worker tasks have been started.
-                        SyncGBLDev(2);
+                        SyncGBLDev(2, -1, -1, 0);
                         mncLedObj.SetMonoLedMode((int)LMode);
                         break;
                     case LedMode.BeatMode:

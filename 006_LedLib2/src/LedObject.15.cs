@@ -10,19 +10,7 @@ using System.Threading;
 using Microsoft.Win32;
 using System.Xml;
 using LedLib2.CreativeLedDevice;
-using LedLib2.GBLedAPI;
-using Norrano.ULightingEffects.Devices.PeripheralDevices;
 using Norrano.ULightingEffects.Devices;
-using Norrano.ULightingEffects.Effects.ProgrammableColorEffects;
-using Norrano.ULightingEffects.Ranges;
-using Norrano.ULightingEffects.Reports;
-using Norrano.ULightingEffects.Devices.MainboardDevices;
-using Norrano.ULightingEffects.Reports.MainboardReport.LEDReport;
-using Norrano.ULightingEffects.DeviceTypes.PeripheralDeviceTypes;
-using Norrano.ULightingEffects.DeviceTypes.MainboardDeviceTypes;
-using Norrano.ULightingEffects.Devices.PeripheralDevices.PeripheralDeviceBases;
-using LedLib2.GBTrackingAPI;
-using LedLib2.GB_PrefRGBDataReader;
 using LedLib2.IT8295;
 using LedLib2.TalmeLin;
 using LedLib2.JalmeVik;
@@ -35,6 +23,8 @@ using System.Security.AccessControl;
 using System.Security.Principal;
 using System.ServiceProcess;
 using System.Security;
+
+using GskLDevConntNotifydEventArgs = LedLib2.ZalleRaLedDevice.FenrotorLDevConntNotifydEventArgs;
 
 namespace LedLib2
 {

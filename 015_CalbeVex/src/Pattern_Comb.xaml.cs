@@ -1,4 +1,3 @@
-using SYVIVIA.Clockworks_lib;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -11,15 +10,9 @@ using System.Windows.Interop;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
 using Microsoft.Win32;
-using SYVIVIA.GUI_Plugin;
 using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using System.Windows.Threading;
-using SYVIVIA;
-using VGA;
-using SYVIVIA.Data_Manager;
-using SYVIVIA.DeviceHelper;
-using SYVIVIA.TimeLine;
 
 namespace CalbeVex
 {
@@ -238,7 +231,7 @@ namespace CalbeVex
             tmp.Bg_Brush_Linear.GradientStops.Add(new GradientStop(defaultColor, Point * 1));
             tmp.Bg_Brush_Linear.GradientStops.Add(new GradientStop(Int_To_Color(0xff505050), Point * 2));
             tmp.Sel_Item.Content = Get_Pattern_Desp("Pattern_Breath");
-            tmp.But_Args = CommUI.Get_Color_Sceenes_class_From_Brush(tmp.Bg_Brush_Linear);
+            tmp.But_Args = CommUI.Get_Color_Sceenes_class_From_Brush(tmp.Bg_Brush_Linear, 0, Default_Duration, 0);
             Pattern_Items.Add(tmp);
 
             tmp = new Pattern_Comb_Item();

@@ -3,7 +3,7 @@ using System.IO.Ports;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Effects;
-using CommUI;
+using static CalbeVex.CommUI;
 using LedLib2;
 
 namespace CalbeVex
@@ -20,7 +20,7 @@ namespace CalbeVex
         /// the zone label. Any other value takes the attached-device path, where the device type
         /// picks a fixed set of buttons.
         /// </summary>
-        private void Create_Adv_Pattern_Button()
+        private void Create_Adv_Pattern_Button(bool Pattern_repeat = false)
         {
             // Every call starts from an empty list. Without this, switching zones or devices would
             // stack the new buttons on top of the old ones.

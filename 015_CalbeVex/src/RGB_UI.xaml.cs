@@ -17,12 +17,9 @@ using LedLib2;
 using System.Diagnostics;
 using Microsoft.Win32.SafeHandles;
 using System.Windows.Media.Animation;
-using AudioUtil;
-using AudioUtil.Data;
 using HardwareHelperLib;
-using LedMLib;
 using System.Management;
-using RGBAni;
+using static CalbeVex.RGBAni;
 using VGAUI;
 using Color = System.Windows.Media.Color;
 
@@ -351,7 +348,7 @@ namespace CalbeVex
                                     First_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
 
                             break;
@@ -370,7 +367,7 @@ namespace CalbeVex
                                     Sec_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                         case 3:
@@ -388,7 +385,7 @@ namespace CalbeVex
                                     Thr_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                         case 4:
@@ -406,7 +403,7 @@ namespace CalbeVex
                                     Four_Card = true;
                                 }
 
-                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index));
+                                Temp_List.Add(new CommUI.Area_class(Temp_Comb, Comb_item.Area_index, null));
                             }
                             break;
                     }

@@ -1,5 +1,3 @@
-using MODAPI.Peripherals;
-using MODKyeDeviceLib;
 
 namespace LedLib2.GSKillLedDevice
 {
@@ -18,5 +16,13 @@ namespace LedLib2.GSKillLedDevice
         Still = 0,
         Breath = 4,
         Cycle = 9,
+    }
+
+    /// <summary>
+    /// The KM780/MX780 controller; it is the ZalleRa FENROTOR controller under this name.
+    /// </summary>
+    public class GSKLedDevCtrlObject : ZalleRaLedDevice.FENROTORLedDevCtrlObject
+    {
+        public bool GskDevsConnected() => FenrotorDevsConnected();
     }
 }

@@ -1,4 +1,7 @@
-using LedLib2.LedDev.IT5702V1.AND.EXT;
+
+using Norrano.ULightingEffects.Devices;
+using Peripheral_Device = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Device;
+using Peripheral_Manufacturer = Norrano.ULightingEffects.Devices.UseIT8295.Peripheral_Manufacturer;
 
 namespace LedLib2.LedDevsUseIT8295
 {

@@ -1,5 +1,3 @@
-using Norrano.ULightingEffects.API.Peripherals;
-using MODKyeDeviceLib;
 
 namespace LedLib2.RAMLed
 {
@@ -156,4 +154,12 @@ namespace LedLib2.RAMLed
         Unspecified = 0xFF
     }
     
+
+    /// <summary>
+    /// Status of the SMBus calls.
+    /// </summary>
+    internal static class C_EAPI
+    {
+        public const uint ERROR_SUCCESS = 0;
+    }
 }
