@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace RGBFusion
+{
+    public partial class App : Application
+    {
+    }
+}
