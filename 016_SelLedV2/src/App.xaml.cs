@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SelLedV2
+{
+    public partial class App : Application
+    {
+    }
+}
