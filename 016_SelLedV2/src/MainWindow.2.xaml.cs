@@ -7,10 +7,6 @@ using System.Windows.Media;
 
 
 
-using com.brisalio.led.enums;
-using com.teldatra.led.fw03.data.model;
-using com.teldatra.led.fw03.helper;
-using com.teldatra.led.fw03.service;
 
 using System.Windows.Media.Animation;
 using CalbeVex;
@@ -24,7 +20,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 
 /***********************/
-using SmgLedLib_V2; 
 using LedLib2;
 using picker;
 

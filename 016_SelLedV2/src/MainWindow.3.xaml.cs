@@ -8,7 +8,7 @@ using System.Windows.Controls.Primitives;
 using System.Windows.Media;
 using UIEffect;
 using CalbeVex;
-using CalbeVex.CommUI;
+using static CalbeVex.CommUI;
 using static UIEffect.UI_API.GDI;
 using static UIEffect.UI_API.User32;
 using Button = System.Windows.Controls.Button;
@@ -52,13 +52,15 @@ namespace SelLedV2
                     }
 
                     break;
-                // Modes 0 and 2 share the easy-mode speed path. The argument 1 selects speed,
-                // where On_Sel_Bri passes 0 for brightness.
+                // The argument 1 selects speed, where On_Sel_Bri passes 0 for brightness.
                 case 0:
-                case 2:
                     Led_Fun.Speed = Value;
                     Set_Easy_Pattern_color_Key(Led_Fun);
                     Led_Fun.Set_Current_SP_Bri(1);
+                    break;
+                case 2:
+                    Led_Fun.LED_array_Obj.Array_Spd = Value;
+                    Led_Fun.Array_mode_Apply();
                     break;
             }
         }
@@ -127,7 +129,7 @@ namespace SelLedV2
                 foreach (var Itm in Pattern_Comb_Control.Pattern_Items)
                     if (Itm.Type == 1 || Itm.Type == 0)
                     {
-                        Itm.But_Args[0].Color = Ini_Class.Color_To_Int(Sel_Color);
+                        Itm.But_Args[0].Color = Color_To_Int(Sel_Color);
                         Itm.Bg_Brush_Solid.Color = Sel_Color;
                     }
             }
@@ -147,12 +149,12 @@ namespace SelLedV2
                     // re-applied with its current FR/BR values.
                     if (Fr_But.IsChecked == true && Fr_But.IsChecked != null)
                     {
-                        Led_Fun.LED_array_Obj.FR = Ini_Class.Color_To_Int(ArraySel_Color);
+                        Led_Fun.LED_array_Obj.FR = Color_To_Int(ArraySel_Color);
                         Fr_But.Background = new SolidColorBrush(ArraySel_Color);
                     }
                     else if (Br_But.IsChecked == true && Br_But.IsChecked != null)
                     {
-                        Led_Fun.LED_array_Obj.BR = Ini_Class.Color_To_Int(ArraySel_Color);
+                        Led_Fun.LED_array_Obj.BR = Color_To_Int(ArraySel_Color);
                         Br_But.Background = new SolidColorBrush(ArraySel_Color);
                     }
 
@@ -191,7 +193,7 @@ namespace SelLedV2
                         }
                         else
                         {
-                            Sel_Pattern_Item.But_Args[0].Color = Ini_Class.Color_To_Int(Sel_Color);
+                            Sel_Pattern_Item.But_Args[0].Color = Color_To_Int(Sel_Color);
                             Sel_Pattern_Item.Bg_Brush_Solid.Color = Sel_Color;
                             Pattern_Comb_Control.Show_Pattern(Sel_Pattern_Item);
                             Area_info[Area_index_num].Pattern_info = Sel_Pattern_Item;
@@ -216,7 +218,7 @@ namespace SelLedV2
                         // Led_Fun.LEd_Layout.Ext_Led_Array, not into ExtArea_info as the speed and
                         // brightness handlers do.
                         Org_Pattern_index = Pattern_Comb_Control.SelectedIndex;
-                        Sel_Pattern_Item.But_Args[0].Color = Ini_Class.Color_To_Int(Sel_Color);
+                        Sel_Pattern_Item.But_Args[0].Color = Color_To_Int(Sel_Color);
                         Sel_Pattern_Item.Bg_Brush_Solid.Color = Sel_Color;
                         Pattern_Comb_Control.Show_Pattern(Sel_Pattern_Item);
                         Led_Fun.LEd_Layout.Ext_Led_Array[Ext_Area_index_num].Ext_Area.Pattern_info =

@@ -15,7 +15,6 @@ using System.Windows.Threading;
 using System.Windows.Data;
 using System.Windows.Markup;
 using System.Timers;
-using CalbeVex.ViewModel;
 
 
 
@@ -452,34 +451,34 @@ namespace SelLedV2
             switch (Uid)
             {
                 case 0:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern.RGB));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Off));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 1;
                     break;
                 case 1:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern.Super_RGB));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern1));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 2;
                     break;
                 case 2:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern._619));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern2));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 3;
                     break;
                 case 3:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern._168));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern3));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 4;
                     break;
 
                 case 4:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern._224));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern4));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 5;
                     break;
 
                 case 5:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern._42));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern5));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 6;
                     break;
 
                 case 6:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(IT8295.ArrayPattern._63));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern6));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 7;
                     break;
             }

@@ -1,8 +1,6 @@
-using mIni;
 using picker;
 using CalbeVex;
-using CalbeVex.CommUI;
-using SelLEDUtil;
+using static CalbeVex.CommUI;
 using System;
 using System.Collections.Generic;
 using System.Management;

@@ -9,7 +9,7 @@ using System.Windows.Threading;
 using UIEffect;
 using LedLib2;
 using System.Management;
-using CalbeVex.CommUI;
+using static CalbeVex.CommUI;
 
 namespace SelLedV2
 {

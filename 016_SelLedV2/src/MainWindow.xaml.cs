@@ -229,9 +229,9 @@ namespace SelLedV2
             // The dialog is opened in mode 5 when no password is set and in mode 6 otherwise.
             if (Led_Fun.Password_Str.Length == 0)
             {
-                 New_Config = CalbeVex.CommUI.Show_Config_Dlg(Lang_Obj.Get_Lang_Resource("Pwd_Title_Desp"), this, Lang_Obj.Right_To_Left, 5, Led_Fun.Password_Str, Lang_Obj.Get_Lang_Resource("Pwd_Err"), "Disabled LED on S3/S4/S5", Led_Fun.Config_Obj);
+                 New_Config = CalbeVex.CommUI.Show_Config_Dlg(Lang_Obj.Get_Lang_Resource("Pwd_Title_Desp"), this, Lang_Obj.Right_To_Left, 5, Led_Fun.Password_Str, Lang_Obj.Get_Lang_Resource("Pwd_Err"), "Disabled LED on S3/S4/S5", Led_Fun.Config_Obj, null);
             }else {
-                New_Config = CalbeVex.CommUI.Show_Config_Dlg(Lang_Obj.Get_Lang_Resource("Pwd_Title_Desp"), this, Lang_Obj.Right_To_Left, 6, Led_Fun.Password_Str, Lang_Obj.Get_Lang_Resource("Pwd_Err"), "Disabled LED on S3/S4/S5", Led_Fun.Config_Obj);
+                New_Config = CalbeVex.CommUI.Show_Config_Dlg(Lang_Obj.Get_Lang_Resource("Pwd_Title_Desp"), this, Lang_Obj.Right_To_Left, 6, Led_Fun.Password_Str, Lang_Obj.Get_Lang_Resource("Pwd_Err"), "Disabled LED on S3/S4/S5", Led_Fun.Config_Obj, null);
             }
             // A null Password_Str in the returned config is treated as cancelled, and nothing is
             // applied. Config_Obj is replaced before the password and key are read from it.
