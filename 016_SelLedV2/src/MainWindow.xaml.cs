@@ -241,6 +241,7 @@ namespace SelLedV2
                 Led_Fun.Password_Str = Led_Fun.Config_Obj.Password_Str;
                 CalbeVex.CommUI.Set_Easy_Pattern_color_Key(Led_Fun);
                 Led_Fun.Set_BIOS_OFF_Check(Led_Fun.Config_Obj.BIOS_OFF_Check);
+                Led_Fun.Off_Digital_Strip(Led_Fun.Config_Obj.Dlight_Check);
             }
 
         }
