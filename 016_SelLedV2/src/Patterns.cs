@@ -52,3 +52,18 @@ namespace SelLedV2
         Music_Single_Only_LED_RGB = 1, LED_Only_RGB_2zone = 2, LED_Only_RGB_1zone = 3, LED_Only_RGB_3zone = 7
     }
 }
+
+namespace SelLedV2
+{
+    /// <summary>
+    /// White LED state of a zone, as Set_White_Status_X299 receives it.
+    /// </summary>
+    public static class UI_Command_class
+    {
+        public enum LED_White_Status
+        {
+            Disable = 0,
+            Enable = 1
+        }
+    }
+}
