@@ -319,11 +319,33 @@ namespace SelLedV2
             Led_Fun.Adv_mode_Apply(Create_Apply_Info(null), Create_Ext_Apply_Info(ExtArea_info[index]));
         }
 
+        /// <summary>
+        /// Selects the effect in the combo (whose change handler builds Sel_Pattern_Item), stores
+        /// it in the selected zone or device and previews it there alone.
+        /// </summary>
         private void Adv_Pattern_but_Click(object sender, RoutedEventArgs e)
         {
             int number;
-            if (int.TryParse(((Button)sender).Uid, out number))
-                Set_Adv_Color_Panel(number);
+            if (!int.TryParse(((Button)sender).Uid, out number))
+                return;
+            Set_Adv_Color_Panel(number);
+            Org_Pattern_index = Pattern_Comb_Control.SelectedIndex;
+            needSaved = true;
+            but_reset.IsEnabled = true;
+            but_save.IsEnabled = true;
+            Write_Reg();
+            Display_Msg(1);
+            if (Sel_Led_Leyout == 0)
+            {
+                Area_info[Area_index_num].Pattern_info = Sel_Pattern_Item;
+                Refresh_Area_But(Area_index_num);
+                Led_Fun.Adv_mode_Apply(Create_Apply_Info(Area_info[Area_index_num]), null);
+            }
+            else
+            {
+                ExtArea_info[Ext_Area_index_num].Pattern_info = Sel_Pattern_Item;
+                Led_Fun.Adv_mode_Apply(Create_Apply_Info(null), Create_Ext_Apply_Info(ExtArea_info[Ext_Area_index_num]));
+            }
         }
 
         private void Scr_Add_Click(object sender, RoutedEventArgs e)
