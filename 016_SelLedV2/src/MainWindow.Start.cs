@@ -133,13 +133,8 @@ namespace SelLedV2
             CommUI.Animation_Panel_Visibility(Color_Pattern_Grid, Visibility.Hidden, new TimeSpan(0, 0, 0, 0, 100));
             CommUI.Animation_Panel_Visibility(Adv_Mode_Grid, Visibility.Visible, new TimeSpan(0, 0, 0, 0, 100));
             CommUI.Animation_Panel_OPacity(0, 1, Adv_Mode_Grid);
-            // Platforms 1-4 have one zone per button on the Area_ID canvas; elsewhere Area_ID is
-            // the zone count.
+            // Area_ID is the board's zone count (Comm_LED_Fun.Get_MB_Area_number).
             Area_num = Led_Fun.Area_ID;
-            if (Is_X299(Led_Fun))
-                for (int i = 0; i < 12; i++)
-                    if (FindName("Area" + Led_Fun.Area_ID + "_" + i) is Button)
-                        Area_num = i + 1;
             MB_name.Text = Led_Fun.Product_Name;
             Set_Ledbar_Show();
             Show_Tip_Msg(0);
