@@ -20,9 +20,15 @@ namespace CalbeVex
 
     /// <summary>
     /// Device categories of the advanced device list (Device_But_Class.Item_Number, taken from
-    /// (int)Ext_Led_Array[x].extLDevCate); 16 (AIO) and 17 (power panel) are matched as raw numbers.
+    /// (int)extLDevCate): the device type numbers of Sdk.DeviceIndex, which the device button
+    /// converter reads from the same Tag and where 16 (ALLINON) and 17 (Power) are the raw cases.
+    /// Keyboard is the mice (M4/M5) and Keyboard2 the keyboards.
     /// </summary>
-    public enum LanguageIndex { Fan_Box = 0, Vga = 1, Monitor = 2, Keyboard = 3, Keyboard2 = 4, mousepad = 5, DDR = 6, Game = 7 }
+    public enum LanguageIndex
+    {
+        Vga = Sdk.DeviceIndex.VGA, DDR = Sdk.DeviceIndex.DRAM, Keyboard2 = Sdk.DeviceIndex.Keyboard, Keyboard = Sdk.DeviceIndex.Mouse,
+        mousepad = Sdk.DeviceIndex.Pad, Monitor = Sdk.DeviceIndex.Monitor, Fan_Box = Sdk.DeviceIndex.Fanbox, Game = Sdk.DeviceIndex.GB
+    }
 
     /// <summary>Set_DeviceButton_Color cases: advanced mode paints the preview with Hi_Color.</summary>
     public enum DevType { Wtire_Register = 2 }
@@ -32,9 +38,6 @@ namespace CalbeVex
 
     /// <summary>The colour F_Color_8 ("auto", music) stores as the easy colour: FromRgb(2, 2, 2).</summary>
     public enum Color_List : uint { Auto_Sel = 0xFF020202 }
-
-    /// <summary>Set_Current_SP_Bri selector, the same numbers as the sliders' Uids.</summary>
-    public enum Set_Ctrl { Speed = 0, Bri = 1 }
 
     /// <summary>
     /// Pattern types of the areas, as CommUI.PatternType_* numbers (Pattern_info.Type is an int, so
@@ -246,12 +249,12 @@ namespace CalbeVex
         private void Set_Adv_GameBox_Layout() { Set_Zone_Layout(10, "Area10_"); }
 
         /// <summary>
-        /// Shows the keyboard options of the first selected area: colour count, direction (with the
-        /// customized angle when Sel is 1), trigger, end and time.
+        /// Shows the keyboard options of the first selected area (the first area when none is):
+        /// colour count, direction (with the customized angle when Sel is 1), trigger, end and time.
         /// </summary>
         private void Set_KB_Args(int Sel)
         {
-            VGA_Area_Class Sel_Area = VGA3FAN.Area_List.Find(x => x.Selected);
+            VGA_Area_Class Sel_Area = VGA3FAN.Area_List.Find(x => x.Selected) ?? VGA3FAN.Area_List.Find(x => true);
             if (Sel_Area == null)
             {
                 return;
