@@ -42,7 +42,7 @@ namespace SelLedV2
                     else
                     {
                         CommUI.Pattern_Comb_Item Tmp = new CommUI.Pattern_Comb_Item();
-                        Tmp.Type = (int)CommUI.Pattern_Type.Solid;
+                        Tmp.Type = CommUI.PatternType_Still;
                         // The off colour comes from Get_Dark_Color and depends only on Area_num
                         // and the firmware value. The zone's current colour passed in does not
                         // affect the result.
@@ -67,7 +67,7 @@ namespace SelLedV2
                     for (int i = 0; i < Area_info.Count; i++)
                     {
                         CommUI.Pattern_Comb_Item Tmp = new CommUI.Pattern_Comb_Item();
-                        Tmp.Type = (int)CommUI.Pattern_Type.Solid;
+                        Tmp.Type = CommUI.PatternType_Still;
                         Tmp.Bg_Brush_Solid.Color = Get_Dark_Color(Area_info[i].Pattern_info.Bg_Brush_Solid.Color);
                         Tmp.Sel_Item.Style = this.FindResource("CmbxItmStyle") as Style;
                         Tmp.Sel_Item.Background = Tmp.Bg_Brush_Solid;
