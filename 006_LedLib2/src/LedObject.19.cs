@@ -341,6 +341,57 @@ namespace LedLib2
                     DiskVendor = pdmDisk.Manufacturer4Disk;
                 }
                 LogFile.wrLog("[msg_627]: Enumrate pdmDisk done. Then enumrate pdmLedDevs start.");
+
+                // The LED peripherals: each one found is kept, one that fails is left null.
+                LogFile.wrLog("[msg_629]: Enumrate LED peripherals start.");
+                gb_led_periphs = Probe("FenleRio", () => new JalmeVik.FenleRio());
+                if (gb_led_periphs != null)
+                {
+                    gb_led_periphs.GbLPeriphsConntNotify += GbLPphsChanged;
+                    // A graphics card found joins the whole-system effects, as the RAM does.
+                    if (gb_led_periphs.GraphicsType != 0) bSyncVGA = true;
+                }
+                vgaObj = Probe("VGA", () => new VgaLedCtrlObject());
+                gb_ldev_obj = Probe("GB LED devices", () => new TalmeLin.GBLedDevCtrlObject());
+                if (gb_ldev_obj != null) gb_ldev_obj.LDevConntNotify += GbLDevChanged;
+                gsk_ldev_obj = Probe("KM780/MX780", () => new GSKillLedDevice.GSKLedDevCtrlObject());
+                if (gsk_ldev_obj != null) gsk_ldev_obj.GLDevConntNotify += GskLDevChanged;
+                cm_ldev_obj = Probe("CM devices", () => new CoolerMasterLedDevice.CMLedDevCtrlObject());
+                if (cm_ldev_obj != null) cm_ldev_obj.CmLDevConntNotify += CmLDevChanged;
+                cr_ldev_obj = Probe("CR devices", () => new CreativeLedDevice.CRLedDevCtrlObject());
+                if (cr_ldev_obj != null) cr_ldev_obj.CrLDevConntNotify += CrLDevChanged;
+                pcie_md2_card_ldev_obj = Probe("PCIe M.2 card", () => new LedDevsUseIT8295.PCIeMDot2Card(CurrentPath, "LiteOn", uIT8295_FwVer));
+                monitor_led_obj = Probe("Monitors", () => { var m = new LedDevsUseIT8295.SelteviaMonitorCollection(CurrentPath); m.EnumrateDevices(); return m; });
+                int hBox = Get97Handle(IT8297.McuOnDevice.LEDBox);
+                if (hBox >= 0)
+                {
+                    fanboxObj = Probe("Fan box", () => new IT8297.LEDBox_8297(hBox, MyReportLength[hBox].FeatureLength, LedIdv4, MB_Id, CurrentPath));
+                }
+                gb_usb_dongle = Probe("USB dongle", () => { var d = new LedUsbDongle.LedUsbDongle(CurrentPath); return d.EnumrateDevices() > 0 ? d : null; });
+                LogFile.wrLog("[msg_630]: Enumrate LED peripherals done.");
+
+                try
+                {
+                    AssignExtLedDev();
+                }
+                catch (Exception ex)
+                {
+                    LogFile.wrLog("[ex632]: ScanPeripherals(), AssignExtLedDev(): " + ex.ToString());
+                }
+                OnScanPeripheralNotify(new ScanPeripheralEventArgs { bScanDone = true });
+            }
+
+            private T Probe<T>(string name, Func<T> create) where T : class
+            {
+                try
+                {
+                    return create();
+                }
+                catch (Exception ex)
+                {
+                    LogFile.wrLog("[ex631]: ScanPeripherals(), " + name + ": " + ex.Message);
+                    return null;
+                }
             }
 		#endregion
     }

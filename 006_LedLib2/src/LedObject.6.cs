@@ -1099,6 +1099,9 @@ namespace LedLib2
                                 this.coll97.ParseXml();
                             }
 
+                            // The first MCU is the one the single-MCU calls (mcu8297) drive.
+                            this.mcu8297 = this.coll97.lstM97[0];
+
                             // A firmware version of 0 is not written to the registry.
                             if (this.coll97.lstM97[0].uFwVer != 0)
                             {

@@ -55,8 +55,8 @@ namespace LedLib2
 
                     StopEffectThread();
 
-                    // The IT8688 path does nothing and returns uiResult still at 0. Only the two
-                    // IT8297 paths apply an effect. Every other path returns an error.
+                    // The IT8688 path does nothing and returns uiResult still at 0. The IT8297 and
+                    // IT5702 paths apply an effect. Every other path returns an error.
                     switch (LedCtrlBy)
                     {
                         case LED_CTRL_BY.IT8688:
@@ -65,6 +65,8 @@ namespace LedLib2
                             }
                             break;
 
+                        case LED_CTRL_BY.IT8297:
+                        case LED_CTRL_BY.IT5702:
                         case LED_CTRL_BY.IT8297_RGB_HEADER:
                         case LED_CTRL_BY.IT8297_IO_PORT:
                             {

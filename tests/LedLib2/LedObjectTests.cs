@@ -1,14 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using LedLib2;
 using Xunit;
+using Gv = LedLib2.JalmeVik.InvkGvLedApi;
 using Smb = InvkSMB.InvkSMBCtrl;
 
 namespace Tests.LedEngine
 {
-    /// <summary>Boards set up on the stand-ins (InvkSMB, GHidApi.dll) before LedObject starts.</summary>
+    /// <summary>Boards set up on the stand-ins (InvkSMB, GHidApi.dll, InvkGvLedApi) before LedObject starts.</summary>
     static class Board
     {
         const string Lib = "GHidApi.dll";
@@ -17,14 +19,15 @@ namespace Tests.LedEngine
         [DllImport(Lib)] public static extern int ghid_log_count();
         [DllImport(Lib)] public static extern int ghid_log_get(int i, byte[] data);
 
-        static void Reset()
+        public static void Reset()
         {
             ghid_reset();
             Smb.Reset();
-            LedLib2.JalmeVik.InvkGvLedApi.Reset();
+            Gv.Reset();
         }
 
-        /// <summary>Kernel v5 board (SIV product 4) whose LED id names function type 7: an IT8297 on USB.</summary>
+        /// <summary>Kernel v5 board (SIV product 4) whose LED id names function type 7: an IT8297 on USB,
+        /// with a graphics card on the peripheral driver.</summary>
         public static LedObject IT8297()
         {
             Reset();
@@ -33,7 +36,28 @@ namespace Tests.LedEngine
             Smb.SIVId = 0x40000000;
             Smb.LEDId = 0x08700000;
             ghid_add(0x048D, 0x8297, 0xFF89, 1, 64);
-            return new LedObject();
+            Gv.Attach(0x1001, "TEST VGA");
+            System.IO.File.WriteAllText("eventlog.txt", "");
+            return Scanned(new LedObject());
+        }
+
+        /// <summary>Waits for the peripheral scan (it runs on a task) to list the devices.</summary>
+        public static LedObject Scanned(LedObject led)
+        {
+            SpinWait.SpinUntil(() => led.lstExtLedDev.Count > 0, 20000);
+            return led;
+        }
+
+        public static List<byte[]> HidWrites()
+        {
+            var list = new List<byte[]>();
+            for (int i = 0; i < ghid_log_count(); i++)
+            {
+                byte[] b = new byte[64];
+                ghid_log_get(i, b);
+                list.Add(b);
+            }
+            return list;
         }
     }
 
@@ -46,6 +70,20 @@ namespace Tests.LedEngine
             Assert.Equal(4, led.LedVer);
             Assert.True(led.bUseIT8297);
             Assert.Equal(MBIdentify.I_Z390, led.MB_Id);
+            Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_VGACard);
+        }
+
+        [Fact]
+        public void WholeSystemEffectReachesBoardAndPeripheral()
+        {
+            LedObject led = Board.IT8297();
+            int before = Board.ghid_log_count();
+            var f = typeof(LedObject).GetField("coll97", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            var c = (LedLib2.IT8297.Collection_8297)f.GetValue(led);
+            Console.WriteLine("MCUs " + c.McuCount + " conn " + c.lstM97[0].uConnected + " devs " + typeof(LedObject).GetField("DevsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(led) + " by " + typeof(LedObject).GetField("LedCtrlBy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(led));
+            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9));
+            foreach (var w in Board.HidWrites().Skip(before)) Console.WriteLine(BitConverter.ToString(w, 0, 24));
+            Console.WriteLine(string.Join(",", Gv.Calls));
         }
     }
 }

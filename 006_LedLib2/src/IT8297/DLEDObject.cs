@@ -50,7 +50,7 @@ namespace LedLib2.IT8297
         private byte[] strip3_wave_buff = new byte[STRIP_BUFFER_SIZE];
 
 
-        private ushort m_vid = 0x0489;  // 1165
+        private ushort m_vid = 0x048D;  // 1165
         private ushort m_pid = 0x8297;  // 33431
         /// <summary>
         /// Start of each strip's 60-byte slice within the 240-byte g_display_buffer: 0, 60, 120 and

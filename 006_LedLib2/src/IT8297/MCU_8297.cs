@@ -4382,7 +4382,7 @@ namespace LedLib2.IT8297
         public RGBCalibration Cal_For_DStrip0;
         public RGBCalibration Cal_For_DStrip1;
 
-        private ushort m_vid = 0x0489;
+        private ushort m_vid = 0x048D;
         private ushort m_pid = 0x8297;
         private ushort devUp = 0xff89;
         private byte m_reportId = 0xcc;

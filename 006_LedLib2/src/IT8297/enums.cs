@@ -141,37 +141,24 @@ namespace LedLib2.IT8297
     /// The explicit offsets must match the 64-byte report layout; ProductString takes up offsets 12
     /// to 39.
     /// </summary>
-    [StructLayout(LayoutKind.Explicit, Pack = 1)]
+    [StructLayout(LayoutKind.Sequential, Pack = 1)] // sequential: the array at offset 12 loads in a 64-bit process too
     public struct IT8297_Info
     {
-        [FieldOffset(0)]
-        public byte ReportId;
-        [FieldOffset(1)]
-        public byte Product;
-        [FieldOffset(2)]
-        public byte DeviceNum;
-        [FieldOffset(3)]
-        public byte StripDetect;
-        [FieldOffset(4)]
-        public uint FW_Ver;
-        [FieldOffset(8)]
-        public ushort Strip_Ctrl_Length0;
-        [FieldOffset(10)]
-        public ushort Reserve0;
-        [FieldOffset(12), MarshalAs(UnmanagedType.ByValArray, SizeConst = 28)]
-        public byte[] ProductString;
-        [FieldOffset(40)]
-        public uint CalStrip3;
-        [FieldOffset(44)]
-        public uint CalStrip0;
-        [FieldOffset(48)]
-        public uint CalStrip1;
-        [FieldOffset(52)]
-        public uint CalStrip2;
-        [FieldOffset(56)]
-        public uint ChipId;
-        [FieldOffset(60)]
-        public uint Reserve1;
+        public byte ReportId; // 0
+        public byte Product; // 1
+        public byte DeviceNum; // 2
+        public byte StripDetect; // 3
+        public uint FW_Ver; // 4
+        public ushort Strip_Ctrl_Length0; // 8
+        public ushort Reserve0; // 10
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 28)]
+        public byte[] ProductString; // 12
+        public uint CalStrip3; // 40
+        public uint CalStrip0; // 44
+        public uint CalStrip1; // 48
+        public uint CalStrip2; // 52
+        public uint ChipId; // 56
+        public uint Reserve1; // 60
     };
 
     [StructLayout(LayoutKind.Explicit, Pack = 1)]
