@@ -270,7 +270,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(2, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stBreath1 = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
+                                        LED_SETTING stBreath1 = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, true);
 
                                         // The breathing, flashing and colour-cycle effects run on
                                         // background threads, so they do not keep the process
@@ -289,7 +289,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(3, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
+                                        LED_SETTING stFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, true);
 
                                         this.FlashThd = new Thread(this.flash_thread);
                                         this.FlashThd.IsBackground = true;
@@ -307,7 +307,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(4, _LedColor, _iSpeed_Lv, _iBrightness, false, true);
                                         }
 
-                                        LED_SETTING stDFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
+                                        LED_SETTING stDFlash = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, true);
 
                                         this.FlashThd = new Thread(this.flash_thread);
                                         this.FlashThd.IsBackground = true;
@@ -322,7 +322,7 @@ namespace LedLib2
                                             uiResult = ram_led_obj.SetLEDEffect2(5, _LedColor, _iSpeed_Lv, _iBrightness, true, true);
                                         }
 
-                                        LED_SETTING stRGB = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, false);
+                                        LED_SETTING stRGB = new LED_SETTING(_LMode, _LedColor, _iSpeed_Lv, _iBrightness, true);
 
                                         this.CCycleThd = new Thread(this.color_cycle_thread);
                                         this.CCycleThd.IsBackground = true;

@@ -77,13 +77,25 @@ namespace Tests.LedEngine
         public void WholeSystemEffectReachesBoardAndPeripheral()
         {
             LedObject led = Board.IT8297();
-            int before = Board.ghid_log_count();
-            var f = typeof(LedObject).GetField("coll97", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
-            var c = (LedLib2.IT8297.Collection_8297)f.GetValue(led);
-            Console.WriteLine("MCUs " + c.McuCount + " conn " + c.lstM97[0].uConnected + " devs " + typeof(LedObject).GetField("DevsCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(led) + " by " + typeof(LedObject).GetField("LedCtrlBy", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(led));
+            var vga = Gv.Devices[0x1001].Settings;
+
+            int n = Board.ghid_log_count();
             Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9));
-            foreach (var w in Board.HidWrites().Skip(before)) Console.WriteLine(BitConverter.ToString(w, 0, 24));
-            Console.WriteLine(string.Join(",", Gv.Calls));
+            // Zone record 0x20 on the board MCU: mode 1 (static), colour 00 FF 00.
+            Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x20 && w[11] == 1 && w[14] == 0x00 && w[15] == 0xFF && w[16] == 0x00);
+            Assert.True(SpinWait.SpinUntil(() => vga.ContainsKey("GvLedSave"), 5000));
+            var cfg = (LedLib2.JalmeVik.GVLED_CFG_V1)vga["GvLedSave"];
+            Assert.Equal((int)LedLib2.JalmeVik.PERIPHERAL_LED_MODE.STATIC, cfg.nType);
+            Assert.Equal(0x00FF00u, cfg.dwColor);
+
+            // Breathing is run by the library: the red level written to the board and to the
+            // peripheral changes over time.
+            n = Board.ghid_log_count();
+            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
+            Thread.Sleep(800);
+            led.SetLedEffect_v1(LedMode.StillMode, 0, 5, 9);
+            var reds = Board.HidWrites().Skip(n).Where(w => w[1] == 0x20 && w[11] == 1 && w[15] == 0 && w[14] == 0).Select(w => w[16]).Distinct();
+            Assert.True(reds.Count() > 2);
         }
     }
 }
