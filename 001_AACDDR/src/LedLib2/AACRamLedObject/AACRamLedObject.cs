@@ -27,7 +27,7 @@ namespace LedLib2.AACRamLedObject
 
     /// <summary>
     /// The numeric values are passed straight to AACDDR_Fun as the vendor selector, and values 0 to
-    /// 5 also index jdec_str, so they must not be renumbered.
+    /// 6 also index jdec_str, so they must not be renumbered.
     /// </summary>
     public enum DDR_Type
     {
@@ -97,7 +97,7 @@ namespace LedLib2.AACRamLedObject
                 }
                 else
                 {
-                    // DDR_SEL must be 0 to 5 here; Geil_2, APACER, ANACOMDA, POWERX, TIGO and
+                    // DDR_SEL must be 0 to 6 here; APACER, ANACOMDA, POWERX, TIGO and
                     // GALAX fall outside jdec_str and throw IndexOutOfRangeException when the list
                     // is not empty.
                     if (MfString.CompareTo(jdec_str[(int)DDR_SEL]) != 0)
@@ -798,7 +798,7 @@ namespace LedLib2.AACRamLedObject
 
         private string spdXml = "SPD_Dump.XML";
 
-        private string[] jdec_str = new string[] { "G SKILL INTL", "TEAM GROUP INC", "GEIL", "A-DATA TECHNOLOGY", "KLEVV", "KINGMAX SEMICONDUCTOR" };
+        private string[] jdec_str = new string[] { "G SKILL INTL", "TEAM GROUP INC", "GEIL", "GEIL", "A-DATA TECHNOLOGY", "KLEVV", "KINGMAX SEMICONDUCTOR" };
         private ushort[] BreathTiming = new ushort[] { 1200, 1000, 800, 600, 400, 200 };
         private ushort[] RainbowTiming = new ushort[] { 60, 50, 40, 30, 20, 10 };
     }
