@@ -37,7 +37,18 @@ namespace Tests.LedEngine
             Smb.LEDId = 0x08700000;
             ghid_add(0x048D, 0x8297, 0xFF89, 1, 64);
             Gv.Attach(0x1001, "TEST VGA");
-            System.IO.File.WriteAllText("eventlog.txt", "");
+            return Scanned(new LedObject());
+        }
+
+        /// <summary>SIV product 2: an IT8295 on SMBus (slave 0xD0) with firmware 2.1.1 (LED array).</summary>
+        public static LedObject IT8295()
+        {
+            Reset();
+            Smb.MBId = (int)MBIdentify.I_Z370;
+            Smb.SIVId = 0x20000000;
+            Smb.LEDId = 0x08500000;
+            Smb.Attach(0xD0).Blocks[0x30] = new byte[] { 0x00, 0x02, 0x01, 0x01 };
+            Gv.Attach(0x1001, "TEST VGA");
             return Scanned(new LedObject());
         }
 
@@ -71,6 +82,38 @@ namespace Tests.LedEngine
             Assert.True(led.bUseIT8297);
             Assert.Equal(MBIdentify.I_Z390, led.MB_Id);
             Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_VGACard);
+        }
+
+        [Fact]
+        public void IT8295BoardEffectBrightnessAndLedArray()
+        {
+            LedObject led = Board.IT8295();
+            Assert.True(led.bUseIT8295);
+            Assert.True(led.bArrayCtrlSupport);
+
+            // Every zone record (0x20..0x28) gets mode 4 (static), brightness 100, the colour.
+            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x0000FF, 5, 9));
+            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Reg >= 0x20 && w.Reg <= 0x28 && w.Data[1] == 4 && w.Data[2] == 100 && w.Data[4] == 0xFF));
+            Smb.Writes.Clear();
+            Assert.Equal(0u, led.SetLedBrightness(3));
+            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[2] == 40 && w.Data[4] == 0xFF));
+
+            Smb.Writes.Clear();
+            Assert.Equal(0u, led.SetLedArray(LedArrayMode.Still, LedLib2.IT8295.ArrayPattern.Pattern1, System.Drawing.Color.Red, System.Drawing.Color.Blue, 0));
+            Assert.Equal(new byte[] { 0, 0, 0xFF, 0 }, Smb.Writes.Single(w => w.Reg == 0x33).Data);
+            Assert.Equal(new byte[] { 0xFF, 0, 0, 0 }, Smb.Writes.Single(w => w.Reg == 0x34).Data);
+            Assert.Equal(new byte[] { 1 }, Smb.Writes.Single(w => w.Reg == 0x35).Data);
+        }
+
+        [Fact]
+        public void BoardWithoutLedControllerAnswersInvalidOperation()
+        {
+            Board.Reset();
+            Smb.MBId = (int)MBIdentify.I_Z370;
+            LedObject led = new LedObject();
+            Assert.Equal(0x10DDu, led.SetIT8297LedMode(LedMode.StillMode, 0xFF0000, 5, 9));
+            Assert.Empty(Smb.Writes);
+            Assert.Equal(0, Board.ghid_log_count());
         }
 
         [Fact]

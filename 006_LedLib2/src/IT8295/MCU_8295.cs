@@ -221,6 +221,7 @@ namespace LedLib2.IT8295
                     // 131328 is 0x20100 and 131585 is 0x20201. Only these two versions enable
                     // LED_Array_Ctrl_v1.
                     case 131328:
+                    case 131329: // 0x020101, the version LedObject enables the LED array for
                     case 131585:
                         it8295_fw_ver = 3;
                         MCU_8295.LedArrayCtrl = ArrayCtrl.Ver1;
