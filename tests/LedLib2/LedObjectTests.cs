@@ -52,6 +52,19 @@ namespace Tests.LedEngine
             return Scanned(new LedObject());
         }
 
+        /// <summary>SIV product 1, function type 6: two IT7236 MCUs on SMBus (0x50, 0x52).</summary>
+        public static LedObject IT7236()
+        {
+            Reset();
+            Smb.MBId = (int)MBIdentify.I_Z370;
+            Smb.SIVId = 0x10000000;
+            Smb.LEDId = 0x00600000;
+            Smb.Attach(0x50);
+            Smb.Attach(0x52);
+            Gv.Attach(0x1001, "TEST VGA");
+            return Scanned(new LedObject());
+        }
+
         /// <summary>Waits for the peripheral scan (it runs on a task) to list the devices.</summary>
         public static LedObject Scanned(LedObject led)
         {
@@ -103,6 +116,23 @@ namespace Tests.LedEngine
             Assert.Equal(new byte[] { 0, 0, 0xFF, 0 }, Smb.Writes.Single(w => w.Reg == 0x33).Data);
             Assert.Equal(new byte[] { 0xFF, 0, 0, 0 }, Smb.Writes.Single(w => w.Reg == 0x34).Data);
             Assert.Equal(new byte[] { 1 }, Smb.Writes.Single(w => w.Reg == 0x35).Data);
+        }
+
+        [Fact]
+        public void IT7236PerZone()
+        {
+            LedObject led = Board.IT7236();
+            Assert.True(led.bUseIT7236);
+            Thread.Sleep(500);
+            Smb.Writes.Clear();
+            Assert.True(led.SetLedMode_v4(false, 0, 1, LedMode.StillMode));
+            led.ApplyDivs_v4();
+            Assert.Contains(Smb.Writes, w => w.Reg == 0x02);
+            Assert.All(Smb.Writes, w => Assert.Equal(0x50, w.Addr));
+            // All zones: the second MCU is written too.
+            Assert.True(led.SetLedMode_v4(true, -1, -1, LedMode.StillMode));
+            led.ApplyAll_v4();
+            Assert.Contains(Smb.Writes, w => w.Addr == 0x52 && w.Reg == 0x02);
         }
 
         [Fact]
