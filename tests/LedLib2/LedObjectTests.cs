@@ -136,6 +136,30 @@ namespace Tests.LedEngine
         }
 
         [Fact]
+        public void IT8297CalibrationAndSave()
+        {
+            LedObject led = Board.IT8297();
+            int n = Board.ghid_log_count();
+            led.RGB_Calibration_Step_1(0);
+            led.GetStep1Value(2);
+            led.RGB_Calibration_Step_2();
+            led.GetStep2Value(1);
+            led.RGB_Calibration_Step_3();
+            led.GetStep3Value(3);
+            led.RGB_Calibration_Step_4();
+            led.Calibration_Finish(true);
+            // The steps show red, then blue, on the zone; the result goes to the calibration report (0x33).
+            var writes = Board.HidWrites().Skip(n).ToList();
+            Assert.Contains(writes, w => w[1] == 0x20 && w[14] == 0 && w[15] == 0 && w[16] == 0xFF);
+            Assert.Contains(writes, w => w[1] == 0x20 && w[14] == 0xFF && w[15] == 0 && w[16] == 0);
+            Assert.Contains(writes, w => w[1] == 0x33);
+
+            n = Board.ghid_log_count();
+            Assert.Equal(0u, led.SaveSettingToMcu());
+            Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
+        }
+
+        [Fact]
         public void BoardWithoutLedControllerAnswersInvalidOperation()
         {
             Board.Reset();
