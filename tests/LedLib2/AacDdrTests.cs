@@ -9,6 +9,7 @@ using Xunit;
 namespace Tests.LedEngine
 {
     /// <summary>The RAM controller library AACDDR_Lib.dll is the ENE stand-in (stubs/EneSDK).</summary>
+    [Collection("SMBus")]
     public class AacDdrTests
     {
         const string Lib = "AACDDR_Lib.dll";

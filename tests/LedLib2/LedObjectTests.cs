@@ -85,6 +85,7 @@ namespace Tests.LedEngine
         }
     }
 
+    [Collection("SMBus")]
     public class LedObjectTests
     {
         [Fact]
