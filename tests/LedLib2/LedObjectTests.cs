@@ -36,6 +36,7 @@ namespace Tests.LedEngine
             Smb.SIVId = 0x40000000;
             Smb.LEDId = 0x08700000;
             ghid_add(0x048D, 0x8297, 0xFF89, 1, 64);
+            ghid_add(0x048D, 0x8297, 0xFF89, 2, 64);   // a fan box behind the same ids
             Gv.Attach(0x1001, "TEST VGA");
             return Scanned(new LedObject());
         }
@@ -72,14 +73,14 @@ namespace Tests.LedEngine
             return led;
         }
 
-        public static List<byte[]> HidWrites()
+        /// <summary>Reports written to HID device dev (0 the board MCU, 1 the fan box).</summary>
+        public static List<byte[]> HidWrites(int dev = 0)
         {
             var list = new List<byte[]>();
             for (int i = 0; i < ghid_log_count(); i++)
             {
                 byte[] b = new byte[64];
-                ghid_log_get(i, b);
-                list.Add(b);
+                if (ghid_log_get(i, b) == dev) list.Add(b);
             }
             return list;
         }
@@ -96,6 +97,7 @@ namespace Tests.LedEngine
             Assert.True(led.bUseIT8297);
             Assert.Equal(MBIdentify.I_Z390, led.MB_Id);
             Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_VGACard);
+            Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_FanBox);
         }
 
         [Fact]
@@ -140,7 +142,7 @@ namespace Tests.LedEngine
         public void IT8297CalibrationAndSave()
         {
             LedObject led = Board.IT8297();
-            int n = Board.ghid_log_count();
+            int n = Board.HidWrites().Count;
             led.RGB_Calibration_Step_1(0);
             led.GetStep1Value(2);
             led.RGB_Calibration_Step_2();
@@ -155,7 +157,7 @@ namespace Tests.LedEngine
             Assert.Contains(writes, w => w[1] == 0x20 && w[14] == 0xFF && w[15] == 0 && w[16] == 0);
             Assert.Contains(writes, w => w[1] == 0x33);
 
-            n = Board.ghid_log_count();
+            n = Board.HidWrites().Count;
             Assert.Equal(0u, led.SaveSettingToMcu());
             Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
         }
@@ -177,10 +179,11 @@ namespace Tests.LedEngine
             LedObject led = Board.IT8297();
             var vga = Gv.Devices[0x1001].Settings;
 
-            int n = Board.ghid_log_count();
+            int n = Board.HidWrites().Count;
             Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9));
-            // Zone record 0x20 on the board MCU: mode 1 (static), colour 00 FF 00.
+            // Zone record 0x20 on the board MCU and on the fan box: mode 1 (static), colour 00 FF 00.
             Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x20 && w[11] == 1 && w[14] == 0x00 && w[15] == 0xFF && w[16] == 0x00);
+            Assert.True(SpinWait.SpinUntil(() => Board.HidWrites(1).Any(w => w[11] == 1 && w[15] == 0xFF), 5000));
             Assert.True(SpinWait.SpinUntil(() => vga.ContainsKey("GvLedSave"), 5000));
             var cfg = (LedLib2.JalmeVik.GVLED_CFG_V1)vga["GvLedSave"];
             Assert.Equal((int)LedLib2.JalmeVik.PERIPHERAL_LED_MODE.STATIC, cfg.nType);
@@ -188,7 +191,7 @@ namespace Tests.LedEngine
 
             // Breathing is run by the library: the red level written to the board and to the
             // peripheral changes over time.
-            n = Board.ghid_log_count();
+            n = Board.HidWrites().Count;
             Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
             Thread.Sleep(800);
             led.SetLedEffect_v1(LedMode.StillMode, 0, 5, 9);
