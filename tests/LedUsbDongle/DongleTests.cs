@@ -45,6 +45,7 @@ namespace Tests.Dongle
         }
     }
 
+    [Collection("SMBus")]
     public class DongleTests
     {
         static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory;
