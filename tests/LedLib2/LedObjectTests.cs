@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
 using LedLib2;
+using Norrano.ULightingEffects.Utilities;
 using Xunit;
 using Gv = LedLib2.JalmeVik.InvkGvLedApi;
 using Smb = InvkSMB.InvkSMBCtrl;
@@ -101,11 +102,11 @@ namespace Tests.LedEngine
         }
 
         [Fact]
-        public void IT8295BoardEffectBrightnessAndLedArray()
+        public void IT8295EffectBrightnessAndSpeed()
         {
             LedObject led = Board.IT8295();
             Assert.True(led.bUseIT8295);
-            Assert.True(led.bArrayCtrlSupport);
+            var vga = Gv.Devices[0x1001].Settings;
 
             // Every zone record (0x20..0x28) gets mode 4 (static), brightness 100, the colour.
             Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x0000FF, 5, 9));
@@ -114,52 +115,70 @@ namespace Tests.LedEngine
             Assert.Equal(0u, led.SetLedBrightness(3));
             Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[2] == 40 && w.Data[4] == 0xFF));
 
+            // Breathing (mode 1) at speed 5, then speed 2 alone: the records and the graphics card take the speed-2 period.
+            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
+            Smb.Writes.Clear();
+            Assert.Equal(0u, led.SetSpeed(2));
+            int period = LEDTiming.PluseTiming[2, 0];
+            Assert.NotEqual(LEDTiming.PluseTiming[5, 0], period);
+            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[1] == 1 && BitConverter.ToUInt16(w.Data, 8) == period));
+            Assert.Equal((uint)period, ((LedLib2.JalmeVik.GVLED_CFG_V1)vga["GvLedSet"]).dwTime1);
+        }
+
+        [Fact]
+        public void IT8295LedArrayAndSave()
+        {
+            LedObject led = Board.IT8295();
+            Assert.True(led.bArrayCtrlSupport);
             Smb.Writes.Clear();
             Assert.Equal(0u, led.SetLedArray(LedArrayMode.Still, LedLib2.IT8295.ArrayPattern.Pattern1, System.Drawing.Color.Red, System.Drawing.Color.Blue, 0));
             Assert.Equal(new byte[] { 0, 0, 0xFF, 0 }, Smb.Writes.Single(w => w.Reg == 0x33).Data);
             Assert.Equal(new byte[] { 0xFF, 0, 0, 0 }, Smb.Writes.Single(w => w.Reg == 0x34).Data);
             Assert.Equal(new byte[] { 1 }, Smb.Writes.Single(w => w.Reg == 0x35).Data);
+
+            Smb.Writes.Clear();
+            Assert.Equal(0u, led.SaveSettingToMcu());
+            Assert.Equal("byte D0:1E 00", Smb.Writes.Single().ToString());
         }
 
         [Fact]
-        public void IT7236PerZone()
+        public void IT7236OneDivision()
         {
             LedObject led = Board.IT7236();
             Assert.True(led.bUseIT7236);
-            Thread.Sleep(500);
+            Thread.Sleep(500);   // the MCU defaults are written on a task at start
             Smb.Writes.Clear();
+            // Division 1 (MCU 0x50, zone 2) as the lighting window sets one area: colour, mode, apply.
+            Assert.Equal(0u, led.SetDivColor(1, System.Drawing.Color.FromArgb(0x12, 0x34, 0x56)));
             Assert.True(led.SetLedMode_v4(false, 0, 1, LedMode.StillMode));
             led.ApplyDivs_v4();
-            Assert.Contains(Smb.Writes, w => w.Reg == 0x02);
-            Assert.All(Smb.Writes, w => Assert.Equal(0x50, w.Addr));
-            // All zones: the second MCU is written too.
-            Assert.True(led.SetLedMode_v4(true, -1, -1, LedMode.StillMode));
-            led.ApplyAll_v4();
-            Assert.Contains(Smb.Writes, w => w.Addr == 0x52 && w.Reg == 0x02);
+            var w = Smb.Writes.Select(x => (x.Addr, x.Reg, x.Data[0])).ToList();
+            // Zone 2's colour (page 1, 0x08..0x0A) and still mode (0x13 = 0x10, 0x11 = 0), then the MCU starts (0x02 = 1).
+            Assert.Equal(new[] { (0x08, 0x12), (0x09, 0x34), (0x0A, 0x56), (0x13, 0x10), (0x11, 0) }, w.Where(x => x.Reg >= 0x08 && x.Reg <= 0x13).Distinct().Select(x => ((int)x.Reg, (int)x.Item3)));
+            Assert.Equal((0x50, 0x02, 1), ((int)w.Last().Addr, (int)w.Last().Reg, (int)w.Last().Item3));
+            // Zone 1 (0x01, 0x03) and the second MCU are left alone.
+            Assert.DoesNotContain(w, x => x.Addr != 0x50 || x.Reg == 0x01 || x.Reg == 0x03);
         }
 
         [Fact]
-        public void IT8297CalibrationAndSave()
+        public void IT8297Calibration()
         {
             LedObject led = Board.IT8297();
             int n = Board.HidWrites().Count;
-            led.RGB_Calibration_Step_1(0);
-            led.GetStep1Value(2);
+            led.RGB_Calibration_Step_1(5);   // the first digital strip
+            led.GetStep1Value(2);            // red was shown, green was seen
             led.RGB_Calibration_Step_2();
-            led.GetStep2Value(1);
+            led.GetStep2Value(1);            // green was shown, red was seen
             led.RGB_Calibration_Step_3();
             led.GetStep3Value(3);
             led.RGB_Calibration_Step_4();
             led.Calibration_Finish(true);
-            // The steps show red, then blue, on the zone; the result goes to the calibration report (0x33).
+            // Red, green, blue shown on the strip's zone record (0x25); its pin order (B, G, R) in the
+            // calibration report (0x33) has G and R swapped.
             var writes = Board.HidWrites().Skip(n).ToList();
-            Assert.Contains(writes, w => w[1] == 0x20 && w[14] == 0 && w[15] == 0 && w[16] == 0xFF);
-            Assert.Contains(writes, w => w[1] == 0x20 && w[14] == 0xFF && w[15] == 0 && w[16] == 0);
-            Assert.Contains(writes, w => w[1] == 0x33);
-
-            n = Board.HidWrites().Count;
-            Assert.Equal(0u, led.SaveSettingToMcu());
-            Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
+            var shown = writes.Where(w => w[1] == 0x25 && w[11] == 1).Select(w => BitConverter.ToUInt32(w, 14) & 0xFFFFFF);
+            Assert.Equal(new uint[] { 0xFF0000, 0x008000, 0x0000FF }, shown);
+            Assert.Equal(new byte[] { 0, 2, 1, 0 }, writes.Last(w => w[1] == 0x33).Skip(2).Take(4));
         }
 
         [Fact]
@@ -168,7 +187,9 @@ namespace Tests.LedEngine
             Board.Reset();
             Smb.MBId = (int)MBIdentify.I_Z370;
             LedObject led = new LedObject();
-            Assert.Equal(0x10DDu, led.SetIT8297LedMode(LedMode.StillMode, 0xFF0000, 5, 9));
+            led.SetLedEffect_v1(LedMode.StillMode, 0xFF0000, 5, 9);
+            Assert.Equal(0x10DDu, led.SetLedBrightness(9));
+            Assert.Equal(0x10DDu, led.SaveSettingToMcu());
             Assert.Empty(Smb.Writes);
             Assert.Equal(0, Board.ghid_log_count());
         }
@@ -189,14 +210,13 @@ namespace Tests.LedEngine
             Assert.Equal((int)LedLib2.JalmeVik.PERIPHERAL_LED_MODE.STATIC, cfg.nType);
             Assert.Equal(0x00FF00u, cfg.dwColor);
 
-            // Breathing is run by the library: the red level written to the board and to the
-            // peripheral changes over time.
-            n = Board.HidWrites().Count;
+            // Breathing is run by the library: the red level sent to the board and to the fan box changes frame by frame.
+            int[] start = { Board.HidWrites(0).Count, Board.HidWrites(1).Count };
             Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
             Thread.Sleep(800);
             led.SetLedEffect_v1(LedMode.StillMode, 0, 5, 9);
-            var reds = Board.HidWrites().Skip(n).Where(w => w[1] == 0x20 && w[11] == 1 && w[15] == 0 && w[14] == 0).Select(w => w[16]).Distinct();
-            Assert.True(reds.Count() > 2);
+            for (int dev = 0; dev < 2; dev++)
+                Assert.True(Board.HidWrites(dev).Skip(start[dev]).Where(w => w[11] == 1 && w[15] == 0 && w[14] == 0).Select(w => w[16]).Distinct().Count() > 2);
         }
     }
 }
