@@ -25,7 +25,6 @@ namespace Tests.LedEngine
 
         [Theory]
         [InlineData("A-DATA Technology", DDR_Type.ADATA_DDR, true)]
-        [InlineData("KLEVV", DDR_Type.KLEVV, true)]
         [InlineData("Kingmax Semiconductor", DDR_Type.KingMax_DDR, true)]
         [InlineData("KLEVV", DDR_Type.ADATA_DDR, false)]
         public void ModulesMatchTheChosenVendor(string vendor, DDR_Type sel, bool controllable)

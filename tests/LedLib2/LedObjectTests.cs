@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -104,25 +105,35 @@ namespace Tests.LedEngine
         [Fact]
         public void IT8295EffectBrightnessAndSpeed()
         {
-            LedObject led = Board.IT8295();
-            Assert.True(led.bUseIT8295);
-            var vga = Gv.Devices[0x1001].Settings;
+            // The chip's speed rows come from sp.xml beside the program: levels 0..2 breathe at 700 ms here.
+            File.WriteAllText("sp.xml", "<html><IT8295><Breathing>" + string.Concat(Enumerable.Repeat("<sp wtBase0='700' wtBase1='700' wtBase2='90'/>", 3)) + "</Breathing></IT8295></html>");
+            int[,] saved = (int[,])LEDTiming.PluseTiming.Clone();
+            try
+            {
+                LedObject led = Board.IT8295();
+                Assert.True(led.bUseIT8295);
+                var vga = Gv.Devices[0x1001].Settings;
 
-            // Every zone record (0x20..0x28) gets mode 4 (static), brightness 100, the colour.
-            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x0000FF, 5, 9));
-            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Reg >= 0x20 && w.Reg <= 0x28 && w.Data[1] == 4 && w.Data[2] == 100 && w.Data[4] == 0xFF));
-            Smb.Writes.Clear();
-            Assert.Equal(0u, led.SetLedBrightness(3));
-            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[2] == 40 && w.Data[4] == 0xFF));
+                // Every zone record (0x20..0x28) gets mode 4 (static), brightness 100, the colour.
+                Assert.Equal(0u, led.SetLedEffect_v1(LedMode.StillMode, 0x0000FF, 5, 9));
+                Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Reg >= 0x20 && w.Reg <= 0x28 && w.Data[1] == 4 && w.Data[2] == 100 && w.Data[4] == 0xFF));
+                Smb.Writes.Clear();
+                Assert.Equal(0u, led.SetLedBrightness(3));
+                Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[2] == 40 && w.Data[4] == 0xFF));
 
-            // Breathing (mode 1) at speed 5, then speed 2 alone: the records and the graphics card take the speed-2 period.
-            Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
-            Smb.Writes.Clear();
-            Assert.Equal(0u, led.SetSpeed(2));
-            int period = LEDTiming.PluseTiming[2, 0];
-            Assert.NotEqual(LEDTiming.PluseTiming[5, 0], period);
-            Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[1] == 1 && BitConverter.ToUInt16(w.Data, 8) == period));
-            Assert.Equal((uint)period, ((LedLib2.JalmeVik.GVLED_CFG_V1)vga["GvLedSet"]).dwTime1);
+                // Breathing (mode 1) at speed 5, then speed 2 alone: the records and the graphics card take the 700 ms period.
+                Assert.Equal(0u, led.SetLedEffect_v1(LedMode.BreathMode, 0xFF0000, 5, 9));
+                Assert.DoesNotContain(Smb.Writes, w => w.Kind == "block" && BitConverter.ToUInt16(w.Data, 8) == 700);
+                Smb.Writes.Clear();
+                Assert.Equal(0u, led.SetSpeed(2));
+                Assert.Equal(5, Smb.Writes.Count(w => w.Kind == "block" && w.Data[1] == 1 && BitConverter.ToUInt16(w.Data, 8) == 700));
+                Assert.Equal(700u, ((LedLib2.JalmeVik.GVLED_CFG_V1)vga["GvLedSet"]).dwTime1);
+            }
+            finally
+            {
+                File.Delete("sp.xml");
+                Array.Copy(saved, LEDTiming.PluseTiming, saved.Length);
+            }
         }
 
         [Fact]

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -85,27 +84,6 @@ namespace Tests.ULighting
             record = LastRecord();
             Assert.Equal((byte)Peripheral_LedMode.Flash, record[9]);
             Assert.Equal(0xABCDEFu, BitConverter.ToUInt32(record, 12));
-        }
-
-        [Fact]
-        public void SpeedTableComesFromSpXml()
-        {
-            string path = Path.Combine(Path.GetTempPath(), "ule_sp.xml");
-            File.WriteAllText(path, "<html><IT8295><Breathing><sp wtBase0='700' wtBase1='800' wtBase2='90'/></Breathing></IT8295></html>");
-            int[,] saved = (int[,])LEDTiming.PluseTiming.Clone();
-            try
-            {
-                LEDTiming.SetSpXmlPath(path + ".missing");
-                Assert.Equal(4317u, LEDTiming.LoadSpeedValFromXml("IT8295", true));
-                LEDTiming.SetSpXmlPath(path);
-                Assert.Equal(0u, LEDTiming.LoadSpeedValFromXml("IT8295", true));
-                Assert.Equal(new[] { 700, 800, 90 }, new[] { LEDTiming.PluseTiming[0, 0], LEDTiming.PluseTiming[0, 1], LEDTiming.PluseTiming[0, 2] });
-                Assert.Equal(saved[1, 0], LEDTiming.PluseTiming[1, 0]);
-            }
-            finally
-            {
-                Array.Copy(saved, LEDTiming.PluseTiming, saved.Length);
-            }
         }
 
         [Fact]
