@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Concurrent;
 using System.IO.MemoryMappedFiles;
 using System.Threading;
 using Microsoft.Win32;
@@ -37,25 +36,20 @@ namespace Tests.Pcar2
             view.Write(7320, ++index);
         }
 
+        // The brake (and crash) events are followed through the game mode (tests/GameMode).
         [Fact]
-        public void BrakePressAndFinishedRaceRaiseEvents()
+        public void FinishedRaceRaisesEvent()
         {
             Steam(1);
             game = MemoryMappedFile.CreateNew("$pcars2$", 20576);
             view = game.CreateViewAccessor();
             Write(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0);
             var pc = new PCars2GameState(20) { EnableRaisingIntricateEvents = true };
-            var braked = new BlockingCollection<float>();
             var finished = new ManualResetEventSlim();
-            pc.GameBraked += e => braked.Add(e.CarState.mBrake);
             pc.GameFinished += () => finished.Set();
             Assert.True(pc.Start());
             try
             {
-                Write(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0.75f);
-                float b;
-                Assert.True(braked.TryTake(out b, 5000));
-                Assert.Equal(0.75f, b);
                 Write(GameState.GAME_INGAME_INMENU_TIME_TICKING, SessionState.SESSION_RACE, RaceState.RACESTATE_FINISHED, 0);
                 Assert.True(finished.Wait(5000));
             }
