@@ -157,7 +157,9 @@ namespace Tests.LedEngine
         {
             LedObject led = Board.IT7236();
             Assert.True(led.bUseIT7236);
-            Thread.Sleep(500);   // the MCU defaults are written on a task at start
+            // The MCU defaults are written on a task at start: wait until the bus is quiet.
+            for (int c = -1; c != Smb.Writes.Count; Thread.Sleep(300))
+                c = Smb.Writes.Count;
             Smb.Writes.Clear();
             // Division 1 (MCU 0x50, zone 2) as the lighting window sets one area: colour, mode, apply.
             Assert.Equal(0u, led.SetDivColor(1, System.Drawing.Color.FromArgb(0x12, 0x34, 0x56)));
@@ -198,7 +200,7 @@ namespace Tests.LedEngine
             Board.Reset();
             Smb.MBId = (int)MBIdentify.I_Z370;
             LedObject led = new LedObject();
-            led.SetLedEffect_v1(LedMode.StillMode, 0xFF0000, 5, 9);
+            led.SetLedEffect_v1(LedMode.StillMode, 0xFF0000, 5, 9);   // goes to the peripherals only (none here)
             Assert.Equal(0x10DDu, led.SetLedBrightness(9));
             Assert.Equal(0x10DDu, led.SaveSettingToMcu());
             Assert.Empty(Smb.Writes);
