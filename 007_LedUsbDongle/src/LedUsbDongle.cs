@@ -292,6 +292,12 @@ namespace LedUsbDongle
         static public string m_Name = "LedUsbDongleMode";
         static public string m_logfile = "";
 
+        /// <summary>
+        /// Entries are written under the event source named after the library that calls this.
+        /// </summary>
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        public static void IntialFileName() => m_Name = System.Reflection.Assembly.GetCallingAssembly().GetName().Name;
+
         public static void wrLog(string log, bool bShowMsg=true)
         {
             // Create the source, if it does not already exist.

@@ -264,7 +264,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             Color newUleColor = Color.FromArgb(0, 0, 0);
 
             newUleColor = Color.FromArgb((int)Convert.ToUInt32((object)newLedEffectConfig.LedColor));
-            Utilities.ColorUtil.RGB2HSL(newUleColor, out H, out S, out L);
+            ColorUtil.RGB2HSL(newUleColor, out H, out S, out L);
 
             ushort[] ModeInterval = { 300, 300, 300, 300, 300, 300 };
             // Half the period is split over 25 steps; for a period of 1000 ms each step sleeps
@@ -285,7 +285,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                     for (s = Step - 1; s > -1; s--)
                     {
                         Brightness -= step_size;
-                        newUleColor = Utilities.ColorUtil.HSL2RGB(H, S, Brightness);
+                        newUleColor = ColorUtil.HSL2RGB(H, S, Brightness);
                         EneNativeMethods.AAC_PCIeSSD_SetMode(1, newUleColor.R, newUleColor.G, newUleColor.B, 0, newLedEffectConfig.Brightness);
                         System.Threading.Thread.Sleep(interval_ms);
                     }
@@ -299,7 +299,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                         System.Threading.CancellationTokenSource cts = new System.Threading.CancellationTokenSource();
                         System.Threading.CancellationToken ct = cts.Token;
                         Brightness += step_size;
-                        newUleColor = Utilities.ColorUtil.HSL2RGB(H, S, Brightness);
+                        newUleColor = ColorUtil.HSL2RGB(H, S, Brightness);
                         EneNativeMethods.AAC_PCIeSSD_SetMode(1, newUleColor.R, newUleColor.G, newUleColor.B, 0, newLedEffectConfig.Brightness);
                         System.Threading.Thread.Sleep(interval_ms);
                     }

@@ -8,11 +8,8 @@ namespace Norrano.ULightingEffects.Devices.Galax.MemoryModule
     /// <summary>
     /// Galax memory lighting through the Galax SMBus library (MsIo32_Galax.dll).
     /// </summary>
-    public class GalaxMemoryDevice : IUleDevice
+    public class GalaxMemoryDevice : SmbMemoryDevice
     {
-        private const uint ERROR_INVALID_OPERATION = 4317;
-        private uint lastColor = 0xFF0000;
-
         [DllImport("MsIo32_Galax.dll", CallingConvention = CallingConvention.StdCall)]
         private static extern bool InitializeSMB(IntPtr hwnd);
 
@@ -20,33 +17,14 @@ namespace Norrano.ULightingEffects.Devices.Galax.MemoryModule
         private static extern void SetGAEffect(byte Reserve0, byte LedMode, byte MaxBrightness, byte MinBrightness, uint dwColor, ushort wTime0, ushort wTime1, ushort wTime2, byte CtrlVal0, byte CtrlVal1);
 
         public GalaxMemoryDevice(MemorySPDDumpFile spdDumpInfos)
+            : base(() => InitializeSMB(IntPtr.Zero), UleMemDeviceVendor.Galax, "Galax DDR")
         {
-            try
-            {
-                IsSupported = InitializeSMB(IntPtr.Zero);
-            }
-            catch (Exception e)
-            {
-                IsSupported = false;
-                LogFile.wrLog("GalaxMemoryDevice: " + e.Message, true);
-            }
-            if (IsSupported)
-            {
-                Vendor = UleMemDeviceVendor.Galax;
-                Type = UleDeviceTypes.MemoryModule;
-                Manufacturer = "Galax DDR";
-            }
         }
-
-        public bool IsSupported { get; set; }
-        public UleMemDeviceVendor Vendor { get; set; }
-        public UleDeviceTypes Type { get; set; }
-        public string Manufacturer { get; set; }
 
         /// <summary>
         /// Sends one controller record: the mode numbers are Peripheral_LedMode's.
         /// </summary>
-        public uint SetLedEffect(UleLightingEffectModes effectMode, int newColor, int newBrightness, int newSpeed)
+        public override uint SetLedEffect(UleLightingEffectModes effectMode, int newColor, int newBrightness, int newSpeed)
         {
             if (!IsSupported)
                 return ERROR_INVALID_OPERATION;
@@ -63,19 +41,7 @@ namespace Norrano.ULightingEffects.Devices.Galax.MemoryModule
                 case UleLightingEffectModes.Cycle: mode = Peripheral_LedMode.ColorCycle; timing = LEDTiming.DDR_WaveTiming; break;
                 default: return ERROR_INVALID_OPERATION;
             }
-            if (newColor != -1)
-                lastColor = (uint)newColor & 0xFFFFFF;
-            int speed = Math.Min(Math.Max(newSpeed, 0), 9);
-            int brightness = Math.Min(Math.Max(newBrightness, 0), 9);
-            SetGAEffect(0, (byte)mode, LEDTiming.LedBrightness[brightness], 0, lastColor,
-                (ushort)timing[speed, 0], (ushort)timing[speed, 1], (ushort)timing[speed, 2], 0, 0);
-            return 0;
+            return SendGAEffect(SetGAEffect, (byte)mode, newColor, newBrightness, newSpeed, timing);
         }
-
-        public void Reset()
-        {
-        }
-
-        public uint DarkOff() => SetLedEffect(UleLightingEffectModes.Off, -1, 0, 0);
     }
 }
