@@ -3,61 +3,65 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using HTTP_LIB;
 using Xunit;
 
 namespace Tests.HttpLib
 {
-    // A loopback HTTP server that plays the download server: /big.bin is 300000 bytes, sent slowly when "slow" is set.
+    // A loopback HTTP server that plays the download and update servers: it serves Files by the part of the asked URL
+    // after Root (a path, or a whole URL when it stands as the proxy), in 10000-byte pieces, slowly when Slow is set.
     public sealed class LoopbackFileServer : IDisposable
     {
-        readonly HttpListener listener = new HttpListener();
-        public readonly string Prefix;
+        readonly TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
+        readonly string root;
         public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
+        public readonly List<string> Asked = new List<string>();
         public bool Slow;
 
-        public LoopbackFileServer()
+        public LoopbackFileServer(string root = "/")
         {
-            var probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            Prefix = "http://127.0.0.1:" + port + "/";
-            listener.Prefixes.Add(Prefix);
-            listener.Start();
+            this.root = root;
+            tcp.Start();
             new Thread(Serve) { IsBackground = true }.Start();
         }
 
+        public string Prefix { get { return "http://127.0.0.1:" + ((IPEndPoint)tcp.LocalEndpoint).Port + "/"; } }
+
         void Serve()
         {
-            while (listener.IsListening)
+            while (true)
             {
-                HttpListenerContext ctx;
-                try { ctx = listener.GetContext(); } catch { return; }
+                TcpClient c;
+                try { c = tcp.AcceptTcpClient(); } catch { return; }
                 try
                 {
-                    byte[] data;
-                    if (!Files.TryGetValue(ctx.Request.Url.AbsolutePath.TrimStart('/'), out data))
+                    using (c)
+                    using (var s = c.GetStream())
                     {
-                        ctx.Response.StatusCode = 404;
-                        ctx.Response.Close();
-                        continue;
+                        var r = new StreamReader(s);
+                        string url = r.ReadLine().Split(' ')[1];
+                        while (r.ReadLine() != "") { }
+                        string name = url.Substring(url.IndexOf(root) + root.Length);
+                        lock (Asked) Asked.Add(name);
+                        byte[] body;
+                        bool ok = Files.TryGetValue(name, out body);
+                        byte[] head = Encoding.ASCII.GetBytes((ok ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") +
+                            "\r\nContent-Length: " + (ok ? body.Length : 0) + "\r\nConnection: close\r\n\r\n");
+                        s.Write(head, 0, head.Length);
+                        for (int i = 0; ok && i < body.Length; i += 10000)
+                        {
+                            s.Write(body, i, Math.Min(10000, body.Length - i));
+                            if (Slow) Thread.Sleep(100);
+                        }
                     }
-                    ctx.Response.ContentLength64 = data.Length;
-                    for (int i = 0; i < data.Length; i += 10000)
-                    {
-                        ctx.Response.OutputStream.Write(data, i, Math.Min(10000, data.Length - i));
-                        ctx.Response.OutputStream.Flush();
-                        if (Slow) Thread.Sleep(100);
-                    }
-                    ctx.Response.Close();
                 }
                 catch { }
             }
         }
 
-        public void Dispose() { listener.Close(); }
+        public void Dispose() { tcp.Stop(); }
     }
 
     public class HttpDlLibTests : IDisposable

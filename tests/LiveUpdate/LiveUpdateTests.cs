@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
-using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using HTTP_LIB;
@@ -13,51 +11,10 @@ using Xunit;
 
 namespace Tests.LiveUpdate
 {
-    // Plays the update server on loopback; the test's proxy setting sends the code's server name here.
-    sealed class UpdateServer : IDisposable
-    {
-        readonly TcpListener tcp = new TcpListener(IPAddress.Loopback, 0);
-        public readonly Dictionary<string, byte[]> Files = new Dictionary<string, byte[]>();
-        public readonly List<string> Asked = new List<string>();
-
-        public UpdateServer()
-        {
-            tcp.Start();
-            new Thread(Serve) { IsBackground = true }.Start();
-        }
-
-        public int Port { get { return ((IPEndPoint)tcp.LocalEndpoint).Port; } }
-
-        void Serve()
-        {
-            while (true)
-            {
-                TcpClient c;
-                try { c = tcp.AcceptTcpClient(); } catch { return; }
-                using (c)
-                using (var s = c.GetStream())
-                {
-                    var r = new StreamReader(s);
-                    string url = r.ReadLine().Split(' ')[1];
-                    while (r.ReadLine() != "") { }
-                    string name = url.Substring(url.IndexOf("LiveUpdate4/") + 12);
-                    lock (Asked) Asked.Add(name);
-                    byte[] body;
-                    bool ok = Files.TryGetValue(name, out body);
-                    byte[] head = Encoding.ASCII.GetBytes((ok ? "HTTP/1.1 200 OK" : "HTTP/1.1 404 Not Found") +
-                        "\r\nContent-Length: " + (ok ? body.Length : 0) + "\r\nConnection: close\r\n\r\n");
-                    s.Write(head, 0, head.Length);
-                    if (ok) s.Write(body, 0, body.Length);
-                }
-            }
-        }
-
-        public void Dispose() { tcp.Stop(); }
-    }
-
     public class LiveUpdateTests : IDisposable
     {
-        readonly UpdateServer server = new UpdateServer();
+        // Plays the update server on loopback; the test's proxy setting sends the code's server name here.
+        readonly HttpLib.LoopbackFileServer server = new HttpLib.LoopbackFileServer("LiveUpdate4/");
         readonly IWebProxy oldProxy = WebRequest.DefaultWebProxy;
         readonly BlockingCollection<HTTP_DL_LIB.DL_Status_str> done = new BlockingCollection<HTTP_DL_LIB.DL_Status_str>();
         readonly App_Liveupdate lu;
@@ -65,7 +22,7 @@ namespace Tests.LiveUpdate
 
         public LiveUpdateTests()
         {
-            WebRequest.DefaultWebProxy = new WebProxy("http://127.0.0.1:" + server.Port + "/");
+            WebRequest.DefaultWebProxy = new WebProxy(server.Prefix);
             // the pack: any managed assembly; Mono starts it and it exits
             byte[] pack = File.ReadAllBytes(typeof(App_Liveupdate).Assembly.Location);
             server.Files["fList.xml"] = Encoding.ASCII.GetBytes("<list><folder name=\"Other\" ap_num=\"3\"/><folder name=\"RGBFusion\" ap_num=\"5\"/></list>");
