@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Runtime.InteropServices;
 using System.Threading;
 using LedLib2;
+using Tests.Dongle;
 using Xunit;
 using Gv = LedLib2.JalmeVik.InvkGvLedApi;
 using Smb = InvkSMB.InvkSMBCtrl;
@@ -13,58 +13,44 @@ namespace Tests.LedEngine
     /// <summary>Boards set up on the stand-ins (InvkSMB, GHidApi.dll, InvkGvLedApi) before LedObject starts.</summary>
     static class Board
     {
-        const string Lib = "GHidApi.dll";
-        [DllImport(Lib)] public static extern void ghid_reset();
-        [DllImport(Lib)] public static extern int ghid_add(ushort vid, ushort pid, ushort usagePage, byte type, ushort reportLen);
-        [DllImport(Lib)] public static extern int ghid_log_count();
-        [DllImport(Lib)] public static extern int ghid_log_get(int i, byte[] data);
-
         public static void Reset()
         {
-            ghid_reset();
+            Hid.ghid_reset();
             Smb.Reset();
             Gv.Reset();
         }
 
-        /// <summary>Kernel v5 board (SIV product 4) whose LED id names function type 7: an IT8297 on USB,
-        /// with a graphics card on the peripheral driver.</summary>
-        public static LedObject IT8297()
+        /// <summary>A board with a graphics card on the peripheral driver; attach adds its LED controllers.</summary>
+        static LedObject Start(MBIdentify mb, int siv, uint ledId, Action attach)
         {
             Reset();
-            Smb.ModelName = "Z390 TEST BOARD";
-            Smb.MBId = (int)MBIdentify.I_Z390;
-            Smb.SIVId = 0x40000000;
-            Smb.LEDId = 0x08700000;
-            ghid_add(0x048D, 0x8297, 0xFF89, 1, 64);
-            ghid_add(0x048D, 0x8297, 0xFF89, 2, 64);   // a fan box behind the same ids
+            Smb.MBId = (int)mb;
+            Smb.SIVId = siv;
+            Smb.LEDId = ledId;
+            attach();
             Gv.Attach(0x1001, "TEST VGA");
             return Scanned(new LedObject());
         }
+
+        /// <summary>Kernel v5 board (SIV product 4) whose LED id names function type 7: an IT8297 on USB
+        /// and a fan box behind the same ids.</summary>
+        public static LedObject IT8297() => Start(MBIdentify.I_Z390, 0x40000000, 0x08700000, () =>
+        {
+            Smb.ModelName = "Z390 TEST BOARD";
+            Hid.ghid_add(0x048D, 0x8297, 0xFF89, 1, 64);
+            Hid.ghid_add(0x048D, 0x8297, 0xFF89, 2, 64);
+        });
 
         /// <summary>SIV product 2: an IT8295 on SMBus (slave 0xD0) with firmware 2.1.1 (LED array).</summary>
-        public static LedObject IT8295()
-        {
-            Reset();
-            Smb.MBId = (int)MBIdentify.I_Z370;
-            Smb.SIVId = 0x20000000;
-            Smb.LEDId = 0x08500000;
-            Smb.Attach(0xD0).Blocks[0x30] = new byte[] { 0x00, 0x02, 0x01, 0x01 };
-            Gv.Attach(0x1001, "TEST VGA");
-            return Scanned(new LedObject());
-        }
+        public static LedObject IT8295() => Start(MBIdentify.I_Z370, 0x20000000, 0x08500000,
+            () => Smb.Attach(0xD0).Blocks[0x30] = new byte[] { 0x00, 0x02, 0x01, 0x01 });
 
         /// <summary>SIV product 1, function type 6: two IT7236 MCUs on SMBus (0x50, 0x52).</summary>
-        public static LedObject IT7236()
+        public static LedObject IT7236() => Start(MBIdentify.I_Z370, 0x10000000, 0x00600000, () =>
         {
-            Reset();
-            Smb.MBId = (int)MBIdentify.I_Z370;
-            Smb.SIVId = 0x10000000;
-            Smb.LEDId = 0x00600000;
             Smb.Attach(0x50);
             Smb.Attach(0x52);
-            Gv.Attach(0x1001, "TEST VGA");
-            return Scanned(new LedObject());
-        }
+        });
 
         /// <summary>Waits for the peripheral scan (it runs on a task) to list the devices.</summary>
         public static LedObject Scanned(LedObject led)
@@ -74,16 +60,7 @@ namespace Tests.LedEngine
         }
 
         /// <summary>Reports written to HID device dev (0 the board MCU, 1 the fan box).</summary>
-        public static List<byte[]> HidWrites(int dev = 0)
-        {
-            var list = new List<byte[]>();
-            for (int i = 0; i < ghid_log_count(); i++)
-            {
-                byte[] b = new byte[64];
-                if (ghid_log_get(i, b) == dev) list.Add(b);
-            }
-            return list;
-        }
+        public static List<byte[]> HidWrites(int dev = 0) => Hid.Written().Where(w => w.dev == dev).Select(w => w.data).ToList();
     }
 
     [Collection("SMBus")]
@@ -170,7 +147,7 @@ namespace Tests.LedEngine
             LedObject led = new LedObject();
             Assert.Equal(0x10DDu, led.SetIT8297LedMode(LedMode.StillMode, 0xFF0000, 5, 9));
             Assert.Empty(Smb.Writes);
-            Assert.Equal(0, Board.ghid_log_count());
+            Assert.Equal(0, Hid.ghid_log_count());
         }
 
         [Fact]
