@@ -158,17 +158,8 @@ namespace SelLedV2
         /// </summary>
         private void Ini_Area()
         {
-            Style BoxItemStyle = FindResource("CmbxItmStyle") as Style;
             string Folder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\";
-            string file_path = Folder + "Pro" + Pro_index + ".xml";
-            if (!File.Exists(file_path))
-                CommUI.Creative_Profile(file_path, Area_num, Colors.Blue);
-            Area_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            if (Area_info.Count != Area_num)
-            {
-                CommUI.Creative_Profile(file_path, Area_num, Colors.Blue);
-                Area_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            }
+            Area_info = Load_Profile(Folder + "Pro" + Pro_index + ".xml", Area_num);
             needSaved = false;
             but_reset.IsEnabled = false;
             but_save.IsEnabled = false;
@@ -194,6 +185,22 @@ namespace SelLedV2
             Show_Area(Ext_Import_file_Path);
         }
 
+        /// <summary>
+        /// Reads a profile; a missing one, or one whose zone count is not Count, is first written
+        /// as Count blue zones.
+        /// </summary>
+        private List<CommUI.Area_class> Load_Profile(string file_path, int Count)
+        {
+            Style BoxItemStyle = FindResource("CmbxItmStyle") as Style;
+            if (!File.Exists(file_path))
+                CommUI.Creative_Profile(file_path, Count, Colors.Blue);
+            List<CommUI.Area_class> Areas = CommUI.Inport_from_xml(file_path, BoxItemStyle);
+            if (Areas.Count == Count)
+                return Areas;
+            CommUI.Creative_Profile(file_path, Count, Colors.Blue);
+            return CommUI.Inport_from_xml(file_path, BoxItemStyle);
+        }
+
         private void Show_Area(string Ext_file_Path)
         {
             Area_But_Array.Clear();
@@ -216,16 +223,8 @@ namespace SelLedV2
         /// </summary>
         private void Ini_Ext_Led(string Profile_file_path)
         {
-            Style BoxItemStyle = FindResource("CmbxItmStyle") as Style;
             int Count = Led_Fun.LEd_Layout.Ext_Led_Array.Count;
-            if (!File.Exists(Profile_file_path))
-                CommUI.Creative_Profile(Profile_file_path, Count, Colors.Blue);
-            ExtArea_info = CommUI.Inport_from_xml(Profile_file_path, BoxItemStyle);
-            if (ExtArea_info.Count != Count)
-            {
-                CommUI.Creative_Profile(Profile_file_path, Count, Colors.Blue);
-                ExtArea_info = CommUI.Inport_from_xml(Profile_file_path, BoxItemStyle);
-            }
+            ExtArea_info = Load_Profile(Profile_file_path, Count);
             for (int i = 0; i < Count; i++)
             {
                 ExtArea_info[i].Area_index = Led_Fun.LEd_Layout.Ext_Led_Array[i].DivsNum;
