@@ -57,6 +57,21 @@ namespace LedLib2.JalmeVik
             }
         }
 
+        /// <summary>Stores the call, then keeps on the device what the Get calls answer with.</summary>
+        static uint Store(string fn, int id, object cfg, Action<Device> keep)
+        {
+            uint r = Store(fn, id, cfg);
+            if (r == OK) keep(Get(id));
+            return r;
+        }
+
+        static uint Read(Device d, ref int value, Func<Device, int> field)
+        {
+            if (d == null) return NOT_AVAILABLE;
+            value = field(d);
+            return OK;
+        }
+
         static Device Get(int id)
         {
             lock (sync) return Devices.TryGetValue(id, out Device d) ? d : null;
@@ -134,40 +149,11 @@ namespace LedLib2.JalmeVik
         public static int GvAC700GLedSet<T>(int id, T cfg) => (int)Store("GvAC700GLedSet", id, cfg);
         public static int GvAC700GLedApply<T>(int id, T cfg) => (int)Store("GvAC700GLedApply", id, cfg);
 
-        public static uint GvAIOPanelSet(int id, int mode, int sp, int bri, uint color1, uint color2)
-        {
-            uint r = Store("GvAIOPanelSet", id, new object[] { mode, sp, bri, color1, color2 });
-            if (r == OK) Get(id).PanelMode = mode;
-            return r;
-        }
-
-        public static uint GvAIOV2PanelSet(int id, int mode, uint color1, uint color2)
-        {
-            uint r = Store("GvAIOV2PanelSet", id, new object[] { mode, color1, color2 });
-            if (r == OK) Get(id).PanelMode = mode;
-            return r;
-        }
-
-        public static uint GvP1200WPanelSet(int id, int mode)
-        {
-            uint r = Store("GvP1200WPanelSet", id, mode);
-            if (r == OK) Get(id).PanelMode = mode;
-            return r;
-        }
-
-        public static uint GvAIOV2LedFanCountSet(int id, int count)
-        {
-            uint r = Store("GvAIOV2LedFanCountSet", id, count);
-            if (r == OK) Get(id).FanCount = count;
-            return r;
-        }
-
-        public static uint GvAC700GSetLedSource(int id, int source)
-        {
-            uint r = Store("GvAC700GSetLedSource", id, source);
-            if (r == OK) Get(id).LedSource = source;
-            return r;
-        }
+        public static uint GvAIOPanelSet(int id, int mode, int sp, int bri, uint color1, uint color2) => Store("GvAIOPanelSet", id, new object[] { mode, sp, bri, color1, color2 }, d => d.PanelMode = mode);
+        public static uint GvAIOV2PanelSet(int id, int mode, uint color1, uint color2) => Store("GvAIOV2PanelSet", id, new object[] { mode, color1, color2 }, d => d.PanelMode = mode);
+        public static uint GvP1200WPanelSet(int id, int mode) => Store("GvP1200WPanelSet", id, mode, d => d.PanelMode = mode);
+        public static uint GvAIOV2LedFanCountSet(int id, int count) => Store("GvAIOV2LedFanCountSet", id, count, d => d.FanCount = count);
+        public static uint GvAC700GSetLedSource(int id, int source) => Store("GvAC700GSetLedSource", id, source, d => d.LedSource = source);
 
         public static uint GvVGAN30GetPanelMode(int id, ref int mode, ref int item)
         {
@@ -185,29 +171,9 @@ namespace LedLib2.JalmeVik
             return GvVGAN30GetPanelMode(id, ref mode, ref item);
         }
 
-        public static uint GvAIOV2LedFanCountGet(int id, ref int count)
-        {
-            Device d = Get(id);
-            if (d == null) return NOT_AVAILABLE;
-            count = d.FanCount;
-            return OK;
-        }
-
-        public static uint GvAC700GGetLedSource(int id, ref int source)
-        {
-            Device d = Get(id);
-            if (d == null) return NOT_AVAILABLE;
-            source = d.LedSource;
-            return OK;
-        }
-
-        public static uint GvAC700GCheckMBLed(int id, ref int connected)
-        {
-            Device d = Get(id);
-            if (d == null) return NOT_AVAILABLE;
-            connected = d.MbLedConnected;
-            return OK;
-        }
+        public static uint GvAIOV2LedFanCountGet(int id, ref int count) => Read(Get(id), ref count, d => d.FanCount);
+        public static uint GvAC700GGetLedSource(int id, ref int source) => Read(Get(id), ref source, d => d.LedSource);
+        public static uint GvAC700GCheckMBLed(int id, ref int connected) => Read(Get(id), ref connected, d => d.MbLedConnected);
 
         public static uint GvLedGetVgaModelName(byte[] name) => Name(Card(1), name);
         public static uint GvLedGetVgaModelNameCard2(byte[] name) => Name(Card(2), name);
