@@ -492,21 +492,30 @@ namespace LedLib2.JalmeVik
             return 2;
         }
 
+        /// <summary>
+        /// Colour shift takes the scene colours in order (clrIndex their count); the other modes
+        /// set the division's colour.
+        /// </summary>
+        private static void SetColors(bool colorShift, int iDivision, List<Color_Sceenes_class> lstCSData, uint[] colors, ref int clrIndex)
+        {
+            if (colorShift)
+            {
+                clrIndex = Math.Min(lstCSData.Count, colors.Length);
+                for (int i = 0; i < clrIndex; i++) colors[i] = lstCSData[i].Color;
+            }
+            else if (iDivision >= 0 && iDivision < colors.Length)
+            {
+                colors[iDivision] = lstCSData[0].Color;
+            }
+        }
+
         private GVLED_RESULT inner_AdvdSetN20Mode(GB_LED_PERIPHERALS card, int iDivision, N20_Pattern mode, List<Color_Sceenes_class> lstCSData, ref GVLED_VCFG_N20 cfg)
         {
             cfg.nType = (int)mode;
             cfg.nSpeed = lstCSData[0].Speed;
             cfg.nBright = (lstCSData[0].Bri + 1) * 10;
             cfg.nGlobalClr = 0;
-            if (mode == N20_Pattern.TYPE_N20_COLOR_SHIFT)
-            {
-                cfg.nClrIndex = Math.Min(lstCSData.Count, cfg.lFan1Clr.Length);
-                for (int i = 0; i < cfg.nClrIndex; i++) cfg.lFan1Clr[i] = lstCSData[i].Color;
-            }
-            else if (iDivision >= 0 && iDivision < cfg.lFan1Clr.Length)
-            {
-                cfg.lFan1Clr[iDivision] = lstCSData[0].Color;
-            }
+            SetColors(mode == N20_Pattern.TYPE_N20_COLOR_SHIFT, iDivision, lstCSData, cfg.lFan1Clr, ref cfg.nClrIndex);
             return (GVLED_RESULT)InvkGvLedApi.GvVGAN20LedSet((int)card, cfg);
         }
 
@@ -518,15 +527,7 @@ namespace LedLib2.JalmeVik
             cfg.nGlobalClr = 0;
             cfg.nArea = iDivision;
             cfg.nDirection = lstCSData[0].Scenes_type;
-            if (mode == N30_Pattern.TYPE_N30_COLOR_SHIFT)
-            {
-                cfg.nClrIndex = Math.Min(lstCSData.Count, cfg.lFan1Clr.Length);
-                for (int i = 0; i < cfg.nClrIndex; i++) cfg.lFan1Clr[i] = lstCSData[i].Color;
-            }
-            else if (iDivision >= 0 && iDivision < cfg.lFan1Clr.Length)
-            {
-                cfg.lFan1Clr[iDivision] = lstCSData[0].Color;
-            }
+            SetColors(mode == N30_Pattern.TYPE_N30_COLOR_SHIFT, iDivision, lstCSData, cfg.lFan1Clr, ref cfg.nClrIndex);
             GVLED_RESULT r = (GVLED_RESULT)InvkGvLedApi.GvN30WATERLedSet((int)card, cfg);
             if (r == GVLED_RESULT.GV_LED_API_OK)
             {
