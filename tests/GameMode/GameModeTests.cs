@@ -1,10 +1,8 @@
 using System;
 using System.Collections.Concurrent;
-using System.IO.MemoryMappedFiles;
 using System.Net;
 using System.Net.Sockets;
 using Gamemode;
-using Microsoft.Win32;
 using pcar2.Nodes;
 using Xunit;
 
@@ -14,12 +12,9 @@ namespace Tests.GameMode
     [Collection("pcars2")]
     public class GameModeTests : IDisposable
     {
-        const string Key = @"Software\valve\steam\apps\378860";
         readonly Game_GSI gsi = new Game_GSI();
         readonly BlockingCollection<string> effects = new BlockingCollection<string>();
-        MemoryMappedFile game;
-        MemoryMappedViewAccessor view;
-        uint index;
+        readonly Tests.Pcar2.Pcars2Game game = new Tests.Pcar2.Pcars2Game();
 
         string Next()
         {
@@ -49,27 +44,12 @@ namespace Tests.GameMode
             }
         }
 
-        void Write(float brake, uint crash)
-        {
-            view.Write(7320, ++index);
-            view.Write(8, (uint)GameState.GAME_INGAME_PLAYING);
-            view.Write(12, (uint)SessionState.SESSION_RACE);
-            view.Write(16, (uint)RaceState.RACESTATE_RACING);
-            view.Write(6860, brake);
-            view.Write(7280, crash);
-            view.Write(7320, ++index);
-        }
+        void Write(float brake, uint crash) => game.Run(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, brake, crash);
 
         [Fact]
         public void ProjectCarsBrakeAndCrashBecomeEffects()
         {
-            using (var k = Registry.CurrentUser.CreateSubKey(Key))
-            {
-                k.SetValue("Installed", 1);
-                k.SetValue("Running", 1);
-            }
-            game = MemoryMappedFile.CreateNew("$pcars2$", 20576);
-            view = game.CreateViewAccessor();
+            Tests.Pcar2.Pcars2Game.Steam(1);
             Write(0, 0);
             gsi.PCS_Report_Time = 20;
             gsi.PCS_Fun += (sel, bri, sp, r, g, b, dr, dg, db) => effects.Add($"{sel} {r},{g},{b} {dr},{dg},{db}");
@@ -86,9 +66,7 @@ namespace Tests.GameMode
         public void Dispose()
         {
             gsi.Stop_Game_mode();
-            view?.Dispose();
-            game?.Dispose();
-            Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+            game.Dispose();
         }
     }
 }

@@ -9,16 +9,15 @@ using Xunit;
 
 namespace Tests.Pcar2
 {
-    // The test plays the game: the Steam keys (Mono keeps the registry in files) and the shared memory $pcars2$.
-    [Collection("pcars2")]
-    public class Pcar2Tests : IDisposable
+    // Plays the game: the Steam keys (Mono keeps the registry in files) and the shared memory $pcars2$.
+    sealed class Pcars2Game : IDisposable
     {
         const string Key = @"Software\valve\steam\apps\378860";
         MemoryMappedFile game;
         MemoryMappedViewAccessor view;
         uint index;
 
-        static void Steam(int running)
+        public static void Steam(int running)
         {
             using (var k = Registry.CurrentUser.CreateSubKey(Key))
             {
@@ -27,23 +26,40 @@ namespace Tests.Pcar2
             }
         }
 
-        void Write(GameState g, SessionState s, RaceState r, float brake)
+        public void Run(GameState g, SessionState s, RaceState r, float brake, uint crash = 0)
         {
+            if (game == null)
+            {
+                game = MemoryMappedFile.CreateNew("$pcars2$", 20576);
+                view = game.CreateViewAccessor();
+            }
             view.Write(7320, ++index); // odd while the game writes
             view.Write(8, (uint)g);
             view.Write(12, (uint)s);
             view.Write(16, (uint)r);
             view.Write(6860, brake);
+            view.Write(7280, crash);
             view.Write(7320, ++index);
         }
+
+        public void Dispose()
+        {
+            view?.Dispose();
+            game?.Dispose();
+            Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+        }
+    }
+
+    [Collection("pcars2")]
+    public class Pcar2Tests : IDisposable
+    {
+        readonly Pcars2Game game = new Pcars2Game();
 
         [Fact]
         public void BrakePressAndFinishedRaceRaiseEvents()
         {
-            Steam(1);
-            game = MemoryMappedFile.CreateNew("$pcars2$", 20576);
-            view = game.CreateViewAccessor();
-            Write(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0);
+            Pcars2Game.Steam(1);
+            game.Run(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0);
             var pc = new PCars2GameState(20) { EnableRaisingIntricateEvents = true };
             var braked = new BlockingCollection<float>();
             var finished = new ManualResetEventSlim();
@@ -52,11 +68,11 @@ namespace Tests.Pcar2
             Assert.True(pc.Start());
             try
             {
-                Write(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0.75f);
+                game.Run(GameState.GAME_INGAME_PLAYING, SessionState.SESSION_RACE, RaceState.RACESTATE_RACING, 0.75f);
                 float b;
                 Assert.True(braked.TryTake(out b, 5000));
                 Assert.Equal(0.75f, b);
-                Write(GameState.GAME_INGAME_INMENU_TIME_TICKING, SessionState.SESSION_RACE, RaceState.RACESTATE_FINISHED, 0);
+                game.Run(GameState.GAME_INGAME_INMENU_TIME_TICKING, SessionState.SESSION_RACE, RaceState.RACESTATE_FINISHED, 0);
                 Assert.True(finished.Wait(5000));
             }
             finally { pc.Stop(); }
@@ -66,16 +82,11 @@ namespace Tests.Pcar2
         public void StartSaysWhyTheGameIsNotReady()
         {
             var pc = new PCars2GameState(20);
-            Steam(0);
+            Pcars2Game.Steam(0);
             Assert.False(pc.Start());
             Assert.Equal(ErrorState.GameNotRunning, pc.GetErrorState());
         }
 
-        public void Dispose()
-        {
-            view?.Dispose();
-            game?.Dispose();
-            Registry.CurrentUser.DeleteSubKeyTree(Key, false);
-        }
+        public void Dispose() { game.Dispose(); }
     }
 }
