@@ -13,11 +13,12 @@ namespace CalbeVex
 
     public static class Sdk
     {
-        /// <summary>Device type numbers of the device button converter (0..7 as XMLConverter.cs writes them; 18 and -1 are taken).</summary>
+        /// <summary>Device type numbers of the device button converter (0..7 as XMLConverter.cs writes them; 18 and -1 are taken):
+        /// the LedLib2.ExtLedDevCategory numbers the device buttons carry (8 is the fan box, RGB_UI.3.cs).</summary>
         public enum DeviceIndex
         {
-            VGA = 0, DRAM = 1, Cooler = 2, Case = 3, Keyboard = 4, Mouse = 5, Headset = 6, Pad = 7, Monitor = 8,
-            Fanbox = 9, GB = 10, VGASLI = 11, M2SSD = 12, PCIESSD = 13, USBModule = 14, VGA2FanHeaderMB = 15,
+            VGA = 0, DRAM = 1, Cooler = 2, Case = 3, Keyboard = 4, Mouse = 5, Headset = 6, Pad = 7, Fanbox = 8,
+            Monitor = 9, GB = 10, VGASLI = 11, M2SSD = 12, PCIESSD = 13, USBModule = 14, VGA2FanHeaderMB = 15,
             ALLINON = 16, Power = 17
         }
 

@@ -22,12 +22,13 @@ namespace CalbeVex
     /// Device categories of the advanced device list (Device_But_Class.Item_Number, taken from
     /// (int)extLDevCate): the device type numbers of Sdk.DeviceIndex, which the device button
     /// converter reads from the same Tag and where 16 (ALLINON) and 17 (Power) are the raw cases.
-    /// Keyboard is the mice (M4/M5) and Keyboard2 the keyboards.
+    /// Keyboard is the mice (M4/M5), Keyboard2 the keyboards and mousepad the CPU coolers (its case
+    /// holds the ATC800, model 56).
     /// </summary>
     public enum LanguageIndex
     {
         Vga = Sdk.DeviceIndex.VGA, DDR = Sdk.DeviceIndex.DRAM, Keyboard2 = Sdk.DeviceIndex.Keyboard, Keyboard = Sdk.DeviceIndex.Mouse,
-        mousepad = Sdk.DeviceIndex.Pad, Monitor = Sdk.DeviceIndex.Monitor, Fan_Box = Sdk.DeviceIndex.Fanbox, Game = Sdk.DeviceIndex.GB
+        mousepad = Sdk.DeviceIndex.Cooler, Monitor = Sdk.DeviceIndex.Monitor, Fan_Box = Sdk.DeviceIndex.Fanbox, Game = Sdk.DeviceIndex.GB
     }
 
     /// <summary>Set_DeviceButton_Color cases: advanced mode paints the preview with Hi_Color.</summary>
