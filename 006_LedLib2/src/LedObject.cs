@@ -225,7 +225,7 @@ namespace LedLib2
         private int MdVga2_Max_Div;
         private int MdVga3_Max_Div;
         private int MdVga4_Max_Div;
-        private int iMaxDivis = -1;
+        public int iMaxDivis = -1;
         private int it7236_max_divs = -1;
         private int it8295_max_divs = -1;
         private int it8297_max_divs = -1;

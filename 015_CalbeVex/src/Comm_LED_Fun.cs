@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading;
 using LedLib2;
 using Microsoft.Win32;
@@ -182,11 +183,19 @@ namespace CalbeVex
 
             var Old = LEd_Layout.Ext_Led_Array;
             var Ext = new List<Ext_Led_class>();
-            foreach (ExtLedDevInfo info in LedObj.lstExtLedDev.ToList())
+            var Devs = LedObj.lstExtLedDev.ToList();
+            for (int d = 0; d < Devs.Count; d++)
             {
-                // A device still present keeps the area the UI has edited for it.
-                var Same = Old.FirstOrDefault(o => o.extLDev == info.extLDev && o.DivsNum == info.DivsNum);
-                Ext.Add(Same ?? new Ext_Led_class { extLDev = info.extLDev, extLDevCate = info.extLDevCate, DivsNum = info.DivsNum });
+                ExtLedDevInfo info = Devs[d];
+                // One entry per division the engine reserved for the device (up to the next device's first, or
+                // the end of the range; at least one): the UI's areas, zone counts and strides count them.
+                int End = d + 1 < Devs.Count ? Devs[d + 1].DivsNum : LedObj.iMaxDivis;
+                for (int Div = info.DivsNum; Div == info.DivsNum || Div < End; Div++)
+                {
+                    // A device still present keeps the areas the UI has edited for it.
+                    var Same = Old.FirstOrDefault(o => o.extLDev == info.extLDev && o.DivsNum == Div);
+                    Ext.Add(Same ?? new Ext_Led_class { extLDev = info.extLDev, extLDevCate = info.extLDevCate, DivsNum = Div });
+                }
             }
             LEd_Layout.Ext_Led_Array = Ext;
             LEd_Layout.bStaticSupport = LEd_Layout.Platform_ID != 0 || Ext.Count > 0;
@@ -195,8 +204,9 @@ namespace CalbeVex
             LEd_Layout.Set_Support_Flag();
 
             Area_ID = Get_MB_Area_number();
-            var N30 = Ext.Where(x => x.extLDev.ToString().StartsWith("VGA_N30") && !x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
-            var N3070 = Ext.Where(x => x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
+            // The 9-zone N30 cards (not N30_GAMING/_WO/_WC) and the N3070 cards, by their first division.
+            var N30 = Devs.Where(x => Regex.IsMatch(x.extLDev.ToString(), "^VGA_N30(_[2-4])?$")).Select(x => x.DivsNum).ToList();
+            var N3070 = Devs.Where(x => x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
             Func<List<int>, int, int> at = (l, i) => i < l.Count ? l[i] : -1;
             VGA_N30_index = at(N30, 0); VGA_N30_index2 = at(N30, 1);
             VGA_N3070_index = at(N3070, 0); VGA_N3070_index2 = at(N3070, 1);
@@ -428,8 +438,8 @@ namespace CalbeVex
         /// <summary>Which graphics card (1..4) a device model is; 0 when none.</summary>
         public int Get_Card_Number(int Model)
         {
-            var Cards = LEd_Layout.Ext_Led_Array.Where(Is_VGA).ToList();
-            return Cards.FindIndex(x => (int)x.extLDev == Model) + 1;
+            var Cards = LEd_Layout.Ext_Led_Array.Where(Is_VGA).Select(x => x.extLDev).Distinct().ToList();
+            return Cards.FindIndex(x => (int)x == Model) + 1;
         }
 
         public string Get_Ext_Led_Tip(ExtLedDev Dev)

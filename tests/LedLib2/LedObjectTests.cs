@@ -98,6 +98,10 @@ namespace Tests.LedEngine
             Assert.Equal(MBIdentify.I_Z390, led.MB_Id);
             Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_VGACard);
             Assert.Contains(led.lstExtLedDev, d => d.extLDev == ExtLedDev.GB_FanBox);
+            // The lighting UI switches on these numbers: device type 0 the card, 8 the fan box (model 49).
+            Assert.Equal(0, (int)led.lstExtLedDev.Single(d => d.extLDev == ExtLedDev.GB_VGACard).extLDevCate);
+            ExtLedDevInfo fan = led.lstExtLedDev.Single(d => d.extLDev == ExtLedDev.GB_FanBox);
+            Assert.Equal(new[] { 8, 49 }, new[] { (int)fan.extLDevCate, (int)fan.extLDev });
         }
 
         [Fact]
