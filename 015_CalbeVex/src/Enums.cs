@@ -22,9 +22,10 @@ namespace CalbeVex
             ALLINON = 16, Power = 17
         }
 
+        /// <summary>PCIe SSD models the device button converter tells apart: the button's model field is (int)extLDev.</summary>
         public enum HWPID
         {
-            PciessdPID_Adata = 1, PciessdPID_Jmicron = 2, PciessdPID_Flexm = 3
+            PciessdPID_Adata = 1, PciessdPID_Jmicron = (int)LedLib2.ExtLedDev.JMICRON, PciessdPID_Flexm = (int)LedLib2.ExtLedDev.FLEXM
         }
     }
 
