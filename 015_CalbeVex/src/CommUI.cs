@@ -764,6 +764,7 @@ namespace CalbeVex
                     Led_Class.LED_array_Obj.Array_Bri = (int)Reg_Key.GetValue("Array_Bri", 8);
                     Led_Class.LED_array_Obj.Array_Spd = (int)Reg_Key.GetValue("Array_Spd", 8);
                     Led_Class.LED_array_Obj.Array_Pattern = (int)Reg_Key.GetValue("Array_Pattern", 0);
+                    Led_Class.Config_Obj.BIOS_OFF_Check = (int)Reg_Key.GetValue("BIOS_OFF_Check", 0);
                     Led_Class.Config_Obj.Dlight_Check = (int)Reg_Key.GetValue("Dlight_Check", 0);
                     // The default is PatternType_Digital_Colorrain_Set, which is 0x15 = 21.
                     Led_Class.Config_Obj.Adv_Reset = (int)Reg_Key.GetValue("Adv_Reset", CommUI.PatternType_Digital_Colorrain_Set);

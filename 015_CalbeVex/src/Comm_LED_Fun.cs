@@ -18,9 +18,13 @@ namespace CalbeVex
         public delegate void ApplyEZ_Success_delegate();
         public delegate void ApplyADv_Success_delegate();
         public delegate void Apply_ScanPeriphera_Scuuess_delegate();
-        /// <summary>Raised when an easy-mode apply has reached the devices.</summary>
+        /// <summary>Raised when an Easy_mode_Apply has reached the devices.</summary>
         public event ApplyEZ_Success_delegate ApplyEZ_Success;
-        /// <summary>Raised when an advanced (per-zone) or array apply has reached the devices.</summary>
+        /// <summary>
+        /// Raised when the current easy setting (Set_Current_Ezmode, Set_Current_SP_Bri), an advanced
+        /// (per-zone) or an array apply has reached the devices: both windows clear their wait message
+        /// and refresh the easy view (Current_Mode 0) from this event.
+        /// </summary>
         public event ApplyADv_Success_delegate ApplyAdv_Success;
         /// <summary>Raised when the engine's device scan is done and LEd_Layout lists what it found.</summary>
         public event Apply_ScanPeriphera_Scuuess_delegate Apply_ScanPeriphera_Scuuess;
@@ -151,8 +155,9 @@ namespace CalbeVex
                 }
             };
             Build_Layout();
-            Led_Ezsetup_Obj = new LED_Ezsetup_Class(LedObj.sLedModeSetupData, LedObj.GetBiosColorSetting(),
-                                                    LedObj.GetLedModeCurrentSetting(), LedObj.GetLedPwrOnStateInBios());
+            // Without the BIOS's power-on setting the LEDs count as on at power-on.
+            Led_Ezsetup_Obj = new LED_Ezsetup_Class(LedObj.sLedModeSetupData, LedObj.GetBiosColorSetting(), LedObj.GetLedModeCurrentSetting(),
+                                                    string.IsNullOrEmpty(LedObj.sLedPwrOnStaSetupData) ? 1 : LedObj.GetLedPwrOnStateInBios());
             try
             {
                 Product_Name = new WMI().Product ?? "";
@@ -252,26 +257,30 @@ namespace CalbeVex
         /// </summary>
         public void Easy_mode_Apply(LedMode Mode, Color c, bool Set_to_Mcu)
         {
-            Run(() =>
-            {
-                if (Mode == LedMode.ConditionMode)
-                {
-                    LedObj.SetDayLightTime(S_Date, E_Date);
-                    LedObj.SetConditionMode(Other_Mode);
-                }
-                else
-                {
-                    LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
-                }
-                if (Set_to_Mcu)
-                    LedObj.SaveSettingToMcu();
-            }, () => ApplyEZ_Success?.Invoke());
+            Run(() => Apply_Easy(Mode, c, Set_to_Mcu), () => ApplyEZ_Success?.Invoke());
         }
 
-        /// <summary>Applies Current_Pattern in Current_Easy_Color (see Easy_mode_Apply).</summary>
+        void Apply_Easy(LedMode Mode, Color c, bool Set_to_Mcu)
+        {
+            if (Mode == LedMode.ConditionMode)
+            {
+                LedObj.SetDayLightTime(S_Date, E_Date);
+                LedObj.SetConditionMode(Other_Mode);
+            }
+            else
+            {
+                LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
+            }
+            if (Set_to_Mcu)
+                LedObj.SaveSettingToMcu();
+        }
+
+        /// <summary>Applies Current_Pattern in Current_Easy_Color as Easy_mode_Apply does, then raises ApplyAdv_Success.</summary>
         public void Set_Current_Ezmode(bool Set_to_Mcu)
         {
-            Easy_mode_Apply(Pattern_To_Mode(Current_Pattern), Current_Easy_Color, Set_to_Mcu);
+            LedMode Mode = Pattern_To_Mode(Current_Pattern);
+            Color c = Current_Easy_Color;
+            Run(() => Apply_Easy(Mode, c, Set_to_Mcu), () => ApplyAdv_Success?.Invoke());
         }
 
         /// <summary>Re-applies the current easy pattern.</summary>
@@ -287,16 +296,25 @@ namespace CalbeVex
                 LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
         }
 
-        /// <summary>Sends Speed (Set_Ctrl.Speed, 1) or Brightness (Set_Ctrl.Bri, 0) to the devices, then raises ApplyEZ_Success.</summary>
+        /// <summary>
+        /// Sends Speed (Set_Ctrl.Speed, 1) or Brightness (Set_Ctrl.Bri, 0) to the devices, then raises
+        /// ApplyAdv_Success. The engine's SetSpeed only stores the level on IT8295 and reaches only the
+        /// pulse effect on IT8297, so a new speed goes out with the current easy effect again.
+        /// </summary>
         public void Set_Current_SP_Bri(int Sel)
         {
+            LedMode Mode = Pattern_To_Mode(Current_Pattern);
+            bool Resend = Mode != LedMode.ConditionMode && Current_Pattern != CommUI.PatternType_Demo && Current_Pattern != CommUI.PatternType_Game;
+            Color c = Current_Easy_Color;
             Run(() =>
             {
-                if (Sel == (int)Set_Ctrl.Speed)
-                    LedObj.SetSpeed(Speed);
-                else
+                if (Sel != (int)Set_Ctrl.Speed)
                     LedObj.SetLedBrightness(Brightness);
-            }, () => ApplyEZ_Success?.Invoke());
+                else if (Resend)
+                    LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
+                else
+                    LedObj.SetSpeed(Speed);
+            }, () => ApplyAdv_Success?.Invoke());
         }
 
         public void Set_Speed(int Value)
@@ -374,28 +392,37 @@ namespace CalbeVex
                 Apply_Areas(Areas, All);
         }
 
+        /// <summary>
+        /// The engine takes a division's colour and mode per MCU only on IT7236 boards (two divisions an MCU);
+        /// there a division past the board's MCUs, and on other boards any division, colours the graphics card,
+        /// so there only a graphics card's areas are coloured. A scene list without a board MCU shows its first colour.
+        /// </summary>
         void Apply_Areas(List<CommUI.Area_class> Areas, bool All)
         {
+            bool By_Mcu = LedObj.bUseIT7236;
+            int MB_Divs = Get_MB_Area_number();
             foreach (var Area in Areas)
             {
                 var Pat = Area.Pattern_info;
                 int Div = Area.Area_index;
-                if (Pat.Type == CommUI.PatternType_Scenes && Pat.But_Args.Count > 0)
+                if (Pat.Type == CommUI.PatternType_Scenes && Pat.But_Args.Count > 0 && By_Mcu && Div < MB_Divs)
                 {
                     var Scenes = Pat.But_Args.Select(s => new LedLib2.LED_V4.Color_Sceenes_class(s.Color, s.Scenes_type, s.Showtime, s.TransitionsTeime)).ToList();
                     LedObj.SetLedCustomMix(Div / 2, Div % 2, Scenes, (uint)Pat.But_Args[0].Showtime);
                     continue;
                 }
                 uint Argb = Pat.But_Args.Count > 0 ? Pat.But_Args[0].Color : CommUI.Color_To_Int(Pat.Bg_Brush_Solid.Color);
-                LedObj.SetDivColor(Div, System.Drawing.Color.FromArgb((int)(Argb | 0xFF000000)));
+                if (By_Mcu || LEd_Layout.Ext_Led_Array.Any(x => Is_VGA(x) && x.extLDev == Area.Ext_Area_id))
+                    LedObj.SetDivColor(Div, System.Drawing.Color.FromArgb((int)(Argb | 0xFF000000)));
                 LedObj.SetLedMode_v4(false, Div / 2, Div % 2, Pattern_To_Mode(Pat.Type));
                 if (Pat.Enabled_White != -1)
                     LedObj.WhiteLightSwitch(Div, Pat.Enabled_White == 1);
+                // ApplyDivs_v4 restarts the MCU of the last division set: each area's own MCU.
+                if (!All)
+                    LedObj.ApplyDivs_v4();
             }
             if (All)
                 LedObj.ApplyAll_v4();
-            else
-                LedObj.ApplyDivs_v4();
         }
 
         /// <summary>Shows LED_array_Obj's picture on the LED array, then raises ApplyAdv_Success.</summary>
@@ -566,8 +593,11 @@ namespace CalbeVex
             }
         }
 
+        /// <summary>1: LEDs off in S3/S4/S5; -1 when the BIOS has no such setting (the dialog then offers none).</summary>
         public int Get_BIOS_OFF_Check()
         {
+            if (string.IsNullOrEmpty(LedObj.sLedPwrStaSetupData))
+                return -1;
             return LedObj.GetLedPwrStateInBios() == 0 ? 1 : 0;
         }
 

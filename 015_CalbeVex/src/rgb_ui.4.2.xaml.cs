@@ -146,13 +146,17 @@ namespace CalbeVex
 
                     break;
                 case (int)Mode_enum.Easy_Mode:
-                // Easy and array modes share the speed path: the speed is stored, the pattern key
-                // is rebuilt, and then the speed is pushed to the current device.
-                case (int)Mode_enum.Led_Array:
+                // The speed is stored, the pattern key is rebuilt, and then the speed is pushed to
+                // the current device.
 
                     Led_Fun.Speed = Value;
                     CommUI.Set_Easy_Pattern_color_Key(Led_Fun);
                     Led_Fun.Set_Current_SP_Bri((int)Set_Ctrl.Speed);
+                    break;
+                // In array mode, speed goes to the LED array object, as brightness does.
+                case (int)Mode_enum.Led_Array:
+                    Led_Fun.LED_array_Obj.Array_Spd = Value;
+                    Led_Fun.Array_mode_Apply();
                     break;
             }
 
