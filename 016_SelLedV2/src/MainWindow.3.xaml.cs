@@ -487,7 +487,9 @@ namespace SelLedV2
                 Display_Msg(0);
                 if (Menu_Grid.Visibility == Visibility.Hidden)
                     Menu_Grid.Visibility = Visibility.Visible;
-                Off_Switch_Flag = 1;
+                // The basic view's pattern 8 is the switch's own off state (But_Off_Click).
+                if (Led_Fun.Current_Mode != 0 || Led_Fun.Current_Pattern != 8)
+                    Off_Switch_Flag = 1;
                 switch (Led_Fun.Current_Mode)
                 {
                     case 1:
