@@ -184,6 +184,7 @@ namespace CalbeVex
             LEd_Layout.bWave1Support = LedObj.bWave1Support;
             LEd_Layout.bWave2Support = LedObj.bWave2Support;
             MCU_FW = (int)LedObj.McuFwVer;
+            LED_array_Obj.Array_Support = LedObj.bArrayCtrlSupport;
 
             var Old = LEd_Layout.Ext_Led_Array;
             var Ext = new List<Ext_Led_class>();
