@@ -225,7 +225,8 @@ namespace LedLib2
         private int MdVga2_Max_Div;
         private int MdVga3_Max_Div;
         private int MdVga4_Max_Div;
-        private int iMaxDivis = -1;
+        /// <summary>End of the division range the scan gave out (the last external device ends here).</summary>
+        public int iMaxDivis { get; private set; } = -1;
         private int it7236_max_divs = -1;
         private int it8295_max_divs = -1;
         private int it8297_max_divs = -1;

@@ -29,7 +29,7 @@ namespace CalbeVex
         /// <summary>Raised when the engine's device scan is done and LEd_Layout lists what it found.</summary>
         public event Apply_ScanPeriphera_Scuuess_delegate Apply_ScanPeriphera_Scuuess;
 
-        /// <summary>One external LED device found by the scan, with the area the UI edits for it.</summary>
+        /// <summary>One division of an external LED device found by the scan, with the area the UI edits for it.</summary>
         public class Ext_Led_class
         {
             public ExtLedDev extLDev;
@@ -188,11 +188,19 @@ namespace CalbeVex
 
             var Old = LEd_Layout.Ext_Led_Array;
             var Ext = new List<Ext_Led_class>();
-            foreach (ExtLedDevInfo info in LedObj.lstExtLedDev.ToList())
+            var Devs = LedObj.lstExtLedDev.ToList();
+            for (int i = 0; i < Devs.Count; i++)
             {
-                // A device still present keeps the area the UI has edited for it.
-                var Same = Old.FirstOrDefault(o => o.extLDev == info.extLDev && o.DivsNum == info.DivsNum);
-                Ext.Add(Same ?? new Ext_Led_class { extLDev = info.extLDev, extLDevCate = info.extLDevCate, DivsNum = info.DivsNum });
+                // One entry a division: a device's zones are its consecutive entries, up to the next
+                // device's first division (the last one ends where the engine's range does).
+                var info = Devs[i];
+                int Next = i + 1 < Devs.Count ? Devs[i + 1].DivsNum : LedObj.iMaxDivis;
+                for (int d = info.DivsNum; d < Math.Max(Next, info.DivsNum + 1); d++)
+                {
+                    // A division still present keeps the area the UI has edited for it.
+                    var Same = Old.FirstOrDefault(o => o.extLDev == info.extLDev && o.DivsNum == d);
+                    Ext.Add(Same ?? new Ext_Led_class { extLDev = info.extLDev, extLDevCate = info.extLDevCate, DivsNum = d });
+                }
             }
             LEd_Layout.Ext_Led_Array = Ext;
             LEd_Layout.bStaticSupport = LEd_Layout.Platform_ID != 0 || Ext.Count > 0;
@@ -201,8 +209,8 @@ namespace CalbeVex
             LEd_Layout.Set_Support_Flag();
 
             Area_ID = Get_MB_Area_number();
-            var N30 = Ext.Where(x => x.extLDev.ToString().StartsWith("VGA_N30") && !x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
-            var N3070 = Ext.Where(x => x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
+            var N30 = Devs.Where(x => x.extLDev.ToString().StartsWith("VGA_N30") && !x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
+            var N3070 = Devs.Where(x => x.extLDev.ToString().StartsWith("VGA_N307")).Select(x => x.DivsNum).ToList();
             Func<List<int>, int, int> at = (l, i) => i < l.Count ? l[i] : -1;
             VGA_N30_index = at(N30, 0); VGA_N30_index2 = at(N30, 1);
             VGA_N3070_index = at(N3070, 0); VGA_N3070_index2 = at(N3070, 1);
@@ -456,8 +464,8 @@ namespace CalbeVex
         /// <summary>Which graphics card (1..4) a device model is; 0 when none.</summary>
         public int Get_Card_Number(int Model)
         {
-            var Cards = LEd_Layout.Ext_Led_Array.Where(Is_VGA).ToList();
-            return Cards.FindIndex(x => (int)x.extLDev == Model) + 1;
+            var Cards = LEd_Layout.Ext_Led_Array.Where(Is_VGA).Select(x => (int)x.extLDev).Distinct().ToList();
+            return Cards.IndexOf(Model) + 1;
         }
 
         public string Get_Ext_Led_Tip(ExtLedDev Dev)

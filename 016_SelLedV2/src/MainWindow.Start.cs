@@ -211,8 +211,8 @@ namespace SelLedV2
         }
 
         /// <summary>
-        /// One entry per external device, in Ext_Led_Array order; each device's Ext_Area is that
-        /// entry, and its category button gets the device index as Uid.
+        /// One entry per external zone, in Ext_Led_Array order; each zone's Ext_Area is that
+        /// entry, and its category button gets the index of the device's first zone as Uid.
         /// </summary>
         private void Ini_Ext_Led(string Profile_file_path)
         {
@@ -241,7 +241,8 @@ namespace SelLedV2
                     case LedLib2.ExtLedDevCategory.CateMouse: Dev_But = Ext_Mouse; break;
                     case LedLib2.ExtLedDevCategory.CateHeadset: Dev_But = Ext_Headphone; break;
                 }
-                if (Dev_But != null)
+                // A device with several zones has one entry a zone: its button takes the first.
+                if (Dev_But != null && (i == 0 || Led_Fun.LEd_Layout.Ext_Led_Array[i - 1].extLDev != Led_Fun.LEd_Layout.Ext_Led_Array[i].extLDev))
                 {
                     Dev_But.IsEnabled = true;
                     Dev_But.Uid = i.ToString();
