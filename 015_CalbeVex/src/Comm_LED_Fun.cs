@@ -307,8 +307,8 @@ namespace CalbeVex
 
         /// <summary>
         /// Sends Speed (Set_Ctrl.Speed, 1) or Brightness (Set_Ctrl.Bri, 0) to the devices, then raises
-        /// ApplyAdv_Success. The engine's SetSpeed only stores the level on IT8295 and reaches only the
-        /// pulse effect on IT8297, so a new speed goes out with the current easy effect again.
+        /// ApplyAdv_Success. The engine's SetSpeed reaches only the pulse effect on IT8297, so a new
+        /// speed goes out with the current easy effect again.
         /// </summary>
         public void Set_Current_SP_Bri(int Sel)
         {
