@@ -1070,6 +1070,12 @@ namespace CalbeVex
         {
             // Only R, G and B are taken from the wheel; alpha is always 255.
             Led_Fun.Current_Easy_Color = System.Windows.Media.Color.FromRgb(Color_wheel_Obj.Selected_Color.Color.R, Color_wheel_Obj.Selected_Color.Color.G, Color_wheel_Obj.Selected_Color.Color.B);
+            // While the custom colours are edited, the colour also goes into the slot being edited and is saved.
+            if (Set_Custom_Flag)
+            {
+                Set_Custom_Color(Led_Fun.Current_Easy_Color);
+                Save_Custome_Color();
+            }
             // Any mode other than 1 redraws easy mode through Switch_Mode(0), which rebuilds every
             // pattern button on each commit.
             switch ( Led_Fun.Current_Mode )
