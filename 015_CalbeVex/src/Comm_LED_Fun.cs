@@ -403,8 +403,8 @@ namespace CalbeVex
 
         /// <summary>
         /// The engine takes a division's colour and mode per MCU only on IT7236 boards (two divisions an MCU);
-        /// there a division past the board's MCUs, and on other boards any division, colours the graphics card,
-        /// so there only a graphics card's areas are coloured. A scene list without a board MCU shows its first colour.
+        /// any other division's colour goes to the graphics card, so beside the board's own divisions only a
+        /// graphics card's areas are coloured. A scene list without a board MCU shows its first colour.
         /// </summary>
         void Apply_Areas(List<CommUI.Area_class> Areas, bool All)
         {
@@ -421,9 +421,12 @@ namespace CalbeVex
                     continue;
                 }
                 uint Argb = Pat.But_Args.Count > 0 ? Pat.But_Args[0].Color : CommUI.Color_To_Int(Pat.Bg_Brush_Solid.Color);
-                if (By_Mcu || LEd_Layout.Ext_Led_Array.Any(x => Is_VGA(x) && x.extLDev == Area.Ext_Area_id))
+                bool On_Mcu = By_Mcu && Div < MB_Divs;
+                if (On_Mcu || LEd_Layout.Ext_Led_Array.Any(x => Is_VGA(x) && x.extLDev == Area.Ext_Area_id))
                     LedObj.SetDivColor(Div, System.Drawing.Color.FromArgb((int)(Argb | 0xFF000000)));
-                LedObj.SetLedMode_v4(false, Div / 2, Div % 2, Pattern_To_Mode(Pat.Type));
+                // On IT7236 the engine indexes the board's MCUs by Div / 2: an external device's division has none.
+                if (On_Mcu || !By_Mcu)
+                    LedObj.SetLedMode_v4(false, Div / 2, Div % 2, Pattern_To_Mode(Pat.Type));
                 if (Pat.Enabled_White != -1)
                     LedObj.WhiteLightSwitch(Div, Pat.Enabled_White == 1);
                 // ApplyDivs_v4 restarts the MCU of the last division set: each area's own MCU.
