@@ -2038,6 +2038,20 @@ namespace CalbeVex
             CommUI.Export_to_xml(Obj, PRO_Xml_File_path, Profile_name);
         }
         /// <summary>
+        /// Reads a profile of Area_Count zones. A missing file, or one holding another zone count,
+        /// is first written as Area_Count zones of Default_Color (its settings are lost).
+        /// </summary>
+        public static List<Area_class> Load_Profile(string PRO_Xml_File_path, int Area_Count, Color Default_Color, Style But_Style, string Profile_name = "")
+        {
+            if (!File.Exists(PRO_Xml_File_path))
+                Creative_Profile(PRO_Xml_File_path, Area_Count, Default_Color, Profile_name);
+            List<Area_class> Areas = Inport_from_xml(PRO_Xml_File_path, But_Style);
+            if (Areas.Count == Area_Count)
+                return Areas;
+            Creative_Profile(PRO_Xml_File_path, Area_Count, Default_Color, Profile_name);
+            return Inport_from_xml(PRO_Xml_File_path, But_Style);
+        }
+        /// <summary>
         /// 輸出Creative Pro_file
         /// </summary>
         /// <param name="Area_info">Area_info資料結構</param>

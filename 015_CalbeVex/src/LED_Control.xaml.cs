@@ -122,6 +122,10 @@ namespace CalbeVex
         /// </summary>
         private void Write_Reg()
         {
+            Write_Reg(Led_Fun);
+        }
+        public static void Write_Reg(Comm_LED_Fun Led_Fun)
+        {
             Led_Fun.Current_Mode = 1;
             CommUI.Set_Easy_Pattern_color_Key(Led_Fun);
         }
@@ -1260,14 +1264,7 @@ namespace CalbeVex
             //Rander Button with pattern
             Style BoxItemStyle = this.FindResource("CmbxItmStyle") as Style;
             string file_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\Pro" + Pro_index.ToString() + ".xml";
-            if (File.Exists(file_path) == false) {
-                CommUI.Creative_Profile(file_path, Area_num, Colors.Blue);
-            }
-            Area_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            if(Area_info.Count!=Area_num) {
-                CommUI.Creative_Profile(file_path, Area_num, Colors.Blue);
-                Area_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            }
+            Area_info = CommUI.Load_Profile(file_path, Area_num, Colors.Blue, BoxItemStyle);
             Area_But_Array.Clear();
 			foreach (CommUI.Area_class Area_temp in Area_info)
 			{
@@ -1929,6 +1926,10 @@ namespace CalbeVex
         /// </summary>
         void Show_Tip_Msg(int Sel)
         {
+            Show_Tip_Msg(Sel, Led_Fun, Lang_Obj, Owner_Windows);
+        }
+        public static void Show_Tip_Msg(int Sel, Comm_LED_Fun Led_Fun, Lang Lang_Obj, Window Owner_Windows)
+        {
             if (Sel == 4)
             {
                 if (Led_Fun.noShow_cus_msg == 0)
@@ -2200,16 +2201,7 @@ namespace CalbeVex
         void Ini_Ext_Led(string Profile_file_path)
         {
             Style BoxItemStyle = this.FindResource("CmbxItmStyle") as Style;
-            if (File.Exists(Profile_file_path) == false)
-            {
-                CommUI.Creative_Profile(Profile_file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue);
-            }
-            ExtArea_info = CommUI.Inport_from_xml(Profile_file_path, BoxItemStyle);
-            if (ExtArea_info.Count != Led_Fun.LEd_Layout.Ext_Led_Array.Count)
-            {
-                CommUI.Creative_Profile(Profile_file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue);
-                ExtArea_info = CommUI.Inport_from_xml(Profile_file_path, BoxItemStyle);
-            }
+            ExtArea_info = CommUI.Load_Profile(Profile_file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue, BoxItemStyle);
             for (int i = 0; i < Led_Fun.LEd_Layout.Ext_Led_Array.Count; i++)
             {
                 // Ext_Area now refers to the same object held in ExtArea_info[i]. Area_class is a
@@ -2280,16 +2272,7 @@ namespace CalbeVex
         {
             Style BoxItemStyle = this.FindResource("CmbxItmStyle") as Style;
             string file_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\ExtPro" + Pro_index.ToString() + ".xml";
-            if (File.Exists(file_path) == false)
-            {
-                CommUI.Creative_Profile(file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue);
-            }
-            ExtArea_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            if (ExtArea_info.Count != Led_Fun.LEd_Layout.Ext_Led_Array.Count)
-            {
-                CommUI.Creative_Profile(file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue);
-                ExtArea_info = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            }
+            ExtArea_info = CommUI.Load_Profile(file_path, Led_Fun.LEd_Layout.Ext_Led_Array.Count, Colors.Blue, BoxItemStyle);
             Reset_Ext_But_Tag(null);
             for (int i = 0; i < Led_Fun.LEd_Layout.Ext_Led_Array.Count; i++)
             {

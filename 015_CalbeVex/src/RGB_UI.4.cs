@@ -302,18 +302,7 @@ namespace CalbeVex
 
             Color Red_color = CommUI.Int_To_Color((uint)CommUI.Get_Default_Color_from_Appcenter());
 
-            if (!File.Exists(Program_profile_path))
-            {
-                CommUI.Creative_Profile(Program_profile_path, Area_num_Pub, Red_color, "Profile " + Pro_index.ToString());
-            }
-
-            Area_info = CommUI.Inport_from_xml(Program_profile_path, item_style);
-
-            if (Area_info.Count != Area_num_Pub)
-            {
-                CommUI.Creative_Profile(Program_profile_path, Area_num_Pub, Red_color, "Profile " + Pro_index.ToString());
-                Area_info = CommUI.Inport_from_xml(Program_profile_path, item_style);
-            }
+            Area_info = CommUI.Load_Profile(Program_profile_path, Area_num_Pub, Red_color, item_style, "Profile " + Pro_index.ToString());
 
             Current_Profile = new Profile_Comb_Class("Profile " + Pro_index.ToString(), Visibility.Visible, Pro_index, Program_profile_path);
 

@@ -451,34 +451,34 @@ namespace SelLedV2
             switch (Uid)
             {
                 case 0:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Off));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.RGB));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 1;
                     break;
                 case 1:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern1));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Super_RGB));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 2;
                     break;
                 case 2:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern2));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern._619));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 3;
                     break;
                 case 3:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern3));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern._168));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 4;
                     break;
 
                 case 4:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern4));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern._224));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 5;
                     break;
 
                 case 5:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern5));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern._42));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 6;
                     break;
 
                 case 6:
-                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern.Pattern6));
+                    this.CreateButton(Led_Fun.LED_array_Obj.Get_Array_Data(LedLib2.IT8295.ArrayPattern._63));
                     Led_Fun.LED_array_Obj.Current_Array_Pic = 7;
                     break;
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -148,8 +147,7 @@ namespace SelLedV2
 
         private void Write_Reg()
         {
-            Led_Fun.Current_Mode = 1;
-            CommUI.Set_Easy_Pattern_color_Key(Led_Fun);
+            LED_Control.Write_Reg(Led_Fun);
         }
 
         /// <summary>
@@ -159,7 +157,7 @@ namespace SelLedV2
         private void Ini_Area()
         {
             string Folder = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\";
-            Area_info = Load_Profile(Folder + "Pro" + Pro_index + ".xml", Area_num);
+            Area_info = CommUI.Load_Profile(Folder + "Pro" + Pro_index + ".xml", Area_num, Colors.Blue, FindResource("CmbxItmStyle") as Style);
             needSaved = false;
             but_reset.IsEnabled = false;
             but_save.IsEnabled = false;
@@ -185,22 +183,6 @@ namespace SelLedV2
             Show_Area(Ext_Import_file_Path);
         }
 
-        /// <summary>
-        /// Reads a profile; a missing one, or one whose zone count is not Count, is first written
-        /// as Count blue zones.
-        /// </summary>
-        private List<CommUI.Area_class> Load_Profile(string file_path, int Count)
-        {
-            Style BoxItemStyle = FindResource("CmbxItmStyle") as Style;
-            if (!File.Exists(file_path))
-                CommUI.Creative_Profile(file_path, Count, Colors.Blue);
-            List<CommUI.Area_class> Areas = CommUI.Inport_from_xml(file_path, BoxItemStyle);
-            if (Areas.Count == Count)
-                return Areas;
-            CommUI.Creative_Profile(file_path, Count, Colors.Blue);
-            return CommUI.Inport_from_xml(file_path, BoxItemStyle);
-        }
-
         private void Show_Area(string Ext_file_Path)
         {
             Area_But_Array.Clear();
@@ -224,7 +206,7 @@ namespace SelLedV2
         private void Ini_Ext_Led(string Profile_file_path)
         {
             int Count = Led_Fun.LEd_Layout.Ext_Led_Array.Count;
-            ExtArea_info = Load_Profile(Profile_file_path, Count);
+            ExtArea_info = CommUI.Load_Profile(Profile_file_path, Count, Colors.Blue, FindResource("CmbxItmStyle") as Style);
             for (int i = 0; i < Count; i++)
             {
                 ExtArea_info[i].Area_index = Led_Fun.LEd_Layout.Ext_Led_Array[i].DivsNum;
@@ -375,24 +357,9 @@ namespace SelLedV2
             Led_Fun.Adv_mode_Apply(Create_Apply_Info(Area_info[Area_index_num]), null);
         }
 
-        /// <summary>
-        /// Sel 4 shows the script tip, any other value the advanced-view tip, until the user ticks
-        /// the box.
-        /// </summary>
         private void Show_Tip_Msg(int Sel)
         {
-            if (Sel == 4)
-            {
-                if (Led_Fun.noShow_cus_msg == 0)
-                    Led_Fun.noShow_cus_msg = CommUI.Message_Box(Lang_Obj.Get_Lang_Resource("Customize_Tip"), 4, this,
-                        Lang_Obj.Get_Lang_Resource("check_msg"), Lang_Obj.Right_To_Left) == true ? 1 : 0;
-            }
-            else if (Led_Fun.noShow_adv_msg == 0)
-            {
-                Led_Fun.noShow_adv_msg = CommUI.Message_Box(Lang_Obj.Get_Lang_Resource("Adv_Tip"), 3, this,
-                    Lang_Obj.Get_Lang_Resource("check_msg"), Lang_Obj.Right_To_Left) == true ? 1 : 0;
-            }
-            CommUI.Set_Easy_Pattern_color_Key(Led_Fun);
+            LED_Control.Show_Tip_Msg(Sel, Led_Fun, Lang_Obj, this);
         }
 
         private void Color_Wheel_image_MouseMove(object sender, MouseEventArgs e)
