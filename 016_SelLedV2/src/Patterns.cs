@@ -2,14 +2,15 @@ namespace CalbeVex.PatternforCombo
 {
     /// <summary>
     /// Pattern_Comb_Item.Type values that Pattern_Comb_Control_On_Pattern_Change switches on. Still,
-    /// breath, flash, random, wave, scenes and double flash carry the CommUI.PatternType_* numbers
-    /// (0, 1, 4, 5, 6, 7, 11; On_Sel_Color also reads 7 as the scene effect); the
-    /// effects with no such number get numbers from 100 up.
+    /// breath, flash, random, wave, scenes and double flash are the CommUI.PatternType_* numbers
+    /// (On_Sel_Color also reads 7 as the scene effect); the effects with no such number get
+    /// numbers from 100 up.
     /// </summary>
     public static class LED_PATTERNS
     {
-        public const int CUSTOM_COLOR = 0, SINGLE_COLOR_BREATHE = 1, SINGLE_COLOR_BLINK = 4, RAINBOW_VAWAVE = 6,
-            RANDOM = 5, Script = 7, DOUBLE_FLASH = 11,
+        public const int CUSTOM_COLOR = CommUI.PatternType_Still, SINGLE_COLOR_BREATHE = CommUI.PatternType_Breath,
+            SINGLE_COLOR_BLINK = CommUI.PatternType_Flash, RAINBOW_VAWAVE = CommUI.PatternType_Wave,
+            RANDOM = CommUI.PatternType_Random, Script = CommUI.PatternType_Scenes, DOUBLE_FLASH = CommUI.PatternType_DFlash,
             DREAM_COLOR_V2 = 100, NEON = 101, LOVE = 103, HEART_BEAT = 104, RAINBOW_BREATHE = 105,
             SMOOTH_LIGH_CHASING = 106, WARNING_LIGH_FLASH = 107, WaterFall = 108, ORANGE_BREATHE = 109,
             Tornado = 110, Climbing = 111, RAINBOW_BREATHE_Seamless = 112, COLORFUL = 113,
@@ -22,13 +23,14 @@ namespace SelLedV2
 {
     /// <summary>
     /// Zone effect types (Pattern_info.Type) that pick a zone button's icon in Get_But_image.
-    /// Static, Breath, Sounds, Blink, Off and Game carry the CommUI.PatternType_* numbers of still,
+    /// Static, Breath, Sounds, Blink, Off and Game are the CommUI.PatternType_* numbers of still,
     /// breath, beat, flash, off and game.
     /// </summary>
     public enum Machine_Default_Status
     {
-        C_Mode_Static = 0, C_Mode_Breath = 1, C_Mode_Sounds = 2, C_Mode_SmoothBlink = 3, C_Mode_Blink = 4,
-        C_Music = 5, C_Dynamic = 6, C_Mode_Off = 8, C_Game = 32,
+        C_Mode_Static = CalbeVex.CommUI.PatternType_Still, C_Mode_Breath = CalbeVex.CommUI.PatternType_Breath,
+        C_Mode_Sounds = CalbeVex.CommUI.PatternType_Beat, C_Mode_SmoothBlink = 3, C_Mode_Blink = CalbeVex.CommUI.PatternType_Flash,
+        C_Music = 5, C_Dynamic = 6, C_Mode_Off = CalbeVex.CommUI.PatternType_off, C_Game = CalbeVex.CommUI.PatternType_Game,
         C_Scene_Battle = 20, C_Scene_Boss, C_Scene_Monster, C_Scene_Painful, C_Scene_Shooting, C_Scene_Supper,
         C_Scene_Support, Reserved_SHOOTING, Reserved_Spray, Reserved_Dynamic_Ripple
     }
