@@ -8,17 +8,12 @@ namespace RGBFusion
     {
         public enum MessageFilterInfo : uint
         {
-            None = 0,
-            AlreadyAllowed = 1,
-            AlreadyDisAllowed = 2,
-            AllowedHigher = 3
+            None = 0
         }
 
         public enum ChangeWindowMessageFilterExAction : uint
         {
-            Reset = 0,
-            Allow = 1,
-            DisAllow = 2
+            Allow = 1
         }
 
         [StructLayout(LayoutKind.Sequential)]

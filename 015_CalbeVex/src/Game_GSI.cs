@@ -32,10 +32,23 @@ namespace Gamemode
         const int Bri = 9;
         const int Sp = 5;
 
-        public Game_Sel Game_Select = Game_Sel.CS_GO;
+        /// <summary>The game followed; choosing another while game mode runs follows that one from then on.</summary>
+        public Game_Sel Game_Select
+        {
+            get { return Selected; }
+            set
+            {
+                Selected = value;
+                if (Listener != null || PCars != null)
+                {
+                    Start_Game_mode();
+                }
+            }
+        }
         public string CSGO_Uri = "http://127.0.0.1:3000/";
         public int PCS_Report_Time = 50;
 
+        Game_Sel Selected = Game_Sel.CS_GO;
         HttpListener Listener;
         PCars2GameState PCars;
         string Last_CS_Effect = "";
