@@ -449,8 +449,8 @@ namespace CalbeVex
         }
 
         /// <summary>
-        /// Mode is a Led_Fun.Current_Mode value (0, 1 or 2). Any other value does nothing beyond
-        /// resetting the message and creating Game_Obj. Mode_Title is used only in advanced mode. Set_Mcu false builds
+        /// Mode is a Current_Mode value. Any other value does nothing beyond resetting the message
+        /// and creating Game_Obj. Mode_Title is used only in advanced mode. Set_Mcu false builds
         /// the advanced UI without calling Advmode_Fun.
         /// </summary>
         private void Switch_Mode(int Mode, string Mode_Title = "RGB FUSION", bool Set_Mcu = true)
@@ -475,8 +475,9 @@ namespace CalbeVex
 
                 switch (Mode)
                 {
-                    // Array mode (saved by SelLedV2) keeps the easy view, whose sliders drive the
-                    // array, and shows the saved array picture instead of an easy effect.
+                    // Array mode (Mode_enum.Led_Array, saved by SelLedV2) builds the easy view, then
+                    // goes back to mode 2, where the sliders drive the array, and shows the saved
+                    // array picture instead of an easy effect.
                     case (int)Mode_enum.Led_Array:
                     case (int)Current_Mode.Ez_Wizard:
                         {
@@ -487,7 +488,7 @@ namespace CalbeVex
                                 Set_F_Color(0);
                             }
 
-                            Led_Fun.Current_Mode = Mode;
+                            Led_Fun.Current_Mode = (int)Current_Mode.Ez_Wizard;
                             if (Led_Fun.Check_Mcu(2))
                             {
                                 Titile_Text.Text = "RGB FUSION 2.0";
@@ -545,9 +546,14 @@ namespace CalbeVex
                             // The effect is started last, after the pattern, color, speed and
                             // brightness controls reflect Led_Fun's current values.
                             if (Mode == (int)Mode_enum.Led_Array)
+                            {
+                                Led_Fun.Current_Mode = Mode;
                                 Led_Fun.Array_mode_Apply();
+                            }
                             else
+                            {
                                 Ezmode_Fun(Led_Fun.Current_Pattern);
+                            }
                             break;
                         }
                     case (int)Current_Mode.Adv_Wizard:
