@@ -472,6 +472,9 @@ namespace CalbeVex
                     Game_Obj.PCS_Fun += CallBack_PCS_Fun;
                     Game_Obj.Game_status_Fun += CallBack_Game_status_Fun;
                 }
+                // The game drives the LEDs only while the game pattern (32) is chosen: Ezmode_Fun
+                // starts it again.
+                Game_Obj.Stop_Game_mode();
 
                 switch (Mode)
                 {
