@@ -472,9 +472,16 @@ namespace CalbeVex
                     Game_Obj.PCS_Fun += CallBack_PCS_Fun;
                     Game_Obj.Game_status_Fun += CallBack_Game_status_Fun;
                 }
+                // The game drives the LEDs only while the game pattern (32) is chosen: Ezmode_Fun
+                // starts it again.
+                Game_Obj.Stop_Game_mode();
 
                 switch (Mode)
                 {
+                    // Array mode (Mode_enum.Led_Array, saved by SelLedV2) builds the easy view, then
+                    // goes back to mode 2, where the sliders drive the array, and shows the saved
+                    // array picture instead of an easy effect.
+                    case (int)Mode_enum.Led_Array:
                     case (int)Current_Mode.Ez_Wizard:
                         {
                             // The fixed color is set before Current_Mode is changed and before the
@@ -541,7 +548,15 @@ namespace CalbeVex
 
                             // The effect is started last, after the pattern, color, speed and
                             // brightness controls reflect Led_Fun's current values.
-                            Ezmode_Fun(Led_Fun.Current_Pattern);
+                            if (Mode == (int)Mode_enum.Led_Array)
+                            {
+                                Led_Fun.Current_Mode = Mode;
+                                Led_Fun.Array_mode_Apply();
+                            }
+                            else
+                            {
+                                Ezmode_Fun(Led_Fun.Current_Pattern);
+                            }
                             break;
                         }
                     case (int)Current_Mode.Adv_Wizard:
