@@ -211,6 +211,11 @@ namespace Tests.LedEngine
             led.SetLedEffect_v1(LedMode.StillMode, 0, 5, 9);
             for (int dev = 0; dev < 2; dev++)
                 Assert.True(Board.HidWrites(dev).Skip(start[dev]).Where(w => w[11] == 1 && w[15] == 0 && w[14] == 0).Select(w => w[16]).Distinct().Count() > 2);
+
+            // Saved on the board MCU (command 0x5E).
+            n = Board.HidWrites().Count;
+            Assert.Equal(0u, led.SaveSettingToMcu());
+            Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
         }
     }
 }
