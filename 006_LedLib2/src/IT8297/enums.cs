@@ -138,7 +138,7 @@ namespace LedLib2.IT8297
     }
 
     /// <summary>
-    /// The explicit offsets must match the 64-byte report layout; ProductString takes up offsets 12
+    /// The field offsets must match the 64-byte report layout; ProductString takes up offsets 12
     /// to 39.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)] // sequential: the array at offset 12 loads in a 64-bit process too
