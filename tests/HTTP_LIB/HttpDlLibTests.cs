@@ -102,6 +102,7 @@ namespace Tests.HttpLib
         public void MissingFileFailsWithoutThePreviousDownloadsFigures()
         {
             Download("big.bin", 1);
+            Thread.Sleep(500); // with no UI thread to order them, that download's last progress events may still be on their way
             var st = Download("missing.bin", 2);
             Assert.Equal(HTTP_DL_LIB.DL_Status_Flag.DL_Fail, st.DL_Status);
             Assert.Equal(2, st.DL_number);
