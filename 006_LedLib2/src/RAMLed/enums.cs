@@ -158,7 +158,7 @@ namespace LedLib2.RAMLed
     /// <summary>
     /// Status of the SMBus calls.
     /// </summary>
-    internal static class C_EAPI
+    public static class C_EAPI
     {
         public const uint ERROR_SUCCESS = 0;
     }

@@ -165,28 +165,6 @@ namespace Norrano.ULightingEffects.Devices
         Unspecified = 0xFF,
     }
 
-    public enum CorsairLedMode
-    {
-        Unknown = -1,
-        Static = 0,
-        Cycle = 1,
-        Breath = 2,
-    }
-
-    public enum ApacerLedMode
-    {
-        Default = 1,
-        Cycle = 3,
-        Meteor = 4,
-        Breah = 5,
-        Flash = 6,
-        Spectrum = 7,
-        Static = 8,
-        Domino = 9,
-        Twinking = 16,
-        Close = 255,
-    }
-
     public interface IUleDevice
     {
         bool IsSupported { get; set; }
