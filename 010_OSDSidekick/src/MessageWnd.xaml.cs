@@ -55,16 +55,16 @@ namespace OSDSidekick
             switch (icon_type)
             {
                 case IconType.ERR:
-                    // Pack URIs resolve only if these images are built into the application.
-                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,/Images/icon_Error.png")) as ImageSource;
+                    // Pack URIs resolve only if these images are built into the application (blank placeholders here).
+                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,,/Images/icon_Error.png")) as ImageSource;
                     break;
 
                 case IconType.WARNING:
-                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,/Images/icon_Alert.png")) as ImageSource;
+                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,,/Images/icon_Alert.png")) as ImageSource;
                     break;
 
                 default:
-                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,/Images/icon_Info.png")) as ImageSource;
+                    this.img_Icon.Source = LoadImg(new Uri("pack://application:,,,/Images/icon_Info.png")) as ImageSource;
                     break;
             }
             
