@@ -55,11 +55,11 @@ namespace RGBFusion
         private void Main_UI_ButClick_Fun(object Sender, int But_Sel)
         {
             // Button codes: 0 exits, 1 restores and brings to front, 2 hides from screen and
-            // taskbar, 3 minimizes with Show_Try(true).
+            // taskbar to the tray icon, 3 minimizes with Show_Try(true).
             switch (But_Sel)
             {
                 case 2:
-                    Main_UI.Tray.Show_Try(false);
+                    Main_UI.Tray.Show_Try(true);
                     this.Visibility = Visibility.Collapsed;
                     ShowInTaskbar = false;
                     break;
