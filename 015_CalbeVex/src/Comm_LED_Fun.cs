@@ -682,7 +682,7 @@ namespace CalbeVex
         /// </summary>
         public void Set_HW_Status()
         {
-            VGA_Monitor_Flag = Read_VGA_HW(0) && Read_VGA_HW(1);
+            VGA_Monitor_Flag = Read_VGA_HW(0) | Read_VGA_HW(1);
             if (ATC800_index == -1)
                 return;
             if (Config_Obj.HW_Check != 0)
