@@ -455,6 +455,9 @@ namespace CalbeVex
         {
             if (LEd_Layout.Ext_Led_Array.Count > 0)
                 return LEd_Layout.Ext_Led_Array.Min(x => x.DivsNum);
+            // With none, the scan's end is the board's own divisions (IT8295: 8 or 9 by firmware).
+            if (!Check_No_Mcu_LED() && LedObj.iMaxDivis >= 0)
+                return LedObj.iMaxDivis;
             switch ((LED_FUNC_TYPE_1)LEd_Layout.LedFuncType)
             {
                 case LED_FUNC_TYPE_1.Division_1: return 1;

@@ -253,9 +253,13 @@ namespace CalbeVex
                 else if (Area_But_Array[Area_index_num].Content.ToString().IndexOf("LED_C") != -1 || Area_But_Array[Area_index_num].Content.ToString().IndexOf("LED C") != -1 )
                 {
                     // Both spellings, "LED_C" and "LED C", are matched. Such a zone gets the
-                    // calibration button but no extra patterns beyond the flag-driven ones.
+                    // calibration button but no extra patterns beyond the flag-driven ones, and the
+                    // white button once a calibration has seen its white LED (White_Support).
                     but_cal.Visibility = Visibility.Visible;
-                    but_white.Visibility = Visibility.Collapsed;
+                    if (Led_Fun.LEd_Layout.White_Support == 1)
+                        but_white.Visibility = Visibility.Visible;
+                    else
+                        but_white.Visibility = Visibility.Collapsed;
                 }
                 else if (Led_Fun.LEd_Layout.Platform_ID == 0x03 && Area_info[Area_index_num].Area_index == 0x06)
                 {
