@@ -455,6 +455,9 @@ namespace CalbeVex
         {
             if (LEd_Layout.Ext_Led_Array.Count > 0)
                 return LEd_Layout.Ext_Led_Array.Min(x => x.DivsNum);
+            // With none, the scan's end is the board's own divisions (IT8295: 8 or 9 by firmware).
+            if (!Check_No_Mcu_LED() && LedObj.iMaxDivis >= 0)
+                return LedObj.iMaxDivis;
             switch ((LED_FUNC_TYPE_1)LEd_Layout.LedFuncType)
             {
                 case LED_FUNC_TYPE_1.Division_1: return 1;
@@ -682,7 +685,7 @@ namespace CalbeVex
         /// </summary>
         public void Set_HW_Status()
         {
-            VGA_Monitor_Flag = Read_VGA_HW(0) && Read_VGA_HW(1);
+            VGA_Monitor_Flag = Read_VGA_HW(0) | Read_VGA_HW(1);
             if (ATC800_index == -1)
                 return;
             if (Config_Obj.HW_Check != 0)
