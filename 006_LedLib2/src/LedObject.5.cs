@@ -247,7 +247,7 @@ namespace LedLib2
                     cal_Divs = Division;
                     mcu8295.SetCalibrationDivis(Division);
                     mcu8295.Set_RGBStripLight_PinDefine(0);
-                    mcu8295.SetDivLedMode(Division, LMode_8295.Static, 0xFF0000u, 0);
+                    mcu8295.SetDivLedMode(Division, LMode_8295.Static, 0xFF0000u, 0, -1, true);
                 }
                 return;
             }
@@ -312,7 +312,7 @@ namespace LedLib2
             }
             else if (bUseIT8295)
             {
-                mcu8295.SetDivLedMode(cal_Divs, LMode_8295.Static, 0x00FF00u, 0);
+                mcu8295.SetDivLedMode(cal_Divs, LMode_8295.Static, 0x00FF00u, 0, -1, true);
             }
             else if (bUseIT8297 || bUseIT5702)
             {
@@ -349,7 +349,7 @@ namespace LedLib2
             }
             else if (bUseIT8295)
             {
-                mcu8295.SetDivLedMode(cal_Divs, LMode_8295.Static, 0x0000FFu, 0);
+                mcu8295.SetDivLedMode(cal_Divs, LMode_8295.Static, 0x0000FFu, 0, -1, true);
             }
             else if(bUseIT8297 || bUseIT5702)
             {

@@ -155,6 +155,17 @@ namespace Tests.LedEngine
         }
 
         [Fact]
+        public void IT8295CalibrationShowsRed()
+        {
+            LedObject led = Board.IT8295();
+            led.SetLedEffect_v1(LedMode.StillMode, 0x0000FF, 5, 9);
+            Smb.Writes.Clear();
+            led.RGB_Calibration_Step_1(0);
+            // Zone record 0x20: static (4), colour B G R = 00 00 FF.
+            Assert.Contains(Smb.Writes, x => x.Kind == "block" && x.Reg == 0x20 && x.Data[1] == 4 && x.Data[4] == 0 && x.Data[6] == 0xFF);
+        }
+
+        [Fact]
         public void IT8297Calibration()
         {
             LedObject led = Board.IT8297();
