@@ -131,5 +131,27 @@ namespace LedLib2
 
             return bRetVal;
         }
+
+        /// <summary>
+        /// One division of an IT8295 or IT8297/IT5702 board in one mode and colour (RGB), applied at
+        /// once (SetLedMode_v4 sets a single division on IT7236 only). Off is static black.
+        /// </summary>
+        public uint SetDivLedEffect(int iDivision, LedMode LMode, int _LedColor, int _iSpeed_Lv, int _iBrightness)
+        {
+            if (LMode == LedMode.Off) _LedColor = 0;
+            if (bUseIT8295)
+            {
+                IT8295.LMode_8295 m = LMode == LedMode.BreathMode ? IT8295.LMode_8295.Pulse : LMode == LedMode.FlashMode ? IT8295.LMode_8295.Flash
+                    : LMode == LedMode.DFlashMode ? IT8295.LMode_8295.DFlash : LMode == LedMode.AutoMode ? IT8295.LMode_8295.Cycle : IT8295.LMode_8295.Static;
+                return mcu8295.SetDivLedMode(iDivision, m, (uint)_LedColor, 0, -1, true);
+            }
+            if (bUseIT8297 || bUseIT5702)
+            {
+                IT8297.LMode_8297 m = LMode == LedMode.BreathMode ? IT8297.LMode_8297.Pulse : LMode == LedMode.FlashMode ? IT8297.LMode_8297.Flash
+                    : LMode == LedMode.DFlashMode ? IT8297.LMode_8297.DFlash : LMode == LedMode.AutoMode ? IT8297.LMode_8297.ColorCycle : IT8297.LMode_8297.Static;
+                return coll97.SetLedEffect(m, _LedColor & 0xFFFFFF, _iSpeed_Lv, _iBrightness, iDivision, true);
+            }
+            return ERROR_INVALID_OPERATION;
+        }
     }
 }

@@ -280,10 +280,38 @@ namespace CalbeVex
             }
             else
             {
-                LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
+                Set_Effect(Mode, To_RGB(c), Speed, Brightness);
             }
             if (Set_to_Mcu)
                 LedObj.SaveSettingToMcu();
+        }
+
+        /// <summary>
+        /// The whole-system effect: SetLedEffect_v1 has no IT7236 path, so there the colour goes to every MCU
+        /// and the mode to all of them, which then start (the engine's own IT7236 path), at Sp's speed.
+        /// </summary>
+        void Set_Effect(LedMode Mode, int Rgb, int Sp, int Bri)
+        {
+            if (!LedObj.bUseIT7236)
+            {
+                LedObj.SetLedEffect_v1(Mode, Rgb, Sp, Bri);
+                return;
+            }
+            Send_Speed(Sp);
+            LedObj.esy_SetColor_v4(System.Drawing.Color.FromArgb(Rgb | unchecked((int)0xFF000000)));
+            LedObj.SetLedMode_v4(true, 0, 0, Mode);
+            if (Mode != LedMode.Off)
+                LedObj.ApplyAll_v4();
+        }
+
+        /// <summary>IT7236 boards take three speeds (LedSpeed; set again only when it changes), the others SetSpeed's levels.</summary>
+        void Send_Speed(int Sp)
+        {
+            LED_SPEED Level = Sp < 4 ? LED_SPEED.Slow : Sp < 7 ? LED_SPEED.Normal : LED_SPEED.Fast;
+            if (!LedObj.bUseIT7236)
+                LedObj.SetSpeed(Sp);
+            else if (LedObj.LedSpeed != Level)
+                LedObj.LedSpeed = Level;
         }
 
         /// <summary>Applies Current_Pattern in Current_Easy_Color as Easy_mode_Apply does, then raises ApplyAdv_Success.</summary>
@@ -304,27 +332,29 @@ namespace CalbeVex
         public void Set_Ezmode_Direct(LedMode Mode, Color c)
         {
             lock (Apply_Lock)
-                LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
+                Set_Effect(Mode, To_RGB(c), Speed, Brightness);
         }
 
         /// <summary>
         /// Sends Speed (Set_Ctrl.Speed, 1) or Brightness (Set_Ctrl.Bri, 0) to the devices, then raises
-        /// ApplyAdv_Success. The engine's SetSpeed reaches only the pulse effect on IT8297, so a new
-        /// speed goes out with the current easy effect again.
+        /// ApplyAdv_Success. The engine's SetSpeed reaches only the pulse effect on IT8297, and its effect
+        /// threads keep their starting brightness, so a new speed, and on IT8297 a new brightness, goes out
+        /// with the current easy effect again.
         /// </summary>
         public void Set_Current_SP_Bri(int Sel)
         {
             LedMode Mode = Pattern_To_Mode(Current_Pattern);
             bool Resend = Mode != LedMode.ConditionMode && Current_Pattern != CommUI.PatternType_Demo && Current_Pattern != CommUI.PatternType_Game;
             Color c = Current_Easy_Color;
+            bool Bri_Resend = Resend && Check_Mcu(2);
             Run(() =>
             {
-                if (Sel != (int)Set_Ctrl.Speed)
+                if (Sel != (int)Set_Ctrl.Speed && !Bri_Resend)
                     LedObj.SetLedBrightness(Brightness);
                 else if (Resend)
-                    LedObj.SetLedEffect_v1(Mode, To_RGB(c), Speed, Brightness);
+                    Set_Effect(Mode, To_RGB(c), Speed, Brightness);
                 else
-                    LedObj.SetSpeed(Speed);
+                    Send_Speed(Speed);
             }, () => ApplyAdv_Success?.Invoke());
         }
 
@@ -332,7 +362,7 @@ namespace CalbeVex
         {
             Speed = Value;
             lock (Apply_Lock)
-                LedObj.SetSpeed(Value);
+                Send_Speed(Value);
         }
 
         public void Set_Brightness(int Value)
@@ -364,7 +394,7 @@ namespace CalbeVex
         public void Set_CS_Effect(int Sel, int Bri, int Sp, byte R, byte G, byte B)
         {
             lock (Apply_Lock)
-                LedObj.SetLedEffect_v1(Pattern_To_Mode(Sel), (R << 16) | (G << 8) | B, Sp, Bri);
+                Set_Effect(Pattern_To_Mode(Sel), (R << 16) | (G << 8) | B, Sp, Bri);
         }
 
         /// <summary>As Set_CS_Effect, with the peripherals in the second colour dR,dG,dB.</summary>
@@ -390,6 +420,7 @@ namespace CalbeVex
             {
                 Apply_Areas(All, true);
                 LedObj.SaveSettingToMcu();
+                LedObj.SaveToFanbox();
             }, () => ApplyAdv_Success?.Invoke());
         }
 
@@ -404,14 +435,16 @@ namespace CalbeVex
         }
 
         /// <summary>
-        /// The engine takes a division's colour and mode per MCU only on IT7236 boards (two divisions an MCU);
-        /// any other division's colour goes to the graphics card, so beside the board's own divisions only a
-        /// graphics card's areas are coloured. A scene list without a board MCU shows its first colour.
+        /// The engine takes a division's colour and mode per MCU on IT7236 boards (two divisions an MCU), and
+        /// one division at once on IT8295 and IT8297 boards; the fan box takes its first area's effect on all
+        /// its zones; any other division's colour goes to the graphics card, so beside these only a graphics
+        /// card's areas are coloured. A scene list without an IT7236 MCU shows its first colour.
         /// </summary>
         void Apply_Areas(List<CommUI.Area_class> Areas, bool All)
         {
             bool By_Mcu = LedObj.bUseIT7236;
             int MB_Divs = Get_MB_Area_number();
+            bool Fanbox_Set = false;
             foreach (var Area in Areas)
             {
                 var Pat = Area.Pattern_info;
@@ -424,10 +457,14 @@ namespace CalbeVex
                 }
                 uint Argb = Pat.But_Args.Count > 0 ? Pat.But_Args[0].Color : CommUI.Color_To_Int(Pat.Bg_Brush_Solid.Color);
                 bool On_Mcu = By_Mcu && Div < MB_Divs;
-                if (On_Mcu || LEd_Layout.Ext_Led_Array.Any(x => Is_VGA(x) && x.extLDev == Area.Ext_Area_id))
+                if (!By_Mcu && Div < MB_Divs && !Check_No_Mcu_LED())
+                    LedObj.SetDivLedEffect(Div, Pattern_To_Mode(Pat.Type), (int)(Argb & 0xFFFFFF), Pat.Speed, Pat.Bri);
+                else if (Area.Ext_Area_id == ExtLedDev.GB_FanBox && !Fanbox_Set)
+                    Fanbox_Set = LedObj.SetFanbox(Pattern_To_Mode(Pat.Type), (int)(Argb & 0xFFFFFF), Pat.Speed, Pat.Bri) == 0;
+                else if (On_Mcu || LEd_Layout.Ext_Led_Array.Any(x => Is_VGA(x) && x.extLDev == Area.Ext_Area_id))
                     LedObj.SetDivColor(Div, System.Drawing.Color.FromArgb((int)(Argb | 0xFF000000)));
                 // On IT7236 the engine indexes the board's MCUs by Div / 2: an external device's division has none.
-                if (On_Mcu || !By_Mcu)
+                if (On_Mcu)
                     LedObj.SetLedMode_v4(false, Div / 2, Div % 2, Pattern_To_Mode(Pat.Type));
                 if (Pat.Enabled_White != -1)
                     LedObj.WhiteLightSwitch(Div, Pat.Enabled_White == 1);
@@ -568,7 +605,16 @@ namespace CalbeVex
         public void Off_LED()
         {
             lock (Apply_Lock)
+                Turn_Off();
+        }
+
+        /// <summary>TurnOffAll darkens the IT7236 MCUs only; the other boards go dark through the whole-system Off.</summary>
+        void Turn_Off()
+        {
+            if (LedObj.bUseIT7236)
                 LedObj.TurnOffAll();
+            else
+                LedObj.SetLedEffect_v1(LedMode.Off, 0, Speed, Brightness);
         }
 
         /// <summary>Resume: the board's SMBus devices are read again (the host then re-applies the mode).</summary>
@@ -587,7 +633,7 @@ namespace CalbeVex
             lock (Apply_Lock)
             {
                 if (Off)
-                    LedObj.TurnOffAll();
+                    Turn_Off();
                 if (Save)
                 {
                     CommUI.Set_Easy_Pattern_color_Key(this);

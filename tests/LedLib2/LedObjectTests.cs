@@ -154,6 +154,46 @@ namespace Tests.LedEngine
             Assert.DoesNotContain(w, x => x.Addr != 0x50 || x.Reg == 0x01 || x.Reg == 0x03);
         }
 
+        // The lighting UI's jobs, in the order Comm_LED_Fun (WPF, not run here) calls the engine.
+        [Fact]
+        public void IT7236WholeSystemEffectReachesMcus()
+        {
+            LedObject led = Board.IT7236();
+            for (int c = -1; c != Smb.Writes.Count; Thread.Sleep(300))
+                c = Smb.Writes.Count;
+            Smb.Writes.Clear();
+            // Set_Effect on IT7236: colour to every MCU, still mode on all, start.
+            led.esy_SetColor_v4(System.Drawing.Color.FromArgb(0x12, 0x34, 0x56));
+            led.SetLedMode_v4(true, 0, 0, LedMode.StillMode);
+            led.ApplyAll_v4();
+            foreach (byte mcu in new byte[] { 0x50, 0x52 })
+                Assert.Equal(new[] { 0x12, 0x34, 0x56 }, Smb.Writes.Where(w => w.Addr == mcu && w.Reg >= 0x08 && w.Reg <= 0x0A).Select(w => (int)w.Data[0]).Distinct());
+            Assert.Equal("byte 50:02 09", Smb.Writes.Last(w => w.Reg == 0x02).ToString());
+        }
+
+        [Fact]
+        public void IT8297BoardZone()
+        {
+            LedObject led = Board.IT8297();
+            // Apply_Areas: board division 2 alone, breathing in 00 00 FF.
+            int n = Board.HidWrites().Count;
+            Assert.Equal(0u, led.SetDivLedEffect(2, LedMode.BreathMode, 0x0000FF, 5, 9));
+            var w = Board.HidWrites().Skip(n).ToList();
+            Assert.Contains(w, r => r[1] == 0x22 && r[11] == 2 && r[14] == 0xFF);
+            Assert.DoesNotContain(w, r => r[1] >= 0x20 && r[1] <= 0x27 && r[1] != 0x22);
+        }
+
+        [Fact]
+        public void IT8297Off()
+        {
+            LedObject led = Board.IT8297();
+            led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9);
+            // Off_LED / Reboot_Setting(true): static black on the board's zone records.
+            int n = Board.HidWrites().Count;
+            led.SetLedEffect_v1(LedMode.Off, 0, 5, 9);
+            Assert.Contains(Board.HidWrites().Skip(n), r => r[1] == 0x20 && r[11] == 1 && r[14] == 0 && r[15] == 0 && r[16] == 0);
+        }
+
         [Fact]
         public void IT8295CalibrationShowsRed()
         {
