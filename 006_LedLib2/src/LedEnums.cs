@@ -2,47 +2,50 @@
 namespace LedLib2
 {
     /// <summary>
-    /// Lighting modes. The numbers 0..11 are the ones the lighting UI sends (its shared-memory
-    /// command pairs a pattern with a cast number); names for one mode share its value.
+    /// Lighting modes; names for one mode share its value. Off..AutoMode are the RAM pattern numbers (005's
+    /// RAM_LedMode: Off 0, Still 1, Breath 2, Flash 3, DFlash 4, Cycle 5) that LedObject hands on as (int)mode.
+    /// The EM_* names are the easy control's: EM_Rear, EM_DFlashM and EM_Sleep are the modes of its off, auto
+    /// and day-time ("other") buttons.
     /// </summary>
     public enum LedMode
     {
-        RandomMode = 0,
-        LED_MODE_FIREFLY = 0,
-        EM_Random = 0,
-        Off = 1,
-        EM_Off = 1,
+        Off = 0,
+        EM_Off = 0,
+        EM_Rear = 0,
+        StillMode = 1,
+        MODE_STATIC = 1,
+        EM_Sta = 1,
         BreathMode = 2,
-        LED_MODE_BREATH = 2,
         EM_Breath = 2,
         FlashMode = 3,
-        LED_MODE_FLASH = 3,
         EM_Flash = 3,
-        WaveMode = 4,
-        LED_MODE_WAVE = 4,
-        Wave1 = 5,
-        LED_MODE_RAINBOW = 5,
+        DFlashMode = 4,
+        EM_DFlash = 4,
+        AutoMode = 5,
+        EM_DFlashM = 5,
         BeatMode = 6,
-        LED_MODE_MUSIC = 6,
-        AutoMode = 7,
-        LED_MODE_CYCLE = 7,
-        LED_MODE_COLORMIX = 8,
-        DFlashMode = 9,
-        EM_DFlash = 9,
+        RandomMode = 7,
+        EM_Random = 7,
+        WaveMode = 8,
+        Wave1 = 9,
         ConditionMode = 10,
-        LED_MODE_DAYTIME = 10,
         EM_Other = 10,
-        StillMode = 11,
-        LED_MODE_STATIC = 11,
-        MODE_STATIC = 11,
-        EM_Sta = 11,
+        EM_Sleep = 10,
         DarkOff = 12,
         RandomByIT8297 = 13,
         Wave2 = 14,
         SWaveMode1 = 15,
-        EM_Rear = 16,
-        EM_DFlashM = 17,
-        EM_Sleep = 18,
+        // Sharedmemory_Class.2.cs's names (out of the build) for the numbers Sharedmemory_Class.cs casts.
+        LED_MODE_FIREFLY = 0,
+        LED_MODE_BREATH = 2,
+        LED_MODE_FLASH = 3,
+        LED_MODE_WAVE = 4,
+        LED_MODE_RAINBOW = 5,
+        LED_MODE_MUSIC = 6,
+        LED_MODE_CYCLE = 7,
+        LED_MODE_COLORMIX = 8,
+        LED_MODE_DAYTIME = 10,
+        LED_MODE_STATIC = 11,
         Unknown = 0xFF
     }
 

@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using LedLib2;
+using Norrano.ULightingEffects.Devices;
 using Norrano.ULightingEffects.Utilities;
 using Tests.Dongle;
 using Xunit;
@@ -131,6 +133,21 @@ namespace Tests.LedEngine
             Smb.Writes.Clear();
             Assert.Equal(0u, led.SaveSettingToMcu());
             Assert.Equal("byte D0:1E 00", Smb.Writes.Single().ToString());
+        }
+
+        [Fact]
+        public void IT8295EasyEffectReachesRamKitAsTheSameEffect()
+        {
+            LedObject led = Board.IT8295();
+            // The scan finds the RAM through WMI (Windows): an IT8232 kit found by 005 is handed to the engine as the scan does.
+            ULighting.Board.AddDdr4Kit(0x32, 0x0198, 0x0198);
+            typeof(LedObject).GetField("ram_led_obj", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(led, ULighting.Board.DetectRam());
+            led.bSyncRAM = true;
+            // The engine's easy mode on every division: still, then auto (colour cycle).
+            Assert.True(led.SetLedMode_v4(true, -1, -1, LedMode.StillMode));
+            Assert.Equal((byte)Peripheral_LedMode.Static, ULighting.RamLightingTests.LastRecord()[9]);
+            Assert.True(led.SetLedMode_v4(true, -1, -1, LedMode.AutoMode));
+            Assert.Equal((byte)Peripheral_LedMode.ColorCycle, ULighting.RamLightingTests.LastRecord()[9]);
         }
 
         [Fact]

@@ -25,6 +25,12 @@ namespace Tests.ULighting
         public static void Ddr4Kit(byte controller, params ushort[] manufacturers)
         {
             InvkSMBCtrl.Reset();
+            AddDdr4Kit(controller, manufacturers);
+        }
+
+        /// <summary>As Ddr4Kit, on the bus as it is (a board already there).</summary>
+        public static void AddDdr4Kit(byte controller, params ushort[] manufacturers)
+        {
             MemorySPDDumpFile.ReleaseInstance();
             for (int i = 0; i < manufacturers.Length; i++)
             {
@@ -55,7 +61,7 @@ namespace Tests.ULighting
     public class RamLightingTests
     {
         /// <summary>The last 32-byte effect record written to the memory MCU, and whether it was applied (0x28 = 0x0F) after it.</summary>
-        static byte[] LastRecord()
+        internal static byte[] LastRecord()
         {
             var writes = Board.WritesTo(Board.MemoryMcu);
             int last = writes.FindLastIndex(w => w.Kind == "block" && w.Reg == 0x20);
