@@ -108,6 +108,20 @@ namespace Tests.ULighting
         }
 
         [Fact]
+        public void EneKitOnIntelBoardIsFound()
+        {
+            Board.Ddr4Kit(0x00, 0x04F1, 0x04F1);
+            Board.ene_reset();
+            Board.ene_attach(0, 1, 2, 8);
+            var pdm = new PeripheralDeviceManagement();
+            // The board id as LedObject hands it on (LedConverter, internal to LedLib2).
+            var to = typeof(LedLib2.LedObject).Assembly.GetType("LedLib2.LedConverter").GetMethod("To", new[] { typeof(LedLib2.MBIdentify) });
+            pdm.RAM_LED_Object("", "", new List<UleRamModuleInformation>(), UleMcuTypes.Mcu_IT8297, 0, (UleMBIdentifyNumber)to.Invoke(null, new object[] { LedLib2.MBIdentify.I_Z390 }), false);
+            Assert.True(pdm.IsSupported);
+            Assert.Equal(UleMemDeviceVendor.ENE, pdm.Manufacturer);
+        }
+
+        [Fact]
         public void MixedVendorKitIsRefused()
         {
             Board.Ddr4Kit(0x95, 0x04CD, 0x0198);

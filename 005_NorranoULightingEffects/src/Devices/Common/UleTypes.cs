@@ -84,10 +84,39 @@ namespace Norrano.ULightingEffects.Devices
         Mcu_IT8297,
     }
 
+    /// <summary>
+    /// Board families under LedLib2's MBIdentify names, which LedObject converts by name; Unknown is no board
+    /// identity.
+    /// </summary>
     public enum UleMBIdentifyNumber
     {
         Unknown = 0,
         UnknownMB = Unknown,
+        I_200Ser,
+        I_X299,
+        I_B360,
+        I_Z370,
+        I_H370,
+        I_Z390,
+        I_H310,
+        I_B365,
+        I_X299G,
+        I_C621,
+        I_Z490,
+        I_H470,
+        I_B460,
+        I_H410,
+        I_W480,
+        I_B460_V2,
+        I_H410_V2,
+        I_Z590,
+        I_H570,
+        I_B560,
+        I_H510,
+        I_Z690,
+        I_B660,
+        TUF_Z370_PLUS_GAMING_WIFI,
+        MB_210,
         A_AM4,
         A_AX370,
         A_X399,
@@ -98,6 +127,8 @@ namespace Norrano.ULightingEffects.Devices
         A_X570,
         A_X570S,
         A_X599,
+        A_X670,
+        A_B650,
         SMART_BOX_LINK_NAME,
     }
 
