@@ -25,6 +25,12 @@ namespace Tests.ULighting
         public static void Ddr4Kit(byte controller, params ushort[] manufacturers)
         {
             InvkSMBCtrl.Reset();
+            AddDdr4Kit(controller, manufacturers);
+        }
+
+        /// <summary>As Ddr4Kit, on the bus as it is (a board already there).</summary>
+        public static void AddDdr4Kit(byte controller, params ushort[] manufacturers)
+        {
             MemorySPDDumpFile.ReleaseInstance();
             for (int i = 0; i < manufacturers.Length; i++)
             {
@@ -55,7 +61,7 @@ namespace Tests.ULighting
     public class RamLightingTests
     {
         /// <summary>The last 32-byte effect record written to the memory MCU, and whether it was applied (0x28 = 0x0F) after it.</summary>
-        static byte[] LastRecord()
+        internal static byte[] LastRecord()
         {
             var writes = Board.WritesTo(Board.MemoryMcu);
             int last = writes.FindLastIndex(w => w.Kind == "block" && w.Reg == 0x20);
@@ -99,6 +105,20 @@ namespace Tests.ULighting
             Assert.Equal(0x00FF00u, BitConverter.ToUInt32(record, 12));
             int period = LEDTiming.DDR_PluseTiming[3, 0];
             Assert.Equal(period - period / 2, BitConverter.ToUInt16(record, 20));
+        }
+
+        [Fact]
+        public void EneKitOnIntelBoardIsFound()
+        {
+            Board.Ddr4Kit(0x00, 0x04F1, 0x04F1);
+            Board.ene_reset();
+            Board.ene_attach(0, 1, 2, 8);
+            var pdm = new PeripheralDeviceManagement();
+            // The board id as LedObject hands it on (LedConverter, internal to LedLib2).
+            var to = typeof(LedLib2.LedObject).Assembly.GetType("LedLib2.LedConverter").GetMethod("To", new[] { typeof(LedLib2.MBIdentify) });
+            pdm.RAM_LED_Object("", "", new List<UleRamModuleInformation>(), UleMcuTypes.Mcu_IT8297, 0, (UleMBIdentifyNumber)to.Invoke(null, new object[] { LedLib2.MBIdentify.I_Z390 }), false);
+            Assert.True(pdm.IsSupported);
+            Assert.Equal(UleMemDeviceVendor.ENE, pdm.Manufacturer);
         }
 
         [Fact]
