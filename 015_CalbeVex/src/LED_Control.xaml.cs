@@ -136,6 +136,7 @@ namespace CalbeVex
             Script_Bar_Control.On_ScenesBut_Click += new ScriptBar.But_Click_Event(Script_Bar_Control_On_ScenesBut_Click);
             Color_Panel.On_OKBut_Click += new Color_Sel.But_Click_Event(Color_Panel_On_OKBut_Click);
             Script_Bar_Control.On_Apply_Click += new ScriptBar.Apply_Event(Script_Bar_Control_On_Apply_Click);
+            Pattern_Comb_Control.On_Pattern_Change += new Pattern_Comb.MyPersonalizedUCEventHandler(Pattern_Comb_Control_On_Pattern_Change);
         }
         /// <summary>
         /// 0 slides Setting_Grid from 0 out to Panel_Pos and brings the profile buttons back. Any
