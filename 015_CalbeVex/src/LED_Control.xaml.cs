@@ -493,12 +493,14 @@ namespace CalbeVex
         /// and that is the object the apply paths store into zones. Each case maps the pattern Type
         /// to a but_pattern_N name suffix for Set_Pattern_Button_Status; for example Type 4 gives
         /// 5, Type 8 gives 0, Type 0 gives 4 and Type 15 gives 12. Types not listed (5, 9, 10, 16
-        /// and up) leave the buttons and the script bar as they were.
+        /// and up) leave the buttons and the script bar as they were. The colour panel gets a button for
+        /// the working pattern, which the script bar's first scene replaces when the bar posts one.
         /// </summary>
         private void Pattern_Comb_Control_On_Pattern_Change(CommUI.Pattern_Comb_Item sampleParam)
         {
             Org_Pattern_Item = sampleParam;
             Sel_Pattern_Item = new CommUI.Pattern_Comb_Item(sampleParam);
+            Color_Panel.Show_Color_Panel(new CommUI.But_class { Start_Color = Sel_Pattern_Item.Bg_Brush_Solid.Color, PatternType = Sel_Pattern_Item.Type });
             Script_Bar_Control.Show_Bar(Sel_Pattern_Item);
             switch (sampleParam.Type)
             {
