@@ -136,6 +136,7 @@ namespace CalbeVex
             Script_Bar_Control.On_ScenesBut_Click += new ScriptBar.But_Click_Event(Script_Bar_Control_On_ScenesBut_Click);
             Color_Panel.On_OKBut_Click += new Color_Sel.But_Click_Event(Color_Panel_On_OKBut_Click);
             Script_Bar_Control.On_Apply_Click += new ScriptBar.Apply_Event(Script_Bar_Control_On_Apply_Click);
+            Pattern_Comb_Control.On_Pattern_Change += new Pattern_Comb.MyPersonalizedUCEventHandler(Pattern_Comb_Control_On_Pattern_Change);
         }
         /// <summary>
         /// 0 slides Setting_Grid from 0 out to Panel_Pos and brings the profile buttons back. Any
@@ -492,12 +493,14 @@ namespace CalbeVex
         /// and that is the object the apply paths store into zones. Each case maps the pattern Type
         /// to a but_pattern_N name suffix for Set_Pattern_Button_Status; for example Type 4 gives
         /// 5, Type 8 gives 0, Type 0 gives 4 and Type 15 gives 12. Types not listed (5, 9, 10, 16
-        /// and up) leave the buttons and the script bar as they were.
+        /// and up) leave the buttons and the script bar as they were. The colour panel gets a button for
+        /// the working pattern, which the script bar's first scene replaces when the bar posts one.
         /// </summary>
         private void Pattern_Comb_Control_On_Pattern_Change(CommUI.Pattern_Comb_Item sampleParam)
         {
             Org_Pattern_Item = sampleParam;
             Sel_Pattern_Item = new CommUI.Pattern_Comb_Item(sampleParam);
+            Color_Panel.Show_Color_Panel(new CommUI.But_class { Start_Color = Sel_Pattern_Item.Bg_Brush_Solid.Color, PatternType = Sel_Pattern_Item.Type });
             Script_Bar_Control.Show_Bar(Sel_Pattern_Item);
             switch (sampleParam.Type)
             {
@@ -1975,9 +1978,8 @@ namespace CalbeVex
             Script_Bar_Control.Set_Scenes(click_but.Name);
         }
         /// <summary>
-        /// The slider is declared before Script_Bar_Control in the XAML, so the null check covers
-        /// events raised while the tree is still being built. While dragging, the value goes to the
-        /// script bar with false.
+        /// The null check covers events raised while the tree is still being built. While dragging,
+        /// the value goes to the script bar with false.
         /// </summary>
         private void Show_Time_Silder_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
