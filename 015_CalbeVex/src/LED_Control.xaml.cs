@@ -1978,8 +1978,9 @@ namespace CalbeVex
             Script_Bar_Control.Set_Scenes(click_but.Name);
         }
         /// <summary>
-        /// The null check covers events raised while the tree is still being built. While dragging,
-        /// the value goes to the script bar with false.
+        /// The slider is declared before Script_Bar_Control in the XAML, so the null check covers
+        /// events raised while the tree is still being built. While dragging, the value goes to the
+        /// script bar with false.
         /// </summary>
         private void Show_Time_Silder_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
