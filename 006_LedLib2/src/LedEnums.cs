@@ -4,32 +4,33 @@ namespace LedLib2
     /// <summary>
     /// Lighting modes; names for one mode share its value. Off..AutoMode are the RAM pattern numbers (005's
     /// RAM_LedMode: Off 0, Still 1, Breath 2, Flash 3, DFlash 4, Cycle 5) that LedObject hands on as (int)mode.
-    /// The EM_* names are the easy control's: EM_Rear, EM_DFlashM and EM_Sleep are the modes of its off, auto
-    /// and day-time ("other") buttons.
+    /// The EM_* names are the easy control's (led_control_easy), each the mode of the button that sends it:
+    /// EM_Off still, EM_Sta beat, EM_DFlash random, EM_Random wave, EM_Rear off, EM_DFlashM auto, EM_Sleep
+    /// day-time ("other"), EM_Other double flash.
     /// </summary>
     public enum LedMode
     {
         Off = 0,
-        EM_Off = 0,
         EM_Rear = 0,
         StillMode = 1,
         MODE_STATIC = 1,
-        EM_Sta = 1,
+        EM_Off = 1,
         BreathMode = 2,
         EM_Breath = 2,
         FlashMode = 3,
         EM_Flash = 3,
         DFlashMode = 4,
-        EM_DFlash = 4,
+        EM_Other = 4,
         AutoMode = 5,
         EM_DFlashM = 5,
         BeatMode = 6,
+        EM_Sta = 6,
         RandomMode = 7,
-        EM_Random = 7,
+        EM_DFlash = 7,
         WaveMode = 8,
+        EM_Random = 8,
         Wave1 = 9,
         ConditionMode = 10,
-        EM_Other = 10,
         EM_Sleep = 10,
         DarkOff = 12,
         RandomByIT8297 = 13,
