@@ -642,6 +642,32 @@ namespace VGAUI
             Mouse_area_11.Width = 0;
         }
 
+        private void Device_Area_MouseLeftButtonUp_11(object sender, MouseButtonEventArgs e)
+        {
+            if (Is_SelectedAbled() == false)
+                return;
+
+            Select_Area.X = Canvas.GetLeft(Mouse_area_11);
+            Select_Area.Y = Canvas.GetTop(Mouse_area_11);
+            Select_Area.Width = Mouse_area_11.Width;
+            Select_Area.Height = Mouse_area_11.Height;
+
+            if ((Select_Area.Width <= 0) &&
+                (Select_Area.Height <= 0))
+            {
+                Set_select_but("Area11_", false, false);
+
+                if (Have_Select == false)
+                {
+                    Set_Area_Info(Set_info_selection.all, "Area11_", true);
+                }
+            }
+            Mouse_area_11.Width = 0;
+            Mouse_area_11.Height = 0;
+            if (ButClick_Fun != null)
+                ButClick_Fun(sender, (int)Sel_Device);
+        }
+
         /// <summary>
         /// Select button by devision.
         /// </summary>

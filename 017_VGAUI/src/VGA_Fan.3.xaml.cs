@@ -441,6 +441,12 @@ namespace VGAUI
                     case Click_selection.ENE_DDR:
                         Str = "Area13_";
                         break;
+                    case Click_selection.N166:
+                        Str = "Area6_";
+                        break;
+                    case Click_selection.VGA:
+                        Str = "Area12_";
+                        break;
                     case Click_selection.Power1200:
                         Str = "Area18_";
                         Mouse_select = Mouse_area_18;

@@ -93,8 +93,11 @@ namespace VGAUI
             // The device is the one each area's handlers report to the host.
             switch (Device_Area)
             {
+                case 6: Sel_Device = Click_selection.N166; break;
                 case 8: Sel_Device = Click_selection.M4; break;
                 case 10: Sel_Device = Click_selection.GameBox2; break;
+                case 11: Sel_Device = Click_selection.VGA2; break;
+                case 12: Sel_Device = Click_selection.VGA; break;
                 case 13: Sel_Device = Click_selection.ENE_DDR; break;
                 case 14: Sel_Device = Click_selection.VGAN30; break;
                 case 15: Sel_Device = Click_selection.VGAN30_WO; break;
