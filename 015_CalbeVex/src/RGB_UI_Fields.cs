@@ -210,7 +210,7 @@ namespace CalbeVex
                 }
             }
             VGA3FAN.Max_but_num = Area_Count;
-            VGA3FAN.Ini_Area_Info(Layout_ID, Show_Bk);
+            VGA3FAN.Ini_Area_Info(Layout_ID, Show_Bk, Device_But_Array[Select_adv_devcie].Model_Number);
             Set_VGA_Panel();
             if (VGA3FAN.Check_Event_Ini() == false)
             {

@@ -77,9 +77,10 @@ namespace VGAUI
 
         /// <summary>
         /// Shows the device area for the layout and sets the device the area belongs to. The
-        /// host passes 0 for the "Area_" buttons, 1 for "Area2_", and N for "AreaN_" above that.
+        /// host passes 0 for the "Area_" buttons, 1 for "Area2_", and N for "AreaN_" above that;
+        /// Model_Number, the host's device model, picks the cooler of area 9.
         /// </summary>
-        public void Ini_Area_Info(int Area_Num, Visibility Show_Bk)
+        public void Ini_Area_Info(int Area_Num, Visibility Show_Bk, int Model_Number = 0)
         {
             int Device_Area = (Area_Num < 2) ? Area_Num + 1 : Area_Num;
             for (int i = 1; i <= 18; i++)
@@ -95,6 +96,12 @@ namespace VGAUI
             {
                 case 6: Sel_Device = Click_selection.N166; break;
                 case 8: Sel_Device = Click_selection.M4; break;
+                case 9:
+                    // Models 68, 106, 144 and 146: the liquid cooler, its V2, V2H and V2EX.
+                    Sel_Device = Model_Number == 106 ? Click_selection.LIQUID_V2 : Model_Number == 144 ? Click_selection.AIOV2H
+                        : Model_Number == 146 ? Click_selection.AIOV2EX : Click_selection.LIQUID;
+                    Ini_AIO_Args();
+                    break;
                 case 10: Sel_Device = Click_selection.GameBox2; break;
                 case 11: Sel_Device = Click_selection.VGA2; break;
                 case 12: Sel_Device = Click_selection.VGA; break;
