@@ -206,6 +206,7 @@ namespace VGAUI
             // every field from the controls.
             Org_Struct = Set_Args;
             Set_stroke();
+            Set_Panel_Layout(Set_Args.mode - 1, Set_Args.disp_mode);
         }
         public void Set_Panel_color(Color C1)
         {
