@@ -643,7 +643,7 @@ namespace VGAUI
                     Select_Area_Mouse_Move(Point_Area, "Area16_", Mouse_area_16, false);
                     // On VGA3RING, patterns other than 0, 1, 4, 8 and PatternType_DFlash treat
                     // zones 0 to 2 as one group. After a drag, the group is made whole.
-                    if (Sel_Device == Click_selection.VGA3RING && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
+                    if (Sel_Device == Click_selection.VGA3RING && Selected_Area != null && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
                         && Selected_Area.Patterm != 8 && Selected_Area.Patterm != 0)
                     {
                         Patch_N306T_Fan_Area();
@@ -688,7 +688,7 @@ namespace VGAUI
                     {
                         Set_Area_Info(Set_info_selection.all, "Area16_", true);
                     }
-                    else if (Sel_Device == Click_selection.VGA3RING && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
+                    else if (Sel_Device == Click_selection.VGA3RING && Selected_Area != null && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
                         && Selected_Area.Patterm != 8 && Selected_Area.Patterm != 0)
                     {
                         Patch_N306T_Fan_Area();
