@@ -441,6 +441,12 @@ namespace VGAUI
                     case Click_selection.ENE_DDR:
                         Str = "Area13_";
                         break;
+                    case Click_selection.N166:
+                        Str = "Area6_";
+                        break;
+                    case Click_selection.VGA:
+                        Str = "Area12_";
+                        break;
                     case Click_selection.Power1200:
                         Str = "Area18_";
                         Mouse_select = Mouse_area_18;
@@ -637,7 +643,7 @@ namespace VGAUI
                     Select_Area_Mouse_Move(Point_Area, "Area16_", Mouse_area_16, false);
                     // On VGA3RING, patterns other than 0, 1, 4, 8 and PatternType_DFlash treat
                     // zones 0 to 2 as one group. After a drag, the group is made whole.
-                    if (Sel_Device == Click_selection.VGA3RING && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
+                    if (Sel_Device == Click_selection.VGA3RING && Selected_Area != null && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
                         && Selected_Area.Patterm != 8 && Selected_Area.Patterm != 0)
                     {
                         Patch_N306T_Fan_Area();
@@ -682,7 +688,7 @@ namespace VGAUI
                     {
                         Set_Area_Info(Set_info_selection.all, "Area16_", true);
                     }
-                    else if (Sel_Device == Click_selection.VGA3RING && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
+                    else if (Sel_Device == Click_selection.VGA3RING && Selected_Area != null && Selected_Area.Patterm != 1 && Selected_Area.Patterm != PatternType_DFlash && Selected_Area.Patterm != 4
                         && Selected_Area.Patterm != 8 && Selected_Area.Patterm != 0)
                     {
                         Patch_N306T_Fan_Area();
