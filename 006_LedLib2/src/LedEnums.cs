@@ -375,13 +375,13 @@ namespace LedLib2
     }
 
     /// <summary>
-    /// Effect speed; Slow..Fast index the timing tables.
+    /// Effect speed; Fast..Slow index the timing tables (fast the shortest period) and are stored as "LSpeed" 0..2.
     /// </summary>
     public enum LED_SPEED
     {
-        Slow,
-        Normal,
         Fast,
+        Normal,
+        Slow,
         Unknown
     }
 
