@@ -347,14 +347,22 @@ namespace SelLedV2
 
         private void Script_Bar_Control_On_Apply_Click(CommUI.Pattern_Comb_Item Sel_Pattern, CommUI.But_class ButParam)
         {
-            Area_info[Area_index_num].Pattern_info = Sel_Pattern_Item;
-            Refresh_Area_But(Area_index_num);
             needSaved = true;
             but_reset.IsEnabled = true;
             but_save.IsEnabled = true;
             Write_Reg();
             Display_Msg(1);
-            Led_Fun.Adv_mode_Apply(Create_Apply_Info(Area_info[Area_index_num]), null);
+            if (Sel_Led_Leyout == 0)
+            {
+                Area_info[Area_index_num].Pattern_info = Sel_Pattern_Item;
+                Refresh_Area_But(Area_index_num);
+                Led_Fun.Adv_mode_Apply(Create_Apply_Info(Area_info[Area_index_num]), null);
+            }
+            else
+            {
+                ExtArea_info[Ext_Area_index_num].Pattern_info = Sel_Pattern_Item;
+                Led_Fun.Adv_mode_Apply(Create_Apply_Info(null), Create_Ext_Apply_Info(ExtArea_info[Ext_Area_index_num]));
+            }
         }
 
         private void Show_Tip_Msg(int Sel)
