@@ -315,7 +315,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -324,7 +324,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -333,7 +333,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 2
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
 
@@ -362,7 +362,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -371,7 +371,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Breath"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -381,7 +381,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Flash"),
                             Item_Number = 2
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -390,7 +390,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Dflash"),
                             Item_Number = 3
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -400,7 +400,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 4
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -410,7 +410,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 5
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
 
@@ -428,7 +428,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -437,7 +437,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Breath"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -447,7 +447,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Flash"),
                             Item_Number = 2
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -456,7 +456,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Dflash"),
                             Item_Number = 3
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -466,7 +466,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 4
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -476,7 +476,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Wave"),
                             Item_Number = 5
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -486,7 +486,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_DDR1"),
                             Item_Number = 6
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -496,7 +496,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_DDR2"),
                             Item_Number = 7
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -506,7 +506,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_DDR3"),
                             Item_Number = 8
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -516,7 +516,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_DDR4"),
                             Item_Number = 9
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -526,7 +526,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_DDR5"),
                             Item_Number = 10
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
 
                         Temp_Pat_But_Class = new Pattern_But_Class()
@@ -536,7 +536,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 20
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
                     // Sidepot's extra button uses But_Pattern 23 with the label key
@@ -549,7 +549,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -558,7 +558,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Breath"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -567,7 +567,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Flash"),
                             Item_Number = 2
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -576,7 +576,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Dflash"),
                             Item_Number = 3
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -585,7 +585,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 4
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -594,7 +594,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("but_other_3_Desp1"),
                             Item_Number = 5
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -603,7 +603,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 20
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
 
@@ -617,7 +617,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -626,7 +626,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Breath"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -635,7 +635,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Flash"),
                             Item_Number = 2
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -644,7 +644,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Dflash"),
                             Item_Number = 3
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -653,7 +653,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 4
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -662,7 +662,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("VIPER"),
                             Item_Number = 5
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -671,7 +671,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 20
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
                     // Device types not listed above get Auto, Breath, Still and Off. Here Off has
@@ -684,7 +684,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Auto"),
                             Item_Number = 4
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -693,7 +693,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Breath"),
                             Item_Number = 1
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -702,7 +702,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Still"),
                             Item_Number = 0
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         Temp_Pat_But_Class = new Pattern_But_Class()
                         {
@@ -711,7 +711,7 @@ namespace CalbeVex
                             Pattern_name = Lang_Obj.Get_Lang_Resource("Pattern_Off"),
                             Item_Number = 5
                         };
-                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Area_info[Area_index_num].Pattern_info.Type);
+                        Set_Pattern_Button_Obj(Temp_Pat_But_Class, Pattern_Info.Type);
                         Adv_Pattern_But_Array.Add(Temp_Pat_But_Class);
                         break;
                 }
