@@ -133,11 +133,11 @@ namespace SelLedV2
                         SP_Grid.Visibility = Visibility.Hidden;
                     }
 
-                    // For the custom effect the combo entry comes from the area's stored pattern
-                    // type, not from P_Sel. Type 12 selects 9 and type 21 selects 18, an offset of
+                    // For the custom effect the combo entry comes from the stored pattern type of
+                    // the zone (layout 0) or of the selected device, not from P_Sel. Type 12 selects 9 and type 21 selects 18, an offset of
                     // three. Types 6 to 11 and any unlisted type, including values below 6, fall
                     // to 8.
-                    switch( Area_info[Area_index_num].Pattern_info.Type)
+                    switch( (Sel_Led_Leyout == 0 ? Area_info[Area_index_num] : ExtArea_info[Ext_Area_index_num]).Pattern_info.Type)
                     {
                         case 6:
                         case 7:
