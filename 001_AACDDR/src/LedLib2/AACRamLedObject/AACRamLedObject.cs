@@ -234,12 +234,13 @@ namespace LedLib2.AACRamLedObject
         }
 
         /// <summary>
-        /// Keeps the current mode and only blanks the colour; a running effect thread is not
-        /// stopped and will keep overwriting it.
+        /// Keeps the current mode and only blanks the colour; a running effect thread is
+        /// stopped first so it cannot overwrite it.
         /// </summary>
         public uint TurnOff() {
             if (!bCanControl)
                 return AACRamLedObject.ERROR_INVALID_OPERATION;
+            StopLedEffectThread();
             Color_R = 0;
             Color_G = 0;
             Color_B = 0;
