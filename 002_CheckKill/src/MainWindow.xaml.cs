@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Diagnostics;
 using System.Threading;
 using System.Windows;
@@ -64,7 +65,7 @@ namespace Check_Kill
       // This copy is counted too, so more than one means another instance exists.
       if (process.Length > 1)
       {
-        Close();
+        Environment.Exit(0);
       }
     }
 
@@ -85,7 +86,13 @@ namespace Check_Kill
             },
       };
 
-      Launch.Start();
+      try
+      {
+        Launch.Start();
+      }
+      catch (Win32Exception)
+      {
+      }
     }
 
     private void Window_MouseLeftButtonDown(object sender, MouseButtonEventArgs e)
