@@ -18,9 +18,16 @@ namespace HTTP_LIB
             string sLog = "Application";
             string sEvent = "Download information :" + PostJsonStr;
 
-            if (!EventLog.SourceExists(sSource))
-                EventLog.CreateEventSource(sSource, sLog);
-            EventLog.WriteEntry(sSource, sEvent);
+            try
+            {
+                if (!EventLog.SourceExists(sSource))
+                    EventLog.CreateEventSource(sSource, sLog);
+                EventLog.WriteEntry(sSource, sEvent);
+            }
+            catch (System.Security.SecurityException ex)
+            {
+                Console.WriteLine(ex);
+            }
 
             Post_To_Server(PostJsonStr);
         }
@@ -54,6 +61,7 @@ namespace HTTP_LIB
                 // Read response 
                 HttpWebResponse ResultJsonObj = (HttpWebResponse)webrequest.GetResponse();
                 HttpStatusCode status = ResultJsonObj.StatusCode;
+                ResultJsonObj.Close();
                 bResponse = true;
             }
             catch (Exception ex)
