@@ -234,6 +234,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
         public uint DarkOff()
         {
             Int32 iStats = 0;
+            this.StopLedEffectThread();
             this.CorsairSetColor(Color.Black);
 
             return (UInt32)iStats;
@@ -258,6 +259,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
         {
             if (!this.IsDisposed)
             {
+                this.StopLedEffectThread();
                 CorsairV4DeviceProvider.ReleaseInstance();
                 this.IsDisposed = true;
             }
