@@ -233,14 +233,14 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
                 if (error != CorsairError.CE_Success)
                 {
                     errorText = string.Format("Failed to initialized Corsair-SDK. (ErrorCode: {0})", error);
-                    this.Throw(new InvalidOperationException(errorText));
+                    throw new InvalidOperationException(errorText);
                 }
 
                 //Wait for established a connection with icue
                 if (!waitEvent.Wait(ConnectionTimeout))
                 {
                     errorText = string.Format("Failed to initialized Corsair-SDK. (Timeout - Current connection state: {0})", CUESDK.SesionState);
-                    this.Throw(new TimeoutException(errorText));
+                    throw new TimeoutException(errorText);
                 }
 
                 error = CUESDK.CorsairGetSessionDetails(out tempNmSessionDetail);
@@ -255,9 +255,10 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             catch (Exception ex)
             {
                 LogFile.wrLog("InitializeSDK Exception: " + ex.Message, true);
-                // Errors inside are passed to Throw again as non-critical; whether Initialize sees
-                // them depends on ThrowsExceptions.
+                // Errors inside are passed to Throw again as non-critical and then always reach
+                // Initialize.
                 this.Throw(ex, false);
+                throw;
             }
             finally
             {
