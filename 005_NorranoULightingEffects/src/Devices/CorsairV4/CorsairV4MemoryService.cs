@@ -37,10 +37,10 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
                 return;
             }
 
-            // Supported only when initialization found at least one device of any type, not only
-            // memory modules; with none, the fields keep the Unknown/None/empty defaults set
+            // Supported only when initialization found at least one memory module; with none,
+            // the fields keep the Unknown/None/empty defaults set
             // above.
-            if (provider.Devices.Count() > 0)
+            if (provider.Devices.Count(d => d.DeviceType == CorsairDeviceType.MemoryModule) > 0)
             {
                 this.IsSupported = true;
                 this.Vendor = UleMemDeviceVendor.Corsair;
@@ -114,8 +114,9 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             switch (effectMode)
             {
                 case UleLightingEffectModes.Breath:
-                    // Negative speeds are clamped to 0 before conversion to a breath period.
-                    newSpeed = newSpeed < 0 ? 0 : newSpeed;
+                    // A speed of -1 reuses the previous level; other negative speeds are clamped
+                    // to 0 before conversion to a breath period.
+                    newSpeed = newSpeed == -1 ? ThreadEffectConfig.spLevel : (newSpeed < 0 ? 0 : newSpeed);
                     effectCfg.Speed = UleBreathTiming.To(newSpeed);
                     ThreadEffectConfig.gModeLedEffThd = new Thread((o) => LedEffBreathThd(effectCfg));
                     ThreadEffectConfig.gModeLedEffThd.IsBackground = true;
@@ -124,7 +125,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
 
                 case UleLightingEffectModes.Cycle:
                 case UleLightingEffectModes.Rainbow:
-                    newSpeed = newSpeed >= 0 ? newSpeed : 0;
+                    newSpeed = newSpeed == -1 ? ThreadEffectConfig.spLevel : (newSpeed >= 0 ? newSpeed : 0);
                     // Rainbow speed is doubled then capped at 9; for example a speed of 3 becomes
                     // 6 and a speed of 5 becomes 9.
                     newSpeed *= 2;
