@@ -372,7 +372,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.DiskModule
             // 40 ms per step.
             tlen = (newLedEffectConfig.Speed / 2) / div;
 
-            int ccc = sp_level;
+            int ccc = sp_level < 0 ? 0 : sp_level;
             if (sp_level >= 6)
                 ccc = 5;
 
@@ -433,6 +433,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.DiskModule
         {
             int j = 0, tlon = 0, tloff = 0, tdelay = 0;
             int row = 0;
+            int lvl = sp_level < 0 ? 0 : sp_level;
             tlon = 0;
             tloff = 0;
             tdelay = 0;
@@ -441,16 +442,16 @@ namespace Norrano.ULightingEffects.Devices.ENE.DiskModule
             if (this.IsDoubleFlash == false)
             {
                 tpattern = 1;
-                tlon = LEDTiming.DDR_FlashTiming[sp_level, row];
-                tloff = LEDTiming.DDR_FlashTiming[sp_level, 1];
-                tdelay = LEDTiming.DDR_FlashTiming[sp_level, 2];
+                tlon = LEDTiming.DDR_FlashTiming[lvl, row];
+                tloff = LEDTiming.DDR_FlashTiming[lvl, 1];
+                tdelay = LEDTiming.DDR_FlashTiming[lvl, 2];
             }
             else
             {
                 tpattern = 2;
-                tlon = LEDTiming.DDR_DFlashTiming[sp_level, row];
-                tloff = LEDTiming.DDR_DFlashTiming[sp_level, 1];
-                tdelay = LEDTiming.DDR_DFlashTiming[sp_level, 2];
+                tlon = LEDTiming.DDR_DFlashTiming[lvl, row];
+                tloff = LEDTiming.DDR_DFlashTiming[lvl, 1];
+                tdelay = LEDTiming.DDR_DFlashTiming[lvl, 2];
             }
 
             tloff = tloff - tlon;
