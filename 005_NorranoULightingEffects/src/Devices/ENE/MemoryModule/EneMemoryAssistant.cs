@@ -242,6 +242,9 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             // ====================================
             // 逐一偵測
             // ====================================
+            try
+            {
+            this.m_mcuExistStatusTable.Clear();
             mcuAddresses = new List<ushort>();
             this.CopyTable(this.m_mcuAddressTable, ref mcuAddresses);
 
@@ -267,8 +270,11 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             }
 
             this.CopyStatusTable(this.m_mcuExistStatusTable, ref existDeviceAddresses);
-
-            UleMutexAssistant.ReleaseSmBus();
+            }
+            finally
+            {
+                UleMutexAssistant.ReleaseSmBus();
+            }
 
             this.IsRunFindProc = true;
         }
