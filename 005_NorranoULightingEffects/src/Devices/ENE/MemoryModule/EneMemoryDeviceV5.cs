@@ -466,12 +466,15 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             // 1200 ms of hold. One dim-and-brighten cycle then takes about 2 × (25 × 60 + 1200) =
             // 5400 ms.
             BREATH_INTERVAL_TIME = (newLedEffectConfig.Speed / 2) / CYCLE_RATIO;
-            // An sp_level of 6 or more uses index 5. A negative sp_level would index outside the
-            // array.
+            // An sp_level of 6 or more uses index 5, and a negative sp_level uses index 0.
             int spx = sp_level;
             if (sp_level >= 6)
             {
                 spx = 5;
+            }
+            else if (sp_level < 0)
+            {
+                spx = 0;
             }
             BREATH_RETAIN_TIME = (newLedEffectConfig.Speed / 2) - reDuCeArray[spx];
 
@@ -541,18 +544,20 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             if (!IsDoubleFlash)
             {
                 CYCLE_FLASH_MODE_DOUBLE_FLASH = 1;
-                // sp_level picks the table row, so it must stay within the table's row count. Its
+                // sp_level picks the table row and is held within the table's row count. Its
                 // default is 6.
-                CYCLE_FLASH_ON_TM = LEDTiming.DDR_FlashTiming[sp_level, 0];
-                CYCLE_FLASH_OFF_TM = LEDTiming.DDR_FlashTiming[sp_level, 1];
-                CYCLE_FLASH_BLANK_TM = LEDTiming.DDR_FlashTiming[sp_level, 2];
+                sp_lv = Math.Max(0, Math.Min(sp_level, LEDTiming.DDR_FlashTiming.GetLength(0) - 1));
+                CYCLE_FLASH_ON_TM = LEDTiming.DDR_FlashTiming[sp_lv, 0];
+                CYCLE_FLASH_OFF_TM = LEDTiming.DDR_FlashTiming[sp_lv, 1];
+                CYCLE_FLASH_BLANK_TM = LEDTiming.DDR_FlashTiming[sp_lv, 2];
             }
             else
             {
                 CYCLE_FLASH_MODE_DOUBLE_FLASH = 2;
-                CYCLE_FLASH_ON_TM = LEDTiming.DDR_DFlashTiming[sp_level, 0];
-                CYCLE_FLASH_OFF_TM = LEDTiming.DDR_DFlashTiming[sp_level, 1];
-                CYCLE_FLASH_BLANK_TM = LEDTiming.DDR_DFlashTiming[sp_level, 2];
+                sp_lv = Math.Max(0, Math.Min(sp_level, LEDTiming.DDR_DFlashTiming.GetLength(0) - 1));
+                CYCLE_FLASH_ON_TM = LEDTiming.DDR_DFlashTiming[sp_lv, 0];
+                CYCLE_FLASH_OFF_TM = LEDTiming.DDR_DFlashTiming[sp_lv, 1];
+                CYCLE_FLASH_BLANK_TM = LEDTiming.DDR_DFlashTiming[sp_lv, 2];
             }
 
             // Example: ON 100 and OFF 300 give 100 ms lit and 200 ms dark per flash. This delay is
