@@ -272,7 +272,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             interval_ms = (newLedEffectConfig.Speed / 2 / Step);
             // The pause at each end is half the period less 300 ms; for 1000 ms that is 200 ms,
             // and a result of zero or less skips the pause.
-            remainder_ms = (newLedEffectConfig.Speed / 2) - ModeInterval[sp_level];
+            remainder_ms = (newLedEffectConfig.Speed / 2) - ModeInterval[Math.Min(Math.Max(sp_level, 0), ModeInterval.Length - 1)];
             EneNativeMethods.AAC_PCIeSSD_SetMode(1, newUleColor.R, newUleColor.G, newUleColor.B, 0, newLedEffectConfig.Brightness);
             if (remainder_ms > 0) System.Threading.Thread.Sleep(remainder_ms);
             // Runs until StopLedEffectThread aborts the thread.
