@@ -60,9 +60,10 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
 
             mArrayMcuSAddressInfos = new List<KingstonMcuSAddrInfos>();
             IsSupported = IsKingsLedRamModule(spdDumpInfos);
-            // InitGbtMode runs even when the SPD check failed. It then writes to whatever
+            // InitGbtMode runs only when the SPD check passed. It then writes to whatever
             // controllers DetectSMbusDevice finds.
-            vRtn = InitGbtMode();
+            if (IsSupported)
+                vRtn = InitGbtMode();
 
             if (IsSupported == true && vRtn== (UInt32)ErrorExceptionCode.OK)
             {
@@ -88,16 +89,21 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
                  foreach (var SAddr in _LstMcuSAddrs)
                 {
                     // On this CPU path every transfer is two steps: a CPU-to-MCU write, then an
-                    // MCU-to-CPU readback, with a TimeGap pause after each. Any failure stops the
-                    // probe at once and returns that error code. Addresses already added to the
-                    // list stay in it.
+                    // MCU-to-CPU readback, with a TimeGap pause after each. An address that fails
+                    // either step is skipped and probing continues with the next one.
                     vRtn = InvkSMBCtrl.Skx_SMB_ByteRW((byte)Skx_SMBWorkingMode.CPU2MCU, SAddr, bRegOffset, bVal, ref pNull, 0);
                     if (vRtn != (UInt32)ErrorExceptionCode.OK)
-                        return vRtn;
+                    {
+                        Thread.Sleep(TimeGap);
+                        continue;
+                    }
                     Thread.Sleep(TimeGap);
                     vRtn = InvkSMBCtrl.Skx_SMB_ByteRW((byte)Skx_SMBWorkingMode.MCU2CPU, SAddr, bRegOffset, bVal, ref pNull, 0);
                     if (vRtn != (UInt32)ErrorExceptionCode.OK)
-                        return vRtn;
+                    {
+                        Thread.Sleep(TimeGap);
+                        continue;
+                    }
                     Thread.Sleep(TimeGap);
                     if (vRtn == (UInt32)ErrorExceptionCode.OK) // ACK
                     {
@@ -413,6 +419,7 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
             var _newBright = (Byte)(newBright * 10);
             switch (curMode)
             {
+                case KingstonLedModeV5.Off:
                 case KingstonLedModeV5.Static:
                     vRtn = SMbusCommand(_RegOffset, _newBright);
                     if (vRtn != (uint)ErrorExceptionCode.OK)
@@ -426,7 +433,7 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
                     if (vRtn != (uint)ErrorExceptionCode.OK)
                         return vRtn;
                     break;
-                // For Off, Unknown and DFlash modes nothing is written and the bus-busy code is
+                // For Unknown and DFlash modes nothing is written and the bus-busy code is
                 // returned. The cached brightness is left unchanged.
                 default:
                     vRtn = (uint)ErrorExceptionCode.ERR_DRV_BUS_BUSY; ;
