@@ -96,8 +96,7 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
             {
                 case KingstonLedModeV5.Off:
                     this.set_mode(KingstonLedModeV5.Off);
-                    // Brightness 0 differs from the cached value unless it is already 0, but
-                    // set_bright ignores it while the mode is Off, so the register may not change.
+                    // Brightness 0 is written unless the cached value is already 0.
                     nRet = this.set_bright(0); 
                     break;
 
@@ -514,8 +513,8 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
         }
 
         /// <summary>
-        /// Probes the four fixed MCU addresses with the start command; on the Skx path the first
-        /// failure returns at once, so later addresses are never tried.
+        /// Probes the four fixed MCU addresses with the start command; an address that fails is
+        /// skipped and the remaining addresses are still tried.
         /// </summary>
         uint DetectSMbusDevice(List<KingstonMcuSAddrInfos> kingstonMcuSAddrInfos)
         {
@@ -528,10 +527,10 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
                 foreach (byte bAddr in bMcuAddrs)
                 {
                     uRet = InvkSMBCtrl.Skx_SMB_ByteRW(0, bAddr, bRegOffset, bNewVal, ref pNull, 0);
-                    if (uRet != 0) { return uRet; }
+                    if (uRet != 0) { System.Threading.Thread.Sleep(TimeGap); continue; }
                     System.Threading.Thread.Sleep(TimeGap);
                     uRet = InvkSMBCtrl.Skx_SMB_ByteRW(1, bAddr, bRegOffset, bNewVal, ref pNull, 0);
-                    if (uRet != 0) { return uRet; }
+                    if (uRet != 0) { System.Threading.Thread.Sleep(TimeGap); continue; }
                     System.Threading.Thread.Sleep(TimeGap);
                     if (uRet == 0)
                     {
@@ -826,6 +825,7 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
                 case KingstonLedModeV5.Breath:
                 case KingstonLedModeV5.Flash:
                 case KingstonLedModeV5.DFlash:
+                case KingstonLedModeV5.Off:
                     uRet = SMbusCommand(bRegOffset, bVal);
                     if (uRet != 0) { return uRet; }
                     break;
