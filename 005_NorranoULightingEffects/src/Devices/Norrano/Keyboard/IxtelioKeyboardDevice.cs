@@ -102,8 +102,8 @@ namespace Norrano.ULightingEffects.Devices.Norrano.Keyboard
         }
 
         /// <summary>
-        /// Each inner list is sent as row i in list order. The per-row results are ignored, and
-        /// this method returns the not-found code even on success.
+        /// Each inner list is sent as row i in list order. Every row is sent, and the first
+        /// non-zero per-row result is returned, or 0 when all rows succeed.
         /// </summary>
         public uint SetupColor(List<List<uint>> newKeyboardColorArray)
         {
@@ -128,10 +128,15 @@ namespace Norrano.ULightingEffects.Devices.Norrano.Keyboard
             }
             id = (int)this.ID;
 
+            uRet = 0;
             for(int i = 0; i < newKeyboardColorArray.Count;i++)
             {
                 uint[] newArray = newKeyboardColorArray[i].ToArray();
-                InvkGvLedApi.GvKKBRealTimeLedMapping(id, i, newArray);
+                uint rowRet = InvkGvLedApi.GvKKBRealTimeLedMapping(id, i, newArray);
+                if (0 == uRet)
+                {
+                    uRet = rowRet;
+                }
             }
 
             return uRet;
