@@ -98,6 +98,7 @@ namespace Norrano.ULightingEffects.Devices.NuvoTon.MemoryModule
             NuvotonLedMode iNtnLedMode = NuvotonLedMode.Unspecified;
             Color newLedColor = Color.FromArgb(newColor);
             IntPtr iLedColorPtr = new IntPtr();
+            GCHandle hLedColor = new GCHandle();
 
             if (!this.IsSupported)
             {
@@ -140,9 +141,9 @@ namespace Norrano.ULightingEffects.Devices.NuvoTon.MemoryModule
                     iLedColor += ((newColor & 0xff) << 16);
                     lstLedColor.Add(iLedColor);
                 }
-                // The pointer refers to a temporary array from ToArray() that nothing keeps pinned
-                // or referenced after this line, and the native call below reads from it.
-                iLedColorPtr = Marshal.UnsafeAddrOfPinnedArrayElement(lstLedColor.ToArray(), 0);
+                // The array is pinned until the native call below has read from it.
+                hLedColor = GCHandle.Alloc(lstLedColor.ToArray(), GCHandleType.Pinned);
+                iLedColorPtr = hLedColor.AddrOfPinnedObject();
             }
 
             switch (iNtnLedMode)
@@ -172,6 +173,11 @@ namespace Norrano.ULightingEffects.Devices.NuvoTon.MemoryModule
                 default:
                     NuvotonNativeMethods.SetEffect_RGB_SP(10, newLedColor.R, newLedColor.G, newLedColor.B, (int)newSpeed);
                     break;
+            }
+
+            if (hLedColor.IsAllocated)
+            {
+                hLedColor.Free();
             }
 
             return iStatus;
