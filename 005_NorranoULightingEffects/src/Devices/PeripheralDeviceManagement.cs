@@ -554,12 +554,18 @@ namespace Norrano.ULightingEffects.Devices
                 {
                     UleMutexAssistant.Open();
                     // -1 waits without a time limit. The release below runs whether or not the
-                    // wait succeeded, but an exception skips it.
-                    if (UleMutexAssistant.WaitSmBus(-1))
+                    // wait succeeded, also when an exception is thrown.
+                    try
                     {
-                        this.TurnOffRamLedToMem();
+                        if (UleMutexAssistant.WaitSmBus(-1))
+                        {
+                            this.TurnOffRamLedToMem();
+                        }
                     }
-                    UleMutexAssistant.ReleaseSmBus();
+                    finally
+                    {
+                        UleMutexAssistant.ReleaseSmBus();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -597,12 +603,17 @@ namespace Norrano.ULightingEffects.Devices
 
                     // Waits without a time limit. If the wait fails, nothing is sent and S_OK is
                     // still returned.
-                    if (UleMutexAssistant.WaitSmBus(-1))
+                    try
                     {
-                        retval = this.SetLEDEffectToMem(Red, Green, Blue, Speed, Pattern, bSync);
+                        if (UleMutexAssistant.WaitSmBus(-1))
+                        {
+                            retval = this.SetLEDEffectToMem(Red, Green, Blue, Speed, Pattern, bSync);
+                        }
                     }
-
-                    UleMutexAssistant.ReleaseSmBus();
+                    finally
+                    {
+                        UleMutexAssistant.ReleaseSmBus();
+                    }
                 }
                 catch (Exception e)
                 {
@@ -683,12 +694,17 @@ namespace Norrano.ULightingEffects.Devices
                 {
                     UleMutexAssistant.Open();
 
-                    if (UleMutexAssistant.WaitSmBus(-1))
+                    try
                     {
-                        retval = this.Software_ControlToMem(Pattern, iColor, Speed, Brightness, bApplyNow);
+                        if (UleMutexAssistant.WaitSmBus(-1))
+                        {
+                            retval = this.Software_ControlToMem(Pattern, iColor, Speed, Brightness, bApplyNow);
+                        }
                     }
-
-                    UleMutexAssistant.ReleaseSmBus();
+                    finally
+                    {
+                        UleMutexAssistant.ReleaseSmBus();
+                    }
                 }
                 catch (Exception e)
                 {
