@@ -370,7 +370,7 @@ namespace Norrano.ULightingEffects.Devices
                     PphData.wTime_base3 = 0;
                     if (_LMode == Peripheral_LedMode.Meteor)
                         PphData.CtrlVal0 = 7;
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;
                     _era = 8000;
                     break;
@@ -381,7 +381,7 @@ namespace Norrano.ULightingEffects.Devices
                     PphData.wTime_base3 = 0;
                     if (_LMode == Peripheral_LedMode.Ripple)
                         PphData.CtrlVal0 = 7;
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;
                     _era = 8000;
                     break;
@@ -839,10 +839,10 @@ namespace Norrano.ULightingEffects.Devices
                 {
                     if (phManufacturer == Peripheral_Manufacturer.VColor) // Solve the situation: Wrong HW design on VColor SSD Module Spring 2020.
                     {
-                        _status = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)phDevice, (byte)SkxDeviceCmd.GigaDevice_CMD_DEV_CHECK_ACTION, 0, ref pNull, 0);
+                        _status = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)Peripheral_Device.PCIe_SSD_Card, (byte)SkxDeviceCmd.GigaDevice_CMD_DEV_CHECK_ACTION, 0, ref pNull, 0);
                         if (_status == 0)
                         {
-                            _status = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)phDevice, (byte)SkxDeviceCmd.GigaDevice_CMD_DEV_CHECK_ACTION, 0, ref pNull, 0);
+                            _status = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)Peripheral_Device.PCIe_SSD_Card, (byte)SkxDeviceCmd.GigaDevice_CMD_DEV_CHECK_ACTION, 0, ref pNull, 0);
                             bIsWrongVColorModule = true;
                             bInitSucc = true;
                             phDevice = Peripheral_Device.PCIe_SSD_Card;
