@@ -943,11 +943,11 @@ namespace Norrano.ULightingEffects.Devices.UseIT8295
                     // 以下二个判断 DDR 或 PCIE-SSD的 VColor模组
                     if (phManufacturer == Peripheral_Manufacturer.VColor)
                     {
-                        retVal = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                        retVal = InvkSMBCtrl.Skx_SMB_ByteRW(0, 0xCC, 0xE1, 0, ref pNull, 0);
 
                         if (retVal == InvkSMBCtrl.StatusSuccess)
                         {
-                            retVal = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                            retVal = InvkSMBCtrl.Skx_SMB_ByteRW(1, 0xCC, 0xE1, 0, ref pNull, 0);
 
                             // From here on, every "Skx" test passes through bIsWrongVColorModule
                             // even though phDevice is no longer DDR.
@@ -1442,7 +1442,13 @@ namespace Norrano.ULightingEffects.Devices.UseIT8295
             // Darkens everything first, then switches to per-slot mode (0x2C = 1) so that only the
             // chosen slot is lit.
             TurnOffLed();
-            rtn = InvkSMBCtrl.MCU_Rw((byte)phDevice, 0x2C, 0x01, ref pNull, 0x00);
+            if (bUseSkxCpu && (phDevice == Peripheral_Device.DDR || bIsWrongVColorModule))
+            {
+                for (byte controler = 0; controler < 2; controler++)
+                    rtn = InvkSMBCtrl.Skx_SMB_ByteRW(controler, (byte)phDevice, 0x2C, 0x01, ref pNull, 0x00);
+            }
+            else
+                rtn = InvkSMBCtrl.MCU_Rw((byte)phDevice, 0x2C, 0x01, ref pNull, 0x00);
 
             PphData.Mode_Sel = 0x01;
             // Only the block sent is red. curColor stays black from TurnOffLed.
@@ -1453,6 +1459,21 @@ namespace Norrano.ULightingEffects.Devices.UseIT8295
             Marshal.Copy(intptr, bytes, 0, dataLength);
             Marshal.FreeHGlobal(intptr);
 
+            if (bUseSkxCpu && (phDevice == Peripheral_Device.DDR || bIsWrongVColorModule))
+            {
+                // Slots pair with registers 0x20 to 0x23 as in NewEffect_ControlEachDimm_Wave.
+                int slot = (dimm == 1) ? 1 : (dimm == 2) ? 3 : (dimm == 4) ? 0 : (dimm == 8) ? 2 : -1;
+                if (slot >= 0)
+                {
+                    rtn = WriteToMCU4IT8232(slot, PphData);
+                    for (byte controler = 0; controler < 2; controler++)
+                    {
+                        InvkSMBCtrl.DelayMicroSeconds(200);
+                        rtn = InvkSMBCtrl.Skx_SMB_ByteRW(controler, (byte)phDevice, 0x28, (byte)dimm, ref pNull, 0x00);
+                    }
+                }
+            }
+            else
             switch (dimm)
             {
                 case 1:
