@@ -124,7 +124,7 @@ namespace Norrano.ULightingEffects.Metadata.SPD
             // Kingston's ddr3 2x16=32G, this mark ddlc1 ddlc2 rather than driver locator 1 and 2 to SPD DUMP.PV.XML or SPD Dump.zip.
             // To resovle these this problem, should use the GetMemoryArray for retrive total item number of the memory.
             // Check the destinationSpdAddressTable is empty?
-            if (destinationSpdAddressTable.Count == 0)
+            if (destinationSpdAddressTable.Count > 0)
                 return;
 
             // To retrive the total memory device memory.
