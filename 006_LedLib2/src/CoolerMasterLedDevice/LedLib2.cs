@@ -67,6 +67,7 @@ namespace LedLib2.CoolerMasterLedDevice {
             // Must run before the timer is wired so pre_cmConntState holds a baseline and the
             // first tick reports only real changes.
             Emun_Controled_Device();
+            this.pre_cmConntState = this.cm_ldevConnectState;
 
             ChkCmLedDevConntTimer.Elapsed += new ElapsedEventHandler(ChkCmLedDevConntTimer_Tick);
             ChkCmLedDevConntTimer.Interval = 4000;
@@ -131,9 +132,6 @@ namespace LedLib2.CoolerMasterLedDevice {
                         }
                     }
                 }
-                // Skipped when the loop throws, so a failed scan leaves the baseline at its
-                // earlier value.
-                this.pre_cmConntState = cm_ldevConnectState;
             }
             catch (Exception ex)
             {
