@@ -1518,17 +1518,19 @@ namespace LedLib2.IT8295
 
             if (iApplyBit == -1)
             {
-                // bNew1 uses a 9-bit word mask, 0x01FF. Unlike Apply and FlashAction, this method
-                // has no 0x03FF branch for bNew2.
+                // bNew1 uses a 9-bit word mask, 0x01FF. As in Apply and FlashAction, bNew2 uses
+                // the 10-bit word mask, 0x03FF.
                 if (bNew1)
                     uRtn = InvkSMBCtrl.SMB_Word_RW(IT2958_slvAddr, 0x17, 0x00, 0x01ff, ref tmp);
+                else if (bNew2)
+                    uRtn = InvkSMBCtrl.SMB_Word_RW(IT2958_slvAddr, 0x17, 0x00, 0x03ff, ref tmp);
                 else
                     uRtn = InvkSMBCtrl.MCU_Rw(IT2958_slvAddr, 0x17, 0xff, ref pNull, 0);       
             }
             else
             {               
                 int iApply = (int)Math.Pow(2, iApplyBit);
-                if (bNew1)
+                if (bNew1 || bNew2)
                     uRtn = InvkSMBCtrl.SMB_Word_RW(IT2958_slvAddr, 0x17, 0x00, (ushort)iApply, ref tmp);
                 else
                     uRtn = InvkSMBCtrl.MCU_Rw(IT2958_slvAddr, 0x17, (byte)iApply, ref pNull, 0);                
@@ -2058,7 +2060,7 @@ namespace LedLib2.IT8295
             {
                 // iScene starts at 1, because scene 0 and its transition are shown before the
                 // loop.
-                if (iScene == _sc.m_lstSCD.Count - 1)
+                if (iScene == _sc.m_lstSCD.Count)
                     iScene = 0;
 
                 SetDivLedMode(_sc.m_mcuDivs, _sc.m_lstSCD[iScene]);
