@@ -47,9 +47,12 @@ namespace LedLib2.IT8297
         /// </summary>
         public void ResizeCtrlLen(int nLeds) //#72 bug fix- resizing Dled crash
         {
-            nData = nLeds * 3;
-            times = nData / 57;
-            iLed = nData % 57;
+            lock (buff_token)
+            {
+                nData = nLeds * 3;
+                times = nData / 57;
+                iLed = nData % 57;
+            }
         }
 
 
@@ -147,12 +150,17 @@ namespace LedLib2.IT8297
         private void show_frame_thread(object _obj)
         {
             int intv = (int)_obj;
-            // Sized from nData once, when the thread starts.
+            // Sized from nData when the thread starts, and grown when nData grows.
             byte[] tmpBuf = new byte[nData];
             while (true)
             {
-                access_display_buffer(0, this.tmpBuf ,ref tmpBuf);
-                OutputLED(tmpBuf);
+                lock (buff_token)
+                {
+                    if (tmpBuf.Length < nData)
+                        tmpBuf = new byte[nData];
+                    access_display_buffer(0, this.tmpBuf ,ref tmpBuf);
+                    OutputLED(tmpBuf);
+                }
                 Thread.Sleep((int)intv);
             }
 
