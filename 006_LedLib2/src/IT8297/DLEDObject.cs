@@ -295,19 +295,19 @@ namespace LedLib2.IT8297
             {
                 case SeletStrip.strip0:
                     param_strip0.SetMembers(selStrip, _LMode, fgColor, bgColor, _sp_Lv, _bri_Lv, lTime, RGBCal);
-                    GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene0);
+                    retVal = GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene0);
                     break;
                 case SeletStrip.strip1:
                     param_strip1.SetMembers(selStrip, _LMode, fgColor, bgColor, _sp_Lv, _bri_Lv, lTime, RGBCal);
-                    GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene1);
+                    retVal = GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene1);
                     break;
                 case SeletStrip.strip2:
                     param_strip2.SetMembers(selStrip, _LMode, fgColor, bgColor, _sp_Lv, _bri_Lv, lTime, RGBCal);
-                    GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene2);
+                    retVal = GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene2);
                     break;
                 case SeletStrip.strip3:
                     param_strip3.SetMembers(selStrip, _LMode, fgColor, bgColor, _sp_Lv, _bri_Lv, lTime, RGBCal);
-                    GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene3);
+                    retVal = GetScenario(selStrip, _LMode, sXMLnode, fg, bg, ref lstDLedScene3);
                     break;
             }
 
@@ -322,7 +322,7 @@ namespace LedLib2.IT8297
             int i, j, k;
             byte[] pix = new byte[3];
             byte[] buf = new byte[STRIP_BUFFER_SIZE];
-            k = (int)strip;
+            k = ((int)strip >= 0 && (int)strip < StripOffset.Length) ? StripOffset[(int)strip] : 0;
             switch (strip)
             {
                 case SeletStrip.strip0:
