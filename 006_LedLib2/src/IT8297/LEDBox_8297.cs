@@ -1557,9 +1557,9 @@ namespace LedLib2.IT8297
                     break;
                 case LMode_8297.DFlash:
                     setting_data.Mode_Sel = 3;
-                    setting_data.wTime_base0 = (ushort)FlashTiming[sp_level, 0];
-                    setting_data.wTime_base1 = (ushort)FlashTiming[sp_level, 1];
-                    setting_data.wTime_base2 = (ushort)FlashTiming[sp_level, 2];
+                    setting_data.wTime_base0 = (ushort)DFlashTiming[sp_level, 0];
+                    setting_data.wTime_base1 = (ushort)DFlashTiming[sp_level, 1];
+                    setting_data.wTime_base2 = (ushort)DFlashTiming[sp_level, 2];
                     setting_data.MaxBrightness = LedBrightness[bri_level];
                     setting_data.CtrlVal0 = 0;
                     setting_data.CtrlVal1 = 1;
