@@ -431,6 +431,12 @@ namespace LedLib2.IT8297
             // and setting_buf.
             lock (lockObj3)
             {
+                if ((FlashThd != null) && FlashThd.IsAlive)
+                {
+                    FlashThd.Abort();
+                    FlashThd = null;
+                }
+
                 // The SWave thread rewrites setting_data in a loop, so it must stop before the new
                 // block is built, or its writes would overwrite the new effect.
                 if ((SWaveMode1Thd != null) && SWaveMode1Thd.IsAlive)
@@ -1568,9 +1574,9 @@ namespace LedLib2.IT8297
             sp_level = Valid_Speed(_Lv);
             if (setting_data.Mode_Sel == 2)
             {
-                setting_data.wTime_base0 = (byte)PluseTiming[sp_level, 0];
-                setting_data.wTime_base1 = (byte)PluseTiming[sp_level, 1];
-                setting_data.wTime_base2 = (byte)PluseTiming[sp_level, 2];
+                setting_data.wTime_base0 = (UInt16)PluseTiming[sp_level, 0];
+                setting_data.wTime_base1 = (UInt16)PluseTiming[sp_level, 1];
+                setting_data.wTime_base2 = (UInt16)PluseTiming[sp_level, 2];
             }
             else
             {
@@ -3795,6 +3801,7 @@ namespace LedLib2.IT8297
                 case LED_Strip.Strip_0:
                     if (mode == LMode_8297.TriColor)
                     {
+                        lstTriColor.Clear();
                         for (int i = 0; i < 3; i++)
                         {
                             Color tColor = UIntToColor(tri_color_data[i]);
@@ -3816,6 +3823,7 @@ namespace LedLib2.IT8297
                 case LED_Strip.Strip_1:
                     if (mode == LMode_8297.TriColor)
                     {
+                        lstTriColor.Clear();
                         for (int i = 0; i < 3; i++)
                         {
                             Color tColor = UIntToColor(tri_color_data[i]);
@@ -3855,7 +3863,13 @@ namespace LedLib2.IT8297
                 case LMode_8297.ColorRain_Mono:
                 case LMode_8297.DWave1:
                 case LMode_8297.TriColor:
-                    Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    ret_val = Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    if (ret_val != 0)
+                    {
+                        if (strip == LED_Strip.Strip_0) bSetDigitalMode_0 = false;
+                        else bSetDigitalMode_1 = false;
+                        return ret_val;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
 
@@ -3863,7 +3877,13 @@ namespace LedLib2.IT8297
                 case LMode_8297.ColorStack:
                 case LMode_8297.ColorRain:
                     InitRainbowColorData(strip, Brightness);
-                    Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    ret_val = Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    if (ret_val != 0)
+                    {
+                        if (strip == LED_Strip.Strip_0) bSetDigitalMode_0 = false;
+                        else bSetDigitalMode_1 = false;
+                        return ret_val;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
 
@@ -4178,7 +4198,9 @@ namespace LedLib2.IT8297
             {
                 if (DStrip1_WavObj.wStep == 0) return;
 
-                re = param.speed / DStrip1_WavObj.wStep;
+                int setupDelay = 30 / DStrip1_WavObj.wStep;
+
+                re = param.speed / setupDelay;
             }
             else
                 re = param.speed;
