@@ -539,12 +539,12 @@ namespace LedLib2.LED_V4
                 InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, LED_START, ref pNull, 0, 0);
                 m_bRunning = bStart;
 
-                // The white-light bit in FE1R is restored on a worker thread after start, so the
-                // call returns before that restore finishes.
+                // The white-light bit in FE1R is restored on a worker thread after start, and the
+                // call waits for that restore to finish.
                 Task.Factory.StartNew(() =>
                 {
                     RestoreWLedState();
-                });
+                }).Wait();
             }
             else
             {
@@ -605,6 +605,7 @@ namespace LedLib2.LED_V4
                     // Set_Div_AdvSceneMode, and only on a start request.
                     if (m_Scene_D0)
                     {
+                        bSceneD0_Stoped = false;
                         cts_D0 = new CancellationTokenSource();
                         Task task_D0 = Task.Factory.StartNew(() =>
                         {
@@ -635,6 +636,7 @@ namespace LedLib2.LED_V4
 
                     if(m_Scene_D1)
                     {
+                        bSceneD1_Stoped = false;
                         cts_D1 = new CancellationTokenSource();
                         Task task_D1 = Task.Factory.StartNew(() =>
                         {
