@@ -29,6 +29,7 @@ namespace LedLib2.LedDevsUseIT8232
         private byte pNull;
         private int iUseI2C = 0;
         private bool bDFlash = false;
+        private int iSpeedLv = 0;
         private DataFormat_8232 cfg_8232;
 
         public IT8232()
@@ -143,6 +144,11 @@ namespace LedLib2.LedDevsUseIT8232
                 {
                     _sp_Lv = 5;
                 }
+                iSpeedLv = _sp_Lv;
+            }
+            else
+            {
+                _sp_Lv = iSpeedLv;
             }
 
             switch ((IT8232_LedMode)cfg_8232.Mode_Sel)
