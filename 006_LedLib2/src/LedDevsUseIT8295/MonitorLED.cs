@@ -1004,10 +1004,9 @@ namespace LedLib2.LedDevsUseIT8295
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.SWave:
-                        // The software effects index their tables with the raw speed, not
-                        // sp_level, so a speed outside 0 to 9 throws IndexOutOfRangeException
-                        // here.
-                        Set_Digital_LED_Strip(ledstrip, mode, System.Drawing.Color.Black, System.Drawing.Color.Black, Brightness, WaveTiming[speed], 0);
+                        // SWave indexes its table with the raw speed, not sp_level (which keeps
+                        // only 0 to 5); a speed outside 0 to 9 falls back to sp_level.
+                        Set_Digital_LED_Strip(ledstrip, mode, System.Drawing.Color.Black, System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < WaveTiming.Length) ? WaveTiming[speed] : WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.StarSlide:
@@ -1642,6 +1641,9 @@ namespace LedLib2.LedDevsUseIT8295
                     {
                         RGBCalibration cRGB = new RGBCalibration(myColorObj_Old.R_Cal, myColorObj_Old.G_Cal, myColorObj_Old.B_Cal);
                         DStrip0_WavObj.Init_Data(0, _Brightness, 0, cRGB);
+                        strip0_display_buff = new byte[STRIP0_MAX_DATA_BYTES];
+                        times1 = STRIP0_MAX_DATA_BYTES / 57;
+                        iLed2 = STRIP0_MAX_DATA_BYTES % 57;
                         CopyWaveData(0);
                     }
                     else
