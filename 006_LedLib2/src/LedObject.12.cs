@@ -454,9 +454,10 @@ namespace LedLib2
                 pMcu.ReloadSetting();
             }
 
-            // AllStart is reached through the first entry, so lstMcu must not be empty at this
-            // point.
-            lstMcu[0].AllStart();
+            // AllStart is reached through the first entry, so it is only called when lstMcu is
+            // not empty.
+            if (lstMcu.Count > 0)
+                lstMcu[0].AllStart();
             ChkWLedState();
             return ret;
         }
