@@ -720,7 +720,7 @@ namespace LedLib2
                         if (bUseIT8295)
                             mcu8295.SetLedMode(LMode_8295.Static, hwmDayColor, true, -1, true);
                         else if (bUseIT8297 || bUseIT5702)
-                            mcu8297.SetLedEffect(LMode_8297.Static, 0xffffff, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
+                            mcu8297.SetLedEffect(LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
                     }
 
                     // This initial day pass stores hwmDayColor, but the fade pass below compares
@@ -774,7 +774,7 @@ namespace LedLib2
                             mcu8295.SetLedMode(LMode_8295.Static, hwmDayColor, true, -1, true);
                         }
                         else if (bUseIT8297 || bUseIT5702)
-                            mcu8297.SetLedEffect(LMode_8297.Transition, 0xffffff, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
+                            mcu8297.SetLedEffect(LMode_8297.Transition, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
                     }
                     hwmColorNow = 0xffffffff;
                 }
