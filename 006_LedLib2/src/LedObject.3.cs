@@ -900,9 +900,12 @@ namespace LedLib2
                                 SyncTimer2.Interval = iSyncTime;
                                 SyncTimer2.Start();
                             }
-                            // mcu8295 is not null-checked before Apply, unlike the effect calls
+                            // mcu8295 is null-checked before Apply, like the effect calls
                             // above.
-                            u32Ret = mcu8295.Apply(-1);
+                            if (mcu8295 != null)
+                            {
+                                u32Ret = mcu8295.Apply(-1);
+                            }
                             ram_led_obj.Apply(); // 2021-11-19 - move T-force apply after 8295 apply avoid output twice
                         }
                         else
@@ -913,7 +916,10 @@ namespace LedLib2
                                 SyncTimer2.Interval = iSyncTime;
                                 SyncTimer2.Start();
                             }
-                            u32Ret = mcu8295.Apply(-1);
+                            if (mcu8295 != null)
+                            {
+                                u32Ret = mcu8295.Apply(-1);
+                            }
                         }
                     }
                     else
@@ -923,7 +929,10 @@ namespace LedLib2
                             SyncTimer2.Interval = iSyncTime;
                             SyncTimer2.Start();
                         }
-                        u32Ret = mcu8295.Apply(-1);
+                        if (mcu8295 != null)
+                        {
+                            u32Ret = mcu8295.Apply(-1);
+                        }
                     }
 
                     // The current state is saved only on the non-random path and after the apply,
