@@ -862,10 +862,10 @@ namespace LedLib2
             }
             try
             {
-                if (this.bSyncRAM)
+                if (this.bSyncRAM && ram_led_obj != null)
                 {
-                    // This call runs without a null check; when bSyncRAM is true while ram_led_obj
-                    // is null, the exception is caught below and the method returns 1.
+                    // The RAM write is skipped when no RAM LED object exists, so the other devices
+                    // still receive the colour.
                     ram_led_obj.SetLEDEffect((int)c.R, (int)c.G, (int)c.B, -1, -1, false);
                 }
 
