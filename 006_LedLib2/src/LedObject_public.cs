@@ -606,6 +606,15 @@ namespace LedLib2
                                                 }
                                                 break;
 
+                                            case MBIdentify.A_X570:
+                                                {
+                                                    if (LedIdv4 == 24117727)
+                                                    {
+                                                        this.SetPeripheralsToWhite();
+                                                    }
+                                                }
+                                                break;
+
                                             default:
                                                 {
                                                     Task.Factory.StartNew(() =>
