@@ -847,9 +847,8 @@ namespace LedLib2
             if (u32Ret == ERROR_SUCCESS)
             {
                 Ret = uIT8295_ChipId == 0x9582 ? true : false;
-                // Ret is forced true whenever the read succeeds, so any successful read counts as
-                // a controller and the firmware version is read.
-                Ret = true; // For debug
+                // Only a matching chip id counts as a controller, and then the firmware version is
+                // read.
 
                 if (Ret == true)
                 {
@@ -878,11 +877,11 @@ namespace LedLib2
                 }
                 else if (phManufacturer == Peripheral_Manufacturer.VColor)
                 {
-                    uRet = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                    uRet = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)Peripheral_Device.PCIe_SSD_Card, 0xE1, 0, ref pNull, 0);
 
                     if (uRet == ERROR_SUCCESS)
                     {
-                        uRet = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                        uRet = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)Peripheral_Device.PCIe_SSD_Card, 0xE1, 0, ref pNull, 0);
                         // From here on the object talks to the SSD card address instead of the
                         // DRAM one. bIsWrongVColorModule keeps the Skx two-channel routing for it.
                         bIsWrongVColorModule = true;
