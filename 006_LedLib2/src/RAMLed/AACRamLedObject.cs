@@ -317,8 +317,11 @@ namespace LedLib2.RAMLed
             LogFile.wrLog("[msg_364]: aacDDRSyncTimer_Tick is called.", false);
             // The stored mode and colours are passed, so the tick re-sends the last setting
             // unchanged. SetPattern_Color stops the timer when it is enabled, so the tick path
-            // stops it too.
+            // starts it again afterwards.
+            bool bWasEnabled = aacDDRSyncTimer.Enabled;
             SetPattern_Color((int)CurrentLedMode, Color_R, Color_G, Color_B);
+            if (bWasEnabled)
+                aacDDRSyncTimer.Start();
         }
     }
 }
