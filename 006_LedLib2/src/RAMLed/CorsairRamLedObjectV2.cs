@@ -134,14 +134,28 @@ namespace LedLib2.RAMLed
 
         }
         /// <summary>
-        /// Sends reset (0x23) to each module in turn, with 150 ms between modules. On SKX it still
-        /// uses the non-SKX bus call.
+        /// Sends reset (0x23) to each module in turn, with 150 ms between modules. On SKX each
+        /// address goes to controller 0 or 1 by the same split as the other loops.
         /// </summary>
         public void Reset()
         {
             foreach (byte item in DDR_ADDR)
             {
-                Set_Reset_Mcu(item);
+                if (bSkxCpu)
+                {
+                    if (item < 184)
+                    {
+                        Set_Reset_Mcu_SKY(0, item);
+                    }
+                    else
+                    {
+                        Set_Reset_Mcu_SKY(1, item);
+                    }
+                }
+                else
+                {
+                    Set_Reset_Mcu(item);
+                }
                 Thread.Sleep(150);
             }
         }
