@@ -42,11 +42,13 @@ namespace LedLib2.RAMLed {
 			bCanControl = CheckRamModule(lstRamInfos);
 		}
 		/// <summary>
-		/// Shuts the native SMBus access down when the object is collected, even if it was never
-		/// initialised.
+		/// Shuts the native SMBus access down when the object is collected, but only if this
+		/// object initialised it.
 		/// </summary>
 		~GalaxRamLedObject() {
-			ShutdownSMB();
+			if (bCanControl) {
+				ShutdownSMB();
+			}
 		}
 		#region InitializeSMB
 		[DllImport("MsIo32_Galax.dll", CallingConvention = CallingConvention.StdCall)]
