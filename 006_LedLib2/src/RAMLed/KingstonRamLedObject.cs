@@ -165,7 +165,7 @@ namespace LedLib2.RAMLed
                 case KingstonLedMode.DBlink:
                     {
                         curMode = m;
-                        ksBrig_Lv = Brightness;
+                        if (Brightness != -1) ksBrig_Lv = Brightness;
                         // Breath, Blink and DBlink are animated on a thread by rewriting static
                         // colours. They are not written to the device as modes. A sp_level outside
                         // 0 to 5 throws here.
