@@ -347,6 +347,12 @@ namespace LedLib2.RAMLed
                     ballistix_ram_led.SetPattern_Color(ConvertToBallistix_LedMode(Pattern), R, G, B);
                     break;
 
+                case RAM_Manufacturer.Galax:
+                    // Speed -1 (unchanged) would index past Galax's timing tables, so it gets the
+                    // speed Software_Control uses for Galax.
+                    galax_ram_led.SetLedEffect((byte)m_R, (byte)m_G, (byte)m_B, ConvertToGalax_LedMode(Pattern), (byte)(Speed == -1 ? 3 : Speed));
+                    break;
+
                 default:
                     return ERROR_INVALID_OPERATION;
 
