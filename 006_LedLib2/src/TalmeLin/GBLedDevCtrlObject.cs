@@ -775,7 +775,13 @@ namespace LedLib2.TalmeLin
                     InvkGvLedLib.GvLedAM300Set(AM300_idx, AM300_Cfg);
                 }
 
-                // AC300W is not included in this method, although DarkOffAll covers it.
+                // AC300W is included in this method, as in DarkOffAll.
+                if (AC300W_CanControl)
+                {
+                    AC300W_Cfg.clrArray = 0;
+                    InvkGvLedLib.GvLedXSet(AC300W_idx, AC300W_Cfg);
+                }
+
                 if (LEDPAD_CanControl)
                 {
                     LEDPAD_Cfg.clrArray = 0;
@@ -1287,6 +1293,7 @@ namespace LedLib2.TalmeLin
             Init_AC300W();
             Init_ATC700();
             Init_SELTEVIA_H5();
+            Init_LedPad();
 
             // The baseline is taken right after the start-up probes. Because of this, the first
             // tick raises an event only if something changed since construction, not for devices
