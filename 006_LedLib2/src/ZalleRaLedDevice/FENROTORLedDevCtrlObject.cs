@@ -371,8 +371,9 @@ namespace LedLib2.ZalleRaLedDevice
                         KM780_DllInit = false;
                         LogFile.wrLog("InvkHidDll.UnIntialDllInfo() is called.", false);
                     }
-                    // KM780_CanControl is not cleared on removal, so keyboard calls still go to
+                    // KM780_CanControl is cleared on removal, so keyboard calls stop going to
                     // the library after an unplug.
+                    KM780_CanControl = false;
                     ConntState &= (~ConntKeyboard);
                 }
 
