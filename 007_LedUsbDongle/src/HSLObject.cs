@@ -95,10 +95,9 @@ namespace LedUsbDongle
 
             var _color = ColorUtil.HSL2RGB(Hue, 1.0, Lit);
             Hue += iStep;
-            // Hue only wraps when it lands exactly on 360, so a step that does not divide 360
-            // evenly lets the hue grow past 360.
-            if (Hue == 360)
-                Hue = 0;
+            // Hue wraps back below 360 once it reaches or passes 360.
+            if (Hue >= 360)
+                Hue %= 360;
             return _color;
         }
 
@@ -124,7 +123,7 @@ namespace LedUsbDongle
                 else
                 {
                     Lit = Lightness;
-
+                    light2 = 0.5;
                 }
             }
             else
