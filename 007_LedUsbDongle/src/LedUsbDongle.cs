@@ -50,10 +50,10 @@ namespace LedUsbDongle
             // The count is reset before the older dongles are listed, and the 5702 dongles add on
             // after them, so list positions run old first, then 5702.
             iDevicesCount = 0;
+            lstUsbDongleLed.Clear();
             if (count > 0)
             {
-                // The list is cleared only when older dongles are found, so if none are found,
-                // dongles from an earlier call stay in the list.
+                // The list was cleared above, so no dongles from an earlier call stay in the list.
                 if (lstUsbDongleLed.Count > 0)
                 {
                     lstUsbDongleLed.Clear();
@@ -306,11 +306,20 @@ namespace LedUsbDongle
                 string sSource = m_Name;
                 string sLog = "Application";
 
-                // CreateEventSource needs administrative rights, and it runs outside the try
-                // block, so a failure here throws to the caller.
-                if (!System.Diagnostics.EventLog.SourceExists(sSource))
-                    System.Diagnostics.EventLog.CreateEventSource(sSource, sLog);
+                // CreateEventSource needs administrative rights; if the source cannot be checked
+                // or created, the event log write is skipped.
+                bool bSourceReady = false;
+                try
+                {
+                    if (!System.Diagnostics.EventLog.SourceExists(sSource))
+                        System.Diagnostics.EventLog.CreateEventSource(sSource, sLog);
+                    bSourceReady = true;
+                }
+                catch (Exception)
+                {
+                }
 
+                if (bSourceReady)
                 try
                 {
                     System.Diagnostics.EventLog.WriteEntry(sSource, log, System.Diagnostics.EventLogEntryType.Information);
