@@ -649,6 +649,14 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                         SWaveMode1Thd = null;
                     }
                 }
+                if (FlashThd != null)
+                {
+                    if (FlashThd.IsAlive == true)
+                    {
+                        FlashThd.Abort();
+                        FlashThd = null;
+                    }
+                }
                 bSetDigitalMode_1 = false;
                 Beat_Enable(false);
                 // Division -1 means every zone, so both digital strips are released. A single
@@ -1368,9 +1376,23 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                         DStrip0_UpdateFrameThd.Start(param0);
                         break;
                     case LEDStrip.Strip_1:
-                        // Strip 1 threads are not stopped here before being replaced. Callers
-                        // reach this through Set_Digital_LED_Strip, which calls StopFrameThread
-                        // first.
+                        // Running strip 1 threads are stopped here before being replaced.
+                        if (DStrip1_ShowFrameThd != null)
+                        {
+                            if (DStrip1_ShowFrameThd.IsAlive == true)
+                            {
+                                DStrip1_ShowFrameThd.Abort();
+                                DStrip1_ShowFrameThd = null;
+                            }
+                        }
+                        if (DStrip1_UpdateFrameThd != null)
+                        {
+                            if (DStrip1_UpdateFrameThd.IsAlive == true)
+                            {
+                                DStrip1_UpdateFrameThd.Abort();
+                                DStrip1_UpdateFrameThd = null;
+                            }
+                        }
                         DStrip1_ShowFrameThd = new Thread(show_frame_thread1);
                         DStrip1_ShowFrameThd.IsBackground = true;
                         DStrip1_UpdateFrameThd = new Thread(udpate_frame_thread1);
@@ -2494,7 +2516,8 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
         /// <summary>
         /// The thread toggles the beat output, blinking iCount times and then resting until the
         /// period ends. For the first Flash level this is 100 ms on, 100 ms off, then 2400 - 200 =
-        /// 2200 ms of rest. The loop never ends, so the thread runs until its process exits.
+        /// 2200 ms of rest. The loop never ends, so the thread runs until SetLedEffect stops it or
+        /// its process exits.
         /// </summary>
         void FlashThread(object obj)
         {
@@ -2584,7 +2607,14 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 case LedUsbDongleMode_8297.ColorStack_Mono:
                 case LedUsbDongleMode_8297.ColorRain_Mono:
                 case LedUsbDongleMode_8297.DWave1:
-                    Init_DLED_Effect(strip, mode, Brightness, fgClrObj, bgClrObj);
+                    if (Init_DLED_Effect(strip, mode, Brightness, fgClrObj, bgClrObj) != ERROR_SUCCESS)
+                    {
+                        if (strip == LEDStrip.Strip_0)
+                            bSetDigitalMode_0 = false;
+                        else
+                            bSetDigitalMode_1 = false;
+                        return ERROR_INVALID_OPERATION;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
                 case LedUsbDongleMode_8297.Recover:
