@@ -80,25 +80,26 @@ namespace pcar2
             {
                 // An odd update index means the game is in the middle of writing, so this tick is
                 // skipped rather than reading torn data.
-                if (accessor.ReadUInt32(7320) % 2 == 1)
+                uint index = accessor.ReadUInt32(7320);
+                if (index % 2 == 1)
                     return;
 
                 Int64 capacity = accessor.Capacity;
 
                 // Unsigned subtraction wraps, so the change stays correct when the index rolls
                 // over.
-                indexChange = accessor.ReadUInt32(7320) - updateIndex;
-                updateIndex = accessor.ReadUInt32(7320);
+                indexChange = index - updateIndex;
+                updateIndex = index;
 
                 // read the whole shared memory
                 accessor.ReadArray(0, _data, 0, (int)accessor.Capacity);
 
                 // check if updateindex is still the same
-                if (BitConverter.ToUInt32(_data, 7320) != updateIndex)
+                if (accessor.ReadUInt32(7320) != updateIndex)
                     return;
 
-                // The index was re-checked against the copied bytes, so the snapshot came from a
-                // single write.
+                // The index was re-read after the copy and had not changed, so the snapshot came
+                // from a single write.
                 CurrentGameState = new GameStates(_data);
             }
         }
