@@ -787,6 +787,7 @@ namespace picker
             int x1 = 0;
             string sName = "";
             
+            if (nStart >= path.Length) return;
             x1 = path.IndexOf('\\', nStart);
             if (x1 != -1)
             {
