@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Security;
 
 namespace picker
 {
@@ -12,12 +13,18 @@ namespace picker
                 string sLog = "Application";
                 // The source is registered under the Application log on first use. Nothing is
                 // written when bShowMsg is false.
-                if (!EventLog.SourceExists(sSource))
+                try
                 {
-                    EventLog.CreateEventSource(sSource, sLog);
-                }
+                    if (!EventLog.SourceExists(sSource))
+                    {
+                        EventLog.CreateEventSource(sSource, sLog);
+                    }
 
-                EventLog.WriteEntry(sSource, log, EventLogEntryType.Information);
+                    EventLog.WriteEntry(sSource, log, EventLogEntryType.Information);
+                }
+                catch (SecurityException)
+                {
+                }
             }
         }
     }
