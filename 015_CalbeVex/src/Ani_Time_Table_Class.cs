@@ -49,7 +49,7 @@ namespace CalbeVex
 
         public static int[,] DFlashTiming =
         {
-            { 200, 300, 8000 },
+            { 200, 300,  800 },
             { 180, 270,  720 },
             { 160, 240,  640 },
             { 140, 210,  560 },
