@@ -1223,7 +1223,7 @@ namespace CalbeVex
                         mPattern_Item2.Bg_Brush_Solid.Color = AColor;
                     }
                     mPattern_Item2.Bri = Bri;
-                    mPattern_Item2.Speed = dSp;
+                    mPattern_Item2.Speed = (Index == 5) ? dSp : aSp;
                     mPattern_Item2.Sel_Item.Style = null;
                     mPattern_Item2.Sel_Item.Background = mPattern_Item2.Bg_Brush_Solid;
                     mPattern_Item2.Sel_Item.Content = "Game";
@@ -1231,7 +1231,7 @@ namespace CalbeVex
                     foreach (Color_Sceenes_class csc in mPattern_Item2.But_Args)
                     {
                         csc.Bri = Bri;
-                        csc.Speed = dSp;
+                        csc.Speed = mPattern_Item2.Speed;
                     }
                     Area_class Ar_Plan = new Area_class(mPattern_Item2, Index, null, "");
                     temp_list.Add(Ar_Plan);
@@ -1264,7 +1264,7 @@ namespace CalbeVex
                         mPattern_Item2.Bg_Brush_Solid.Color = AColor;
                     }
                     mPattern_Item2.Bri = Bri;
-                    mPattern_Item2.Speed = dSp;
+                    mPattern_Item2.Speed = (Index == 7 || Index == 8) ? dSp : aSp;
                     mPattern_Item2.Sel_Item.Style = null;
                     mPattern_Item2.Sel_Item.Background = mPattern_Item2.Bg_Brush_Solid;
                     mPattern_Item2.Sel_Item.Content = "Game";
@@ -1272,7 +1272,7 @@ namespace CalbeVex
                     foreach (Color_Sceenes_class csc in mPattern_Item2.But_Args)
                     {
                         csc.Bri = Bri;
-                        csc.Speed = dSp;
+                        csc.Speed = mPattern_Item2.Speed;
                     }
                     Area_class Ar_Plan = new Area_class(mPattern_Item2, Index, null, "");
                     temp_list.Add(Ar_Plan);
