@@ -284,7 +284,7 @@ namespace CalbeVex
                         RegistryKey AP_Reg_Key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\NORRANO\\AppCenter\\ApInfo\\RGBFusion");
                         if (Reg_Key != null && AP_Reg_Key != null)
                         {
-                            Obj = SmartFanInUseFlag;
+                            Obj = (int)AP_Reg_Key.GetValue("SmartFanInUseFlag", 0);
                             int Get_Type = (int)Reg_Key.GetValue("Color", 1);
                             string Get_Lang = (string)Reg_Key.GetValue("Lang", "cht");
                             if (Get_Type != Color_Number || Get_Lang.CompareTo(Lang_string) != 0||Obj!=SmartFanInUseFlag)
@@ -615,9 +615,8 @@ namespace CalbeVex
         public static void Change_AP_Name()
         {
             RegistryKey Reg_Key = Registry.LocalMachine.CreateSubKey("SOFTWARE\\NORRANO\\AppCenter\\ApInfo\\RGBFusion");
-            // GetValue returns null when Name is absent, and ToString then throws. Nothing in this
-            // method catches it.
-            if (Reg_Key.GetValue("Name").ToString().CompareTo("AmbientLED") != 0)
+            // GetValue returns an empty string when Name is absent, so the name is then written.
+            if (Reg_Key.GetValue("Name", "").ToString().CompareTo("AmbientLED") != 0)
             {
                 Reg_Key.SetValue("Name", "AmbientLED");
             }
@@ -1852,8 +1851,8 @@ namespace CalbeVex
                     Temp.Bg_Brush_Solid.Color = AColor;
                 }               
                 Temp.Bri = Bri;
-                // Every area, analog or digital, gets dSp as its speed.
-                Temp.Speed = dSp;
+                // Analog areas get aSp as their speed and the digital area gets dSp.
+                Temp.Speed = (i == 5) ? dSp : aSp;
 
                 Temp.Sel_Item.Style = null;
                 Temp.Sel_Item.Background = Temp.Bg_Brush_Solid;
@@ -1862,7 +1861,7 @@ namespace CalbeVex
                 foreach (var item in Temp.But_Args)
                 {
                     item.Bri = Bri;
-                    item.Speed = dSp;
+                    item.Speed = Temp.Speed;
                 }
                 Area_class obj;
                 obj=new Area_class(Temp, i, null);
@@ -1936,13 +1935,13 @@ namespace CalbeVex
                         Obj.Add(obj);
                         break;
                     case 1:
-                        if (i != 5)
+                        if (i != 7 && i != 8)
                         {
                             Obj.Add(obj);
                         }
                         break;
                     case 2:
-                        if (i == 5)
+                        if (i == 7 || i == 8)
                             Obj.Add(obj);
                         break;
                     default:
@@ -2179,6 +2178,7 @@ namespace CalbeVex
                     Temp.Type = int.Parse(xNOde.Attributes["Pattern_Type"].Value.ToString());
                     Temp.Sel_Item.Content = xNOde.Attributes["Pattern_name"].Value;
                     Temp.Sel_Item.Style = But_Style;
+                    temp = -1;
                     if (xNOde.Attributes["Ext_Area_id"] != null)
                     {
                         if (!int.TryParse(xNOde.Attributes["Ext_Area_id"].Value, out temp))
