@@ -1209,7 +1209,7 @@ namespace CalbeVex
         /// <summary>
         /// Loads an imported board profile. It is accepted only when its zone count equals
         /// Area_num; otherwise the import error is shown and nothing is sent. Buttons are looked up
-        /// by the name Area&lt;count&gt;_&lt;index&gt;.
+        /// by the name Area&lt;count&gt;_&lt;index&gt;, counts 11, 9, 5 and 3 using those of 10, 8, 4 and 2.
         /// </summary>
         private void Ini_Area(string Import_file_Path, string Ext_Import_file_Path)
         {
@@ -1222,7 +1222,7 @@ namespace CalbeVex
                 foreach (CommUI.Area_class Area_temp in Area_info)
                 {
                     Button temp_Button;
-                    temp_Button = (Button)this.FindName("Area" + Area_info.Count + "_" + Area_temp.Area_index.ToString());
+                    temp_Button = (Button)this.FindName("Area" + ((Area_info.Count == 11 || Area_info.Count == 9 || Area_info.Count == 5 || Area_info.Count == 3) ? Area_info.Count - 1 : Area_info.Count) + "_" + Area_temp.Area_index.ToString());
                     if (temp_Button != null)
                     {
                         temp_Button.Opacity = 1;
@@ -2237,7 +2237,7 @@ namespace CalbeVex
                     case LedLib2.ExtLedDevCategory.CateCooler:
                         Ext_CpuCooler.IsEnabled=true;
                         Ext_CpuCooler.ToolTip = Get_Ext_Led_Tip(Led_Fun.LEd_Layout.Ext_Led_Array[i].extLDev);
-                        Ext_CpuCooler.Uid = ExtArea_info[i].Area_index.ToString();
+                        Ext_CpuCooler.Uid = i.ToString();
                         Ext_Case.Tag = "0";
                         break;
                     case LedLib2.ExtLedDevCategory.CateChassis:
@@ -2518,7 +2518,7 @@ namespace CalbeVex
         /// </summary>
         void Speed_Change(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if (Area_info != null)
+            if (Area_info != null && Area_index_num != -1)
             {
                 // Casting to int truncates, and the slider is then set back to that whole value.
                 // This raises this handler once more with an unchanged value: 3.7 becomes 3, and
@@ -2535,7 +2535,7 @@ namespace CalbeVex
         /// </summary>
         void Bri_Change(object sender, RoutedPropertyChangedEventArgs<double> e)
         {
-            if (Area_info != null)
+            if (Area_info != null && Area_index_num != -1)
             {
                 int temp_Bri = (int)((Slider)sender).Value;
                 Area_info[Area_index_num].Pattern_info.Bri = temp_Bri;
@@ -2561,6 +2561,10 @@ namespace CalbeVex
         void Set_SP_Br()
         {
             int temp_Speed = 5;
+            if (Area_index_num == -1)
+            {
+                return;
+            }
             Org_Pattern_index = Pattern_Comb_Control.SelectedIndex;
             Area_info[Area_index_num].Pattern_info = Sel_Pattern_Item;
             if (Area_info != null)
