@@ -154,8 +154,8 @@ namespace CalbeVex
                     break;
                 case 3:
 
-                    // Only types 2 to 4 take the listed pulse code. Other types get 1 when a pulse
-                    // entry exists and keep -1 when it does not.
+                    // Types 2 to 4 fall back to 3 when no pulse entry exists. Other types fall back
+                    // to 1.
                     if(LED_Fun_Type > 1 && LED_Fun_Type <= 4)
                     {
                         CurBmode = Get_Item_Num("Pulse Mode"); ;
@@ -167,7 +167,7 @@ namespace CalbeVex
                     else
                     {
                         CurBmode = Get_Item_Num("Pulse Mode"); ;
-                        if (CurBmode != -1)
+                        if (CurBmode == -1)
                         {
                             CurBmode = 1;
                         }
@@ -221,10 +221,10 @@ namespace CalbeVex
                     break;
                 case 5:
 
-                    // A listed color cycle entry is always reported as code 2, not its own code,
-                    // and without one the result stays -1.
+                    // A listed color cycle entry is reported with its own code, and without one
+                    // the result is 2.
                     CurBmode = Get_Item_Num("Color Cycle");
-                    if (CurBmode != -1)
+                    if (CurBmode == -1)
                     {
                         CurBmode = 2;
                     }
