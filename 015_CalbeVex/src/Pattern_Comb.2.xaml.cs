@@ -117,6 +117,11 @@ namespace CalbeVex
                     Pattern_Items[i] = Sel_Pattern_Comb_Item;
                     (Pat_Comb.Items[i] as ComboBoxItem).Content = (Pattern_Items[i].Sel_Item.Content);
                     (Pat_Comb.Items[i] as ComboBoxItem).Background = (Pattern_Items[i].Sel_Item.Background);
+                    if (i == Pat_Comb.SelectedIndex)
+                    {
+                        Current_Pattern = Pattern_Items[i];
+                        Pat_Comb.Background = (Pattern_Items[i].Type == 3 || Pattern_Items[i].Type == 7) ? Pattern_Items[i].Bg_Brush_Linear : Pattern_Items[i].Bg_Brush_Solid;
+                    }
                     break;
                 }
             }
