@@ -33,7 +33,6 @@ namespace CalbeVex
                 string T_Path = Profile_Path.Substring(T_index);
                 T_Path = T_Path.Replace("Pro", "ExtPro");
                 T_Path = Profile_Path.Substring(0, T_index) + T_Path;
-                File.Delete(T_Path);
                 return T_Path;
             }
         }
