@@ -190,9 +190,9 @@ namespace CalbeVex
                     if (Return_HSL.Lightness < From_HSL.Lightness)
                     {
                         Return_HSL.Lightness += (GetBreathStep_value());
-                        if (Return_HSL.Lightness > 0.5)
+                        if (Return_HSL.Lightness > From_HSL.Lightness)
                         {
-                            Return_HSL.Lightness = 0.5;
+                            Return_HSL.Lightness = From_HSL.Lightness;
                         }
                         Get_Timer = GetBreathStep_Time(Breath_Flag);
                     }
