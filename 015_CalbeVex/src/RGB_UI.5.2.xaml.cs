@@ -303,7 +303,7 @@ namespace CalbeVex
             Button[] areaButtons =
             {
                 Area10_0, Area10_0_1_LED, Area10_1, Area10_2, Area10_2_1_LED, Area10_3, Area10_4, Area10_5, Area10_6, Area10_7, Area10_8, Area10_9,
-                Area101_0, Area101_1, Area101_2, Area101_3, Area101_4, Area101_4_1_LED, Area101_8, Area101_8_1_LED,
+                Area101_0, Area101_1, Area101_2, Area101_3, Area101_4, Area101_4_1_LED, Area101_5, Area101_6, Area101_7, Area101_8, Area101_8_1_LED,
                 Area94_0, Area94_1, Area94_2, Area94_3, Area94_3_1_LED, Area94_4, Area94_4_1_LED, Area94_5, Area94_6, Area94_7, Area94_8,
                 Area941_0, Area941_1, Area941_2, Area941_3, Area941_3_1_LED, Area941_4, Area941_4_1_LED, Area941_5, Area941_6, Area941_7, Area941_8,
                 Area95_0, Area95_1, Area95_2, Area95_3, Area95_3_1_LED, Area95_4, Area95_4_1_LED, Area95_5, Area95_6, Area95_7, Area95_8,
