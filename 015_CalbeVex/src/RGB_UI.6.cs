@@ -145,18 +145,18 @@ namespace CalbeVex
             }
             #endregion
 
-            // This switch keys on the first fan area's Ext_Area_id only to choose how the area
-            // visuals are refreshed. Ids not listed get no refresh, but the changed areas are
+            // This switch keys on the device's Model_Number only to choose how the area
+            // visuals are refreshed. Models not listed get no refresh, but the changed areas are
             // still sent below.
-            switch ((int)ExtArea_info[VGA3FAN.Area_List[0].Area_Index].Ext_Area_id)
+            switch (Device_But_Array[Select_adv_devcie].Model_Number)
             {
                 case 9:
                 case 10:
                 case 11:
                 case 12:
                 case 86:
-                    // Ids 9 to 12 and 86 use selection 0 and also pass the colour limits to
-                    // Set_KB_Color. All other ids use selection 1.
+                    // Models 9 to 12 and 86 use selection 0 and also pass the colour limits to
+                    // Set_KB_Color. All other models use selection 1.
                     VGA3FAN.Set_Area_Info((Set_info_selection)0, "Area5_", false); Set_KB_Color(ExtArea_info[VGA3FAN.Area_List[0].Area_Index].Pattern_info.But_Args, Area5_Max, Area5_Min);
                     break;
 
@@ -465,7 +465,7 @@ namespace CalbeVex
                     Set_Default_list.Add(ExtArea_info[Select_Area.Area_Index]);
                 }
             }
-            // Unlike the switch in VGA_Change_Pattern_Color_Number, this one keys on the device's
+            // Like the switch in VGA_Change_Pattern_Color_Number, this one keys on the device's
             // Model_Number. Models not listed still get Colorindex written and sent, but no area
             // buttons are reset.
             switch (Device_But_Array[Select_adv_devcie].Model_Number)
