@@ -26,7 +26,10 @@ namespace CalbeVex
              }
              else
              {
-                 Control_Name = "Area" + Area_info.Count.ToString() + "_" + Area_index_num.ToString();
+                 // Counts 11, 9 and 3 share the button sets of 10, 8 and 2.
+                 int Area_Set = Area_info.Count;
+                 if ((Area_Set == 11) || (Area_Set == 9) || (Area_Set == 3)) Area_Set--;
+                 Control_Name = "Area" + Area_Set.ToString() + "_" + Area_index_num.ToString();
              }
 
              //if there is object in this xaml, return the object
