@@ -280,6 +280,8 @@ namespace CalbeVex
                     }
                 }
                 this.Bar_Cav.Children.Clear();
+                this.Print_Bar();
+                this.Print_But();
             }
             catch (Exception)
             {
