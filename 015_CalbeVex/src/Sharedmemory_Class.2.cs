@@ -102,7 +102,7 @@ namespace CalbeVex
             System.Threading.Thread.Sleep(100);
             timeout = 100;
             Import_Led_Struce.Fun_Type = Fun_Type_Reset;
-            MessageBox.Show("OK");
+            Debug.WriteLine("OK");
         }
 
         /// <summary>
@@ -144,10 +144,9 @@ namespace CalbeVex
                 // CreateNew throws if a mapping with this name already exists; the outer catch
                 // then logs it and the thread ends.
                 MemoryMappedFile mmf = MemoryMappedFile.CreateNew(SH_file_name, 10000);
-                // The mutex is requested with initial ownership, then WaitOne is also called. On a
-                // newly created mutex this adds a second acquisition, while only one ReleaseMutex
-                // follows.
-                mutex = new Mutex(true, mutex_header, out mutexCreated);
+                // The mutex is opened without initial ownership and acquired once by WaitOne,
+                // matching the single ReleaseMutex that follows.
+                mutex = new Mutex(false, mutex_header, out mutexCreated);
                 mutex.WaitOne();
                 mmf.CreateViewAccessor().Write<Led_struct>(0, ref Outport_Led_Struce);
                  UInt32 Stunctsize = (UInt32)Marshal.SizeOf(typeof(Led_struct));
@@ -229,7 +228,13 @@ namespace CalbeVex
             }
             catch (Exception e) 
             {
-                Write_to_Log ("Start_Sheard_Memory Exception:"+e.Message);
+                try
+                {
+                    Write_to_Log ("Start_Sheard_Memory Exception:"+e.Message);
+                }
+                catch (Exception)
+                {
+                }
             }
             
 
