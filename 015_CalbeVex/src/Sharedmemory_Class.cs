@@ -122,7 +122,7 @@ namespace CalbeVex
                     Get_SDate(ref Outport_Led_Struce, Led_Fun_Xml.S_Date.ToString("HH:mm"));
                     string MapFileName = SH_file_name;
                     MemoryMappedFile mmf = MemoryMappedFile.CreateNew(MapFileName, 10000);
-                    mutex = new Mutex(true, mutex_header, out mutexCreated);
+                    mutex = new Mutex(false, mutex_header, out mutexCreated);
                     mutex.WaitOne();
                     mmf.CreateViewAccessor().Write<Led_struct>(0, ref Outport_Led_Struce);
                     int offset = Marshal.SizeOf(typeof(Led_struct));
@@ -199,7 +199,13 @@ namespace CalbeVex
             }
             catch (System.Exception e)
             {
-                Write_to_Log("Start_Sheard_Memory Exception:" + e.Message);
+                try
+                {
+                    Write_to_Log("Start_Sheard_Memory Exception:" + e.Message);
+                }
+                catch (System.Exception)
+                {
+                }
             }
 
         }
