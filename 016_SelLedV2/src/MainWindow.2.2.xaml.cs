@@ -66,6 +66,8 @@ namespace SelLedV2
 
                                 File_path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\ExampleVendor\\RGBFusion\\Pro" + Pro_index.ToString() + ".xml";
                                 CommUI.Export_to_xml(Area_info, File_path, "");
+                                File_path = Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\ExampleVendor\\RGBFusion\\ExtPro" + Pro_index.ToString() + ".xml";
+                                CommUI.Export_to_xml(ExtArea_info, File_path, "");
                                 needSaved = false;
                                 but_reset.IsEnabled = false;
                                 but_save.IsEnabled = false;
