@@ -584,7 +584,7 @@ namespace SelLedV2
 
                             }
                         }
-                        else
+                        else if (Area_But_Array[I].Name.CompareTo("Area21_0") != 0 && Area_But_Array[I].Name.CompareTo("Area22_0") != 0)
                         {
                             but_pattern_0.IsEnabled = true;
                         }
