@@ -308,8 +308,8 @@ namespace SelLedV2
 
                         // On-board LED zones have pattern 0 switched off. When Check_No_Mcu_LED is
                         // true, pattern 0 is turned back on and becomes the only one enabled among
-                        // patterns 0, 1, 3, 5, 6 and 7. All other zones get pattern 0 enabled
-                        // here.
+                        // patterns 0, 1, 3, 5, 6 and 7. All other zones except Area21_0 and
+                        // Area22_0 get pattern 0 enabled here.
                         if ((Area_But_Array[i].Name.CompareTo("Area4_0") == 0) ||
                            (Area_But_Array[i].Name.CompareTo("Area4_0_1_LED") == 0) ||
                            (Area_But_Array[i].Name.CompareTo("Area4_0_2_LED") == 0) ||
@@ -335,7 +335,7 @@ namespace SelLedV2
                                 but_pattern_7.IsEnabled = false;
                             }
                         }
-                        else
+                        else if ((Area_But_Array[i].Name.CompareTo("Area21_0") != 0) && (Area_But_Array[i].Name.CompareTo("Area22_0") != 0))
                         {
                             but_pattern_0.IsEnabled = true;
                         }     
