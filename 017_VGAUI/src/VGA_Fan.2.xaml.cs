@@ -500,7 +500,7 @@ namespace VGAUI
                 // Brightness and speed are always sent as zero from this panel.
                 Send_Struct.Bri = 0;
                 Send_Struct.Sp = 0;
-                if (Send_Struct.mode == 4)
+                if (Send_Struct.mode == 4 && Sel_Device != Click_selection.LIQUID)
                 {
                     // Each colour button's Background is cast to SolidColorBrush, so any other
                     // brush type on these buttons throws here.
