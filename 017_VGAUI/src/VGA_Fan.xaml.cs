@@ -364,7 +364,7 @@ namespace VGAUI
         /// <summary>
         /// Resizes the rubber-band rectangle to span from Start_point to the mouse, then
         /// box-selects with it. The rectangle is anchored at Start_point by the mouse-down handler.
-        /// Left or top is moved only when the drag goes left or up. For example, start (100,50) and
+        /// Left and top are the smaller of the start and mouse coordinates. For example, start (100,50) and
         /// mouse (60,80) give left 60, top 50, width 40, height 30.
         /// </summary>
         private bool Select_Area_Mouse_Move(Point Mouse_Point, string Area_name, Rectangle mMouse_Area, bool Select_Copy = false)
@@ -377,14 +377,8 @@ namespace VGAUI
             // nothing and returns false, so Select_Area keeps its previous value.
             if (mMouse_Area.Height > 0 && mMouse_Area.Width > 0)
             {
-                if (Mouse_Point.X < Start_point.X)
-                {
-                    Canvas.SetLeft(mMouse_Area, Mouse_Point.X);
-                }
-                if (Mouse_Point.Y < Start_point.Y)
-                {
-                    Canvas.SetTop(mMouse_Area, Mouse_Point.Y);
-                }
+                Canvas.SetLeft(mMouse_Area, Math.Min(Mouse_Point.X, Start_point.X));
+                Canvas.SetTop(mMouse_Area, Math.Min(Mouse_Point.Y, Start_point.Y));
                 // Select_Area is read back from the canvas so that it carries the corrected
                 // left/top after a leftward or upward drag.
                 this.Select_Area.X = Canvas.GetLeft(mMouse_Area);
@@ -616,9 +610,9 @@ namespace VGAUI
         {
             if (Is_SelectedAbled())
             {
-                // The press point is taken relative to VGA_Device_Area_2, while mouse-move for
-                // this group measures against VGA_Device_Area_1.
-                this.Start_point = e.GetPosition(VGA_Device_Area_2);
+                // The press point is taken relative to VGA_Device_Area_1, the same element
+                // mouse-move for this group measures against.
+                this.Start_point = e.GetPosition(VGA_Device_Area_1);
                 Canvas.SetLeft(Mouse_area_3, Start_point.X);
                 Canvas.SetTop(Mouse_area_3, Start_point.Y);
                 Mouse_area_3.Width = 0;
@@ -1162,7 +1156,10 @@ namespace VGAUI
                 Mouse_area_7.Height = 0;
 
                 // After every mouse-up, the owner is notified with Click_selection.Original.
-                this.ButClick_Fun(sender, (int)Click_selection.Original);
+                if (this.ButClick_Fun != null)
+                {
+                    this.ButClick_Fun(sender, (int)Click_selection.Original);
+                }
             }
         }
 
