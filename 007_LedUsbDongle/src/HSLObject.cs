@@ -133,8 +133,8 @@ namespace LedUsbDongle
 
             var _color = ColorUtil.HSL2RGB(Hue, 1.0, Lit);
             Hue += iStep;
-            if (Hue == 360)
-                Hue = 0;
+            if (Hue >= 360)
+                Hue %= 360;
             return _color;
         }
 
@@ -154,8 +154,8 @@ namespace LedUsbDongle
 
                 var rary = cobj.GetArray();
                 Hue += iStep;
-                if (Hue == 360)
-                    Hue = 0;
+                if (Hue >= 360)
+                    Hue %= 360;
                 return rary;
             }
             else
