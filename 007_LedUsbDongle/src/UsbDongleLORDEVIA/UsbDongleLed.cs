@@ -2623,7 +2623,14 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                     // The rainbow modes need lstRainbow filled at this brightness before their
                     // scenarios are built.
                     InitRainbowColorData(Brightness);
-                    Init_DLED_Effect(strip, mode, Brightness, fgClrObj, bgClrObj);
+                    if (Init_DLED_Effect(strip, mode, Brightness, fgClrObj, bgClrObj) != ERROR_SUCCESS)
+                    {
+                        if (strip == LEDStrip.Strip_0)
+                            bSetDigitalMode_0 = false;
+                        else
+                            bSetDigitalMode_1 = false;
+                        return ERROR_INVALID_OPERATION;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
                 default:
