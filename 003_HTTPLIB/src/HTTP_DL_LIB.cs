@@ -461,6 +461,7 @@ public class HTTP_DL_LIB{
             System.Net.WebResponse resp = req.GetResponse();
             System.IO.StreamReader sr = new System.IO.StreamReader(resp.GetResponseStream());
             string response = sr.ReadToEnd().Trim();
+            resp.Close();
             string[] responseParts = response.Split(':');
             string ipText = responseParts[1].Substring(1);
             string[] ipParts = ipText.Split('<');
