@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -145,6 +146,29 @@ namespace Tests.Dongle
             var lit = frames.Select(f => f.Skip(5).Take(18).Count(v => v != 0)).ToList();
             Assert.Contains(1, lit);
             Assert.All(lit, n => Assert.True(n <= 1));
+        }
+
+        [Fact]
+        public void StripOneWaveOnAllZonesStartsNoStripZeroFrames()
+        {
+            var dongle = TwoDongles();
+            int start = Hid.ghid_log_count();
+            // DWave1 is a strip-1 mode; all zones put it on strip 0, which Init_DLED_Effect refuses.
+            dongle.SetLedEffect(LedUsbDongleMode_8297.DWave1, 0xFF0000, 5, 9, -1, true);
+            System.Threading.Thread.Sleep(200);
+            Assert.DoesNotContain(Hid.Written(start), x => x.data[1] == 0x58);
+        }
+
+        [Fact]
+        public void HueCycleReturnsToItsStartWhenTheStepDoesNotDivide360()
+        {
+            // As the colour-cycle threads of 005 start it: a start hue off the step's grid.
+            var hsl = new HSLObject();
+            hsl.Init_Obj(1, 9, 3);
+            Color first = hsl.GetColor();
+            for (int i = 0; i < 239; i++)
+                hsl.GetColor();
+            Assert.Equal(first, hsl.GetColor());
         }
 
         [Fact]
