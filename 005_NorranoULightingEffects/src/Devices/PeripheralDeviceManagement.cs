@@ -654,12 +654,17 @@ namespace Norrano.ULightingEffects.Devices
                 {
                     UleMutexAssistant.Open();
 
-                    if (UleMutexAssistant.WaitSmBus(-1))
+                    try
                     {
-                        retval = this.SetLEDEffect2ToMem(Pattern, iColor, Speed, Brightness, bSync, bApplyNow);
+                        if (UleMutexAssistant.WaitSmBus(-1))
+                        {
+                            retval = this.SetLEDEffect2ToMem(Pattern, iColor, Speed, Brightness, bSync, bApplyNow);
+                        }
                     }
-
-                    UleMutexAssistant.ReleaseSmBus();
+                    finally
+                    {
+                        UleMutexAssistant.ReleaseSmBus();
+                    }
                 }
                 catch (Exception e)
                 {
