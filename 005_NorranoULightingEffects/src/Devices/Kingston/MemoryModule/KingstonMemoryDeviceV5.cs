@@ -43,9 +43,10 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
             mArrayMcuSAddressInfos = new List<KingstonMcuSAddrInfos>();
 
             IsSupported = IsKingsLedRamModule(spdDumpInfos);
-            // Runs even when the SPD check failed, so the bus is probed on every construction;
-            // only the two results together mark the device supported.
-            uRet = InitIxtelioMode();
+            // Runs only when the SPD check passed; only the two results together mark the device
+            // supported.
+            if (IsSupported)
+                uRet = InitIxtelioMode();
             if (IsSupported && uRet == 0)
             {
                 Vendor = UleMemDeviceVendor.Kingston_D5;
