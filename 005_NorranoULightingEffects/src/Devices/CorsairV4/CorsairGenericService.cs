@@ -181,7 +181,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             switch( effectMode )
             {
                 case UleLightingEffectModes.Breath:
-                    newSpeed = ( newSpeed < 0 ) ? 0 : newSpeed;
+                    newSpeed = ( newSpeed == -1 ) ? this.ThreadEffectConfig.spLevel : ( ( newSpeed < 0 ) ? 0 : newSpeed );
                     newLedEffectConfig.Speed = UleBreathTiming.To(newSpeed);
                     this.ThreadEffectConfig.gModeLedEffThd = new Thread( o => this.LedEffBreathThd(newLedEffectConfig) );
                     this.ThreadEffectConfig.gModeLedEffThd.IsBackground = true;
@@ -189,7 +189,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
                     break;
                 case UleLightingEffectModes.Cycle:
                 case UleLightingEffectModes.Rainbow:
-                    newSpeed = ( newSpeed >= 0 ) ? newSpeed : 0;
+                    newSpeed = ( newSpeed == -1 ) ? this.ThreadEffectConfig.spLevel : ( ( newSpeed >= 0 ) ? newSpeed : 0 );
                     // Correct Rainbow speed mapping problem.
                     newSpeed = newSpeed * 2;
                     newLedEffectConfig.Speed = ( newSpeed <= 9 ) ? newSpeed : 9;
