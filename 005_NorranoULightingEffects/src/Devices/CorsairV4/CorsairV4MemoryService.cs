@@ -194,6 +194,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             // Always returns 0, whether or not the write reached the devices.
             int bRet = 0;
 
+            this.StopLedEffectThread();
             this.CorsairSetColor(Color.Black);
 
             return (uint)bRet;
@@ -220,6 +221,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
         {
             if (this.IsDisposed == false)
             {
+                this.StopLedEffectThread();
 
                 // Releasing the singleton disconnects the SDK for every holder of the shared
                 // provider, not only this service.
