@@ -312,8 +312,8 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             // ms per step.
             loopDelay = newLedEffectConfig.Speed / 2 / loop;
             // The end pause is half the period minus the spLevel table entry; for example 1500 -
-            // 300 = 1200 ms. Only spLevel 0 to 5 is valid for this table.
-            normalDelay = (newLedEffectConfig.Speed / 2) - nDelay[ThreadEffectConfig.spLevel];
+            // 300 = 1200 ms. spLevel is held within 0 to 5 for this table.
+            normalDelay = (newLedEffectConfig.Speed / 2) - nDelay[Math.Min(Math.Max(ThreadEffectConfig.spLevel, 0), nDelay.Length - 1)];
 
             this.CorsairSetColor(color);
 
@@ -389,22 +389,23 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             FlashCount = 1;
 
             Color color = Color.Black;
+            int spLevel = Math.Max(0, Math.Min(ThreadEffectConfig.spLevel, LEDTiming.FlashTiming.GetLength(0) - 1));
 
             if (ThreadEffectConfig.IsDoubleFlash == false)
             {
                 // Single Flash Mode
                 FlashCount = 1;
-                Flash_OnTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 0];
-                Flash_DurTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 1];
-                Flash_OffTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 2];
+                Flash_OnTiming = LEDTiming.FlashTiming[spLevel, 0];
+                Flash_DurTiming = LEDTiming.FlashTiming[spLevel, 1];
+                Flash_OffTiming = LEDTiming.FlashTiming[spLevel, 2];
             }
             else
             {
                 // Double Flash Mode
                 FlashCount = 2;
-                Flash_OnTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 0];
-                Flash_DurTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 1];
-                Flash_OffTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 2];
+                Flash_OnTiming = LEDTiming.DFlashTiming[spLevel, 0];
+                Flash_DurTiming = LEDTiming.DFlashTiming[spLevel, 1];
+                Flash_OffTiming = LEDTiming.DFlashTiming[spLevel, 2];
             }
 
             // The dark gap within each flash is its duration minus the on time.
