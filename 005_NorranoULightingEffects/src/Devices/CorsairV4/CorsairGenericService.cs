@@ -313,8 +313,8 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             int iBreatheTime = 0;
             int iTimeConter = 0;
             int iInnerTiming = 0;
-            // spLevel indexes this table, so only levels 0..5 are valid; every level currently
-            // idles 300 ms.
+            // spLevel indexes this table and is held within 0..5; every level currently idles
+            // 300 ms.
             int[] iIdleTimeTable = { 300, 300, 300, 300,300,300 };
             double iHue = 0;
             double iSaturation = 0;
@@ -329,7 +329,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             iBreatheTime = (newLedEffectConfig.Speed / 2) / iRangeSum;
             // The pause at each end is the half-period minus the idle value: 1000 - 300 = 700 ms.
             // A value of 0 or less skips the pause.
-            iInnerTiming = (newLedEffectConfig.Speed / 2 ) - iIdleTimeTable[ this.ThreadEffectConfig.spLevel ];
+            iInnerTiming = (newLedEffectConfig.Speed / 2 ) - iIdleTimeTable[ Math.Min( Math.Max( this.ThreadEffectConfig.spLevel, 0 ), iIdleTimeTable.Length - 1 ) ];
             CorsairSetColor( ledColor );
 
             #region Step 5 - Set whole effect speed. (Timing Time)
@@ -418,22 +418,23 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             Color FlashColor = Color.Black;
 
             Int32 iTimingSP = newLedEffectConfig.Speed;
+            int spLevel = Math.Max( 0, Math.Min( this.ThreadEffectConfig.spLevel, LEDTiming.FlashTiming.GetLength( 0 ) - 1 ) );
 
             if (!ThreadEffectConfig.IsDoubleFlash)
             {
                 iFlshingTime = 1;
-                // spLevel selects a row of on, off and cycle times, so it must be a valid row
-                // index of both tables.
-                iFlashONTime = LEDTiming.FlashTiming[this.ThreadEffectConfig.spLevel, 0];
-                iFlashOFFTime = LEDTiming.FlashTiming[this.ThreadEffectConfig.spLevel, 1];
-                iFlashCylceTime = LEDTiming.FlashTiming[this.ThreadEffectConfig.spLevel, 2];
+                // spLevel selects a row of on, off and cycle times and is held within both
+                // tables' rows.
+                iFlashONTime = LEDTiming.FlashTiming[spLevel, 0];
+                iFlashOFFTime = LEDTiming.FlashTiming[spLevel, 1];
+                iFlashCylceTime = LEDTiming.FlashTiming[spLevel, 2];
             }
             else
             {
                 iFlshingTime = 2;
-                iFlashONTime = LEDTiming.DFlashTiming[this.ThreadEffectConfig.spLevel, 0];
-                iFlashOFFTime = LEDTiming.DFlashTiming[this.ThreadEffectConfig.spLevel, 1];
-                iFlashCylceTime = LEDTiming.DFlashTiming[this.ThreadEffectConfig.spLevel, 2];
+                iFlashONTime = LEDTiming.DFlashTiming[spLevel, 0];
+                iFlashOFFTime = LEDTiming.DFlashTiming[spLevel, 1];
+                iFlashCylceTime = LEDTiming.DFlashTiming[spLevel, 2];
             }
             // For example, with on = 100, off = 300 and cycle = 1000 in double flash, each flash
             // stays dark for 200 ms and the tail pause is 1000 - 600 = 400 ms.
