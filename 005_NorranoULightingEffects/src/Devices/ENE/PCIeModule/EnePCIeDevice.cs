@@ -331,20 +331,21 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             else if (newLedEffectConfig.Speed >= (int)9)
                 it_dFlash = (int)9;
 
+            int sp_lv = Math.Max(0, Math.Min(sp_level, LEDTiming.SSD_FlashTiming.GetLength(0) - 1));
             // IsDoubleFlash is set by SetLedEffect before this thread starts.
             if (IsDoubleFlash == false)     // Flash
             {
                 dFlash_type = (int)1;
-                FlashingIntervalInMs = LEDTiming.SSD_FlashTiming[sp_level, 0];
-                DarkIntervalInMs = LEDTiming.SSD_FlashTiming[sp_level, 1];
-                FD_PeriodInMs = LEDTiming.SSD_FlashTiming[sp_level, 2];
+                FlashingIntervalInMs = LEDTiming.SSD_FlashTiming[sp_lv, 0];
+                DarkIntervalInMs = LEDTiming.SSD_FlashTiming[sp_lv, 1];
+                FD_PeriodInMs = LEDTiming.SSD_FlashTiming[sp_lv, 2];
             }
             else    // DFlash
             {
                 dFlash_type = (int)2;
-                FlashingIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_level, 0];
-                DarkIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_level, 1];
-                FD_PeriodInMs = LEDTiming.DDR_DFlashTiming[sp_level, 2];
+                FlashingIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 0];
+                DarkIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 1];
+                FD_PeriodInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 2];
             }
 
             // The dark sleep is the dark interval less the lit time, so one lit-plus-dark pass
