@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using InvkSMB;
 using Norrano.ULightingEffects.Devices;
 using Norrano.ULightingEffects.Devices.ENE.DiskModule;
@@ -167,6 +168,27 @@ namespace Tests.ULighting
             int[] state = new int[6];
             Board.ene_state(2, state);
             Assert.Equal(new[] { 1, 0x11, 0x22, 0x33 }, state.Take(4));
+        }
+
+        [Fact]
+        public void EnePcieCardBreathesAtTheFastestSpeed()
+        {
+            Board.ene_reset();
+            Board.ene_attach(2, 0, 0, 0);
+            var pdm = new PeripheralDeviceManagement();
+            pdm.Miscellaneous_LED_Object();
+            try
+            {
+                // The breath thread first lights the card in the colour, then fades it.
+                Assert.Equal(0u, pdm.MiscENESingleDeviceLedEffect(0, (int)UleLightingEffectModes.Breath, 0x00FF0000, 9, 9, true));
+                int[] state = new int[6];
+                Assert.True(SpinWait.SpinUntil(() => Board.ene_state(2, state) > 0, 2000), "the breath thread sent nothing");
+                Assert.Equal(new[] { 1, 0xFF, 0, 0 }, state.Take(4));
+            }
+            finally
+            {
+                pdm.TurnOffRamLed();
+            }
         }
     }
 }
