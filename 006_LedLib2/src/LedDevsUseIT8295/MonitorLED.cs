@@ -1004,8 +1004,9 @@ namespace LedLib2.LedDevsUseIT8295
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.SWave:
-                        // SWave indexes its table with the raw speed, not sp_level (which keeps
-                        // only 0 to 5); a speed outside 0 to 9 falls back to sp_level.
+                        // The software effects index their tables with the raw speed, not
+                        // sp_level (which keeps only 0 to 5); a speed outside 0 to 9 falls back
+                        // to sp_level.
                         Set_Digital_LED_Strip(ledstrip, mode, System.Drawing.Color.Black, System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < WaveTiming.Length) ? WaveTiming[speed] : WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
@@ -1025,7 +1026,7 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, StarSlideTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < StarSlideTiming.Length) ? StarSlideTiming[speed] : StarSlideTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
                         
@@ -1047,7 +1048,7 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, MeteorTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < MeteorTiming.Length) ? MeteorTiming[speed] : MeteorTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
 
@@ -1069,7 +1070,7 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, ShakingTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < ShakingTiming.Length) ? ShakingTiming[speed] : ShakingTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
 
@@ -1090,7 +1091,7 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, RecoverTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < RecoverTiming.Length) ? RecoverTiming[speed] : RecoverTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
 
@@ -1110,7 +1111,7 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, DoubleMeteorTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < DoubleMeteorTiming.Length) ? DoubleMeteorTiming[speed] : DoubleMeteorTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
         
@@ -1128,13 +1129,13 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, ColorStackTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < ColorStackTiming.Length) ? ColorStackTiming[speed] : ColorStackTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
 
 
                     case LMode_8297.ColorStack_Mono:
-                        Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, ColorStackTiming[speed], 0);
+                        Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < ColorStackTiming.Length) ? ColorStackTiming[speed] : ColorStackTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorRain:
@@ -1154,13 +1155,13 @@ namespace LedLib2.LedDevsUseIT8295
                         }
                         else
                         {
-                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, ColorRainTiming[speed], 0);
+                            Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < ColorRainTiming.Length) ? ColorRainTiming[speed] : ColorRainTiming[sp_level], 0);
                             goto case LMode_8297.Beat;
                         }
 
 
                     case LMode_8297.ColorRain_Mono:
-                        Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, ColorRainTiming[speed], 0);
+                        Set_Digital_LED_Strip(ledstrip, mode, UIntToColor((uint)iColor), System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < ColorRainTiming.Length) ? ColorRainTiming[speed] : ColorRainTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     default:
