@@ -1319,60 +1319,59 @@ namespace LedLib2.IT8297
                     #endregion
 
                     #region --- Add for Digital/RGB strip ---
-                    // The strip effects pick the timing for speed_Lv straight from the table, not
-                    // the clamped sp_level, so speed_Lv must be 0..9 here. A value outside that
-                    // range throws.
+                    // The strip effects pick the timing for sp_level, so a speed_Lv outside 0..9
+                    // keeps the previous level.
                     case LMode_8297.SWave:
-                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, WaveTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.StarSlide:
                         // iColor is read as 0xAARRGGBB, so a plain 0x00RRGGBB value gives a colour
                         // with alpha 0. Only R, G and B are used for the strip.
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, StarSlideTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, StarSlideTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.SMeteor:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, MeteorTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, MeteorTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.Shaking:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ShakingTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ShakingTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.Recover:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, RecoverTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, RecoverTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.DoubleMeteor:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, DoubleMeteorTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, DoubleMeteorTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorStack:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorStack_Mono:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorRain:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorRain_Mono:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.DWave1:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, WaveTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.TriColor:
                         // TriColor takes its three colours from tri_color_data, which must be
                         // filled first (AdvancedSetMode does this); Direction 1 reverses the
                         // scene.
-                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, LEDTiming.TriColorTiming[speed_Lv], 1);
+                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, LEDTiming.TriColorTiming[sp_level], 1);
                         goto case LMode_8297.Beat;
                     #endregion
 
