@@ -285,5 +285,34 @@ namespace Tests.LedEngine
             Assert.Equal(0u, led.SaveSettingToMcu());
             Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
         }
+
+        [Fact]
+        public void IT8297BreathingSpeedChange()
+        {
+            LedObject led = Board.IT8297();
+            Assert.Equal(0u, led.SetIT8297LedMode(LedMode.BreathMode, 0xFF0000, 5, 9));
+            int n = Board.HidWrites().Count;
+            led.SetSpeed(0);
+            // The board's pulse record (mode 2) takes level 0's time base, which is above 255 ms.
+            byte[] w = Board.HidWrites().Skip(n).Last(r => r[1] == 0x20 && r[11] == 2);
+            Assert.Equal(LedLib2.IT8297.MCU_8297.PluseTiming[0, 0], BitConverter.ToUInt16(w, 22));
+        }
+
+        [Fact]
+        public void IT8297DirectControlStripGrowsWhileSending()
+        {
+            LedObject led = Board.IT8297();
+            Assert.True(led.InitDStripDirectCtrl(1, 20));
+            Assert.True(led.DStripDirectControlStart(1));
+            // The LED count goes up to 100 while frames go out: the last LED (bytes 297..299) reaches
+            // the strip in the report at offset 285 (0x011D), 15 bytes long.
+            Assert.True(led.InitDStripDirectCtrl(1, 100));
+            byte[] frame = new byte[300];
+            frame[299] = 0xAB;
+            led.UpdateDDCBuffer(1, frame);
+            bool sent = SpinWait.SpinUntil(() => Board.HidWrites().Any(r => r[0] == 0xCC && r[2] == 0x1D && r[3] == 1 && r[4] == 15 && r[19] == 0xAB), 3000);
+            led.SetLedEffect_v1(LedMode.Off, 0, 5, 9);   // ends direct control
+            Assert.True(sent);
+        }
     }
 }
