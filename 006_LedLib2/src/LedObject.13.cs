@@ -553,7 +553,8 @@ namespace LedLib2
         /// overclocked, Blue for XMP on. Any other state leaves the default Color, which is
         /// transparent black with ARGB 0. Unlike the other conditions, all writes here are
         /// synchronous, the MCU list is written without checking bUseIT7236, the fan box and the
-        /// IT8295/IT8297 controllers are not touched, and lstMcu must hold at least one entry.
+        /// IT8295/IT8297 controllers are not touched, and AllStart runs only when lstMcu is not
+        /// empty.
         /// </summary>
         private bool Memory_Condition()
         {
@@ -601,7 +602,8 @@ namespace LedLib2
                 tmpMCU.ReloadSetting();
             }
 
-            lstMcu[0].AllStart();
+            if (lstMcu.Count > 0)
+                lstMcu[0].AllStart();
             ChkWLedState();
             return bRetVal;
         }
