@@ -700,7 +700,7 @@ namespace LedLib2
                     {
                         SyncGskLDev(LedMode.StillMode, 0, false);
                         SyncGskLDev(LedMode.Unknown, hwmDayColor, false);
-                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)hwmDayColor, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
+                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
                     });
 
                     if (bUseIT7236)
@@ -753,7 +753,7 @@ namespace LedLib2
                     Task.Factory.StartNew(() =>
                     {
                         SyncGskLDev(LedMode.Unknown, hwmDayColor, false);
-                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)hwmDayColor, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
+                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
                     });
 
                     if (bUseIT7236)
