@@ -86,7 +86,7 @@ namespace LedLib2
                                 if (cm_ldev_obj != null && bSyncCMLedDevs) cm_ldev_obj.TurnOff();
                                 if (cr_ldev_obj != null && bSyncCRLedDevs) cr_ldev_obj.TurnOffAll();
                             });
-                            if (bSyncRAM) ram_led_obj.TurnOffRamLed();
+                            if (bSyncRAM && ram_led_obj != null) ram_led_obj.TurnOffRamLed();
 
                             // The board LEDs are turned off last, after the RAM call, so the board
                             // goes dark after its peripherals.
@@ -140,7 +140,7 @@ namespace LedLib2
                                 SyncCoolerMasterLDev(LMode, (uint)EasyState.DivColor.ToArgb());
                                 SyncCreativeLDev(LMode, 0);
                             });
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             // The mode is written to every MCU in a first pass and reloaded in a
                             // second pass, so the controllers pick up their new settings close
                             // together.
@@ -187,7 +187,7 @@ namespace LedLib2
                                 SyncGskLDev(LMode, 0);
                                 SyncCreativeLDev(LMode, 0);
                             });
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             foreach (MCU m in lstMcu)
                             {
                                 m.Set_Mcu_BreathMode();
@@ -275,7 +275,7 @@ namespace LedLib2
                         }
                         Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
 
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                         // Each MCU is stopped, filled with red, set to still and reloaded. This
                         // gives a common base before AllStart starts them together from lstMcu[0],
                         // which must exist.
@@ -321,7 +321,7 @@ namespace LedLib2
                         TurnOffAll();
                         EasyState.ActMode = McuActMode.Normal;
                         EasyState.DivMode = LedMode.FlashMode;
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.FlashMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.FlashMode);
                         foreach (MCU m in lstMcu)
                         {
                             m.Set_Mcu_FlashMode();
@@ -350,7 +350,7 @@ namespace LedLib2
                         if (gb_led_periphs != null)
                             gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.DFLASH);
 
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.DFlashMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.DFlashMode);
                         foreach (MCU m in lstMcu)
                         {
                             m.Set_Mcu_DFlashMode();
@@ -470,7 +470,7 @@ namespace LedLib2
                                 if (cm_ldev_obj != null && bSyncCMLedDevs) cm_ldev_obj.TurnOff();
                                 if (cr_ldev_obj != null && bSyncCRLedDevs) cr_ldev_obj.TurnOffAll();
                             });
-                            if (bSyncRAM) ram_led_obj.TurnOffRamLed();
+                            if (bSyncRAM && ram_led_obj != null) ram_led_obj.TurnOffRamLed();
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
@@ -497,7 +497,7 @@ namespace LedLib2
                                 SyncCoolerMasterLDev(LMode, 0);
                                 SyncCreativeLDev(LMode, 0);
                             });
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
@@ -523,7 +523,7 @@ namespace LedLib2
                                 SyncGskLDev(LMode, 0);
                                 SyncCreativeLDev(LMode, 0);
                             });
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
@@ -559,7 +559,7 @@ namespace LedLib2
                                 gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.COLOR_CYCLE);
                             }
                             Task.Factory.StartNew(() => { SyncGskLDev(LMode, 0); SyncCoolerMasterLDev(LMode, 0); });
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.AutoMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
@@ -580,7 +580,7 @@ namespace LedLib2
                             {
                                 gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.FLASH);
                             }
-                            if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.FlashMode);
+                            if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.FlashMode);
                             if (pcie_md2_card_ldev_obj != null)
                             {
                                 if (pcie_md2_card_ldev_obj.bCanControl)
@@ -600,7 +600,7 @@ namespace LedLib2
                         mcu8295.SetLedMode(LMode_8295.DFlash, 0);
                         if (gb_led_periphs != null)
                             gb_led_periphs.SetPeriphsMode(GB_LED_PERIPHERALS.DEVICE_ALL, PERIPHERAL_LED_MODE.DFLASH);
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.DFlashMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.DFlashMode);
                         if (pcie_md2_card_ldev_obj != null)
                         {
                             if (pcie_md2_card_ldev_obj.bCanControl)
@@ -653,7 +653,7 @@ namespace LedLib2
                             TurnOfAllGLedDev();
                             if (gsk_ldev_obj != null && bSyncGskLedDevs) gsk_ldev_obj.TurnOff();                            
                         });
-                        if (bSyncRAM) ram_led_obj.TurnOffRamLed();
+                        if (bSyncRAM && ram_led_obj != null) ram_led_obj.TurnOffRamLed();
                         mncLedObj.SetMonoLedMode((int)LMode);
                         // On mono boards the RGB strip is turned off by setting it to black.
                         SetRGBStrip(0, 0, 0);
@@ -667,7 +667,7 @@ namespace LedLib2
                         {
                             SyncGskLDev(LMode, 0);
                         });
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.StillMode);
                         mncLedObj.SetMonoLedMode((int)LMode);                        
                         break;
                     case LedMode.BreathMode:                        
@@ -678,7 +678,7 @@ namespace LedLib2
                         {
                             SyncGskLDev(LMode, 0);
                         });
-                        if (bSyncRAM) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
+                        if (bSyncRAM && ram_led_obj != null) uRes = ram_led_obj.SetLEDEffect(-1, -1, -1, -1, (int)LedMode.BreathMode);
                         // SyncGBLDev(2, ...) passes 2 as the breath setting for the GB LED devices; it
                         // runs on this thread, after the worker tasks have been started.
                         SyncGBLDev(2, -1, -1, 0);

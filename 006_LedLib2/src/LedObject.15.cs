@@ -271,7 +271,7 @@ namespace LedLib2
                             // RAM.
                             gb_led_periphs.SetPeriphsSpeed(GB_LED_PERIPHERALS.DEVICE_ALL, 9);
                         }
-                        if(bSyncRAM == true)
+                        if(bSyncRAM == true && ram_led_obj != null)
                         {
                             ram_led_obj.SetLEDEffect(-1, -1, -1, 9, -1, false);
                         }
@@ -297,7 +297,7 @@ namespace LedLib2
                         {
                             gb_led_periphs.SetPeriphsSpeed(GB_LED_PERIPHERALS.DEVICE_ALL, 5);
                         }
-                        if (bSyncRAM == true)
+                        if (bSyncRAM == true && ram_led_obj != null)
                         {
                             ram_led_obj.SetLEDEffect(-1, -1, -1, 5, -1, false);
                         }
@@ -323,7 +323,7 @@ namespace LedLib2
                         {
                             gb_led_periphs.SetPeriphsSpeed(GB_LED_PERIPHERALS.DEVICE_ALL, 1);
                         }
-                        if (bSyncRAM == true)
+                        if (bSyncRAM == true && ram_led_obj != null)
                         {
                             ram_led_obj.SetLEDEffect(-1, -1, -1, 0, -1, false);
                         }
@@ -365,7 +365,7 @@ namespace LedLib2
             // and the IT8295 MCU.
             if (it8295_sp < 0 || it8295_sp > 9)
                 return ERROR_INVALID_OPERATION;
-            if(bSyncRAM == true)
+            if(bSyncRAM == true && ram_led_obj != null)
             {
                 ram_led_obj.SetLEDEffect(-1, -1, -1, it8295_sp, -1, false);
             }

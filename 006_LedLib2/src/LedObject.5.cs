@@ -909,7 +909,7 @@ namespace LedLib2
 
             StopRandomTask();
             
-            if (this.bSyncRAM)
+            if (this.bSyncRAM && ram_led_obj != null)
             {
                 ram_led_obj.TurnOffRamLed();
             }
@@ -1177,7 +1177,7 @@ namespace LedLib2
                         break;
                 }
                 this.gb_led_periphs.SetPeriphsBright(GB_LED_PERIPHERALS.DEVICE_ALL, level);
-                if (bSyncRAM)
+                if (bSyncRAM && ram_led_obj != null)
                 {
                     this.ram_led_obj.SetBrightness(level);
                 }
@@ -1202,7 +1202,7 @@ namespace LedLib2
             LogFile.wrLog("[msg_418]: SetLedBrightNess_IT8295() is called.", false);
             try
             {
-                if (this.bSyncRAM)
+                if (this.bSyncRAM && ram_led_obj != null)
                 {
                     this.ram_led_obj.SetBrightness(level);
                 }
@@ -1231,7 +1231,7 @@ namespace LedLib2
 
             try
             {
-                if (bSyncRAM)
+                if (bSyncRAM && ram_led_obj != null)
                 {
 
                     this.ram_led_obj.SetBrightness(level);

@@ -61,7 +61,7 @@ namespace LedLib2
 			{
 				this.lstExtLedDev.Clear();
 			}
-			if (this.bSyncRAM)
+			if (this.bSyncRAM && ram_led_obj != null)
 			{
 				// Most RAM types take a single index. ENE-based modules take one index per LED on
 				// every module, eneRams * eneLeds. For example, 4 modules with 5 LEDs each reserve
