@@ -54,13 +54,14 @@ namespace LedLib2.RAMLed
         }
 
         /// <summary>
-        /// Shutting down the bus runs whenever the object is finalised, even if InitializeSMB never
-        /// succeeded.
+        /// Shutting down the bus runs when the object is finalised, but only if this object
+        /// initialised it.
         /// </summary>
         ~PatriotRamLedObject()
         {
             LogFile.wrLog("[msg_528]: PatriotRamLedObject DTor is called.");
-            ShutdownSMB();
+            if (bCanControl)
+                ShutdownSMB();
         }
         #endregion
 
