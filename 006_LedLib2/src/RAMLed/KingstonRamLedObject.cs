@@ -150,9 +150,9 @@ namespace LedLib2.RAMLed
             // commands below.
             StopLedEffectThread();
 
-            // Example: 255, 128, 0 packs to 0xFF8000. With -1 inputs the shifted values overlap
-            // into garbage, which only matters for the thread modes that read ksColor.
-            ksColor = color_R << 16 | color_G << 8 | color_B;
+            // Example: 255, 128, 0 packs to 0xFF8000. A color_R of -1 keeps the colour the thread
+            // modes last used.
+            if (color_R != -1) ksColor = color_R << 16 | color_G << 8 | color_B;
             if (Speed != -1)
             {
                 sp_level = Speed;
