@@ -314,5 +314,46 @@ namespace Tests.LedEngine
             led.SetLedEffect_v1(LedMode.Off, 0, 5, 9);   // ends direct control
             Assert.True(sent);
         }
+
+        [Fact]
+        public void SataAndMemoryConditionsOnIT8297Board()
+        {
+            // The easy mode's "other" conditions on an IT8297 board, which has no IT7236 MCU.
+            LedObject led = Board.IT8297();
+            Assert.Equal(0u, led.SetConditionMode((int)LedLib2.condition.ConditionMode.SataState));
+            Assert.Equal(0u, led.SetConditionMode((int)LedLib2.condition.ConditionMode.MemoryState));
+        }
+
+        [Fact]
+        public void IT8295BoardWithoutControllerObjectTakesEffect()
+        {
+            // SIV product 3, AX370 type 4: the LED id names an IT8295, but no controller object is made for it.
+            Board.Reset();
+            Smb.MBId = (int)MBIdentify.A_AX370;
+            Smb.SIVId = 0x30000000;
+            Smb.LEDId = 0x00400000;
+            Gv.Attach(0x1001, "TEST VGA");
+            LedObject led = Board.Scanned(new LedObject());
+            Assert.True(led.bUseIT8295);
+            // The whole-system effect still reaches the peripherals.
+            led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9);
+            var vga = Gv.Devices[0x1001].Settings;
+            Assert.True(SpinWait.SpinUntil(() => vga.TryGetValue("GvLedSet", out object c) && ((LedLib2.JalmeVik.GVLED_CFG_V1)c).dwColor == 0x00FF00u, 5000));
+        }
+
+        [Fact]
+        public void PcieM2CardNeedsTheIT8295ChipId()
+        {
+            // The scan probes the PCIe M.2 card at SMBus 0xCC: a device there with another chip id is not driven.
+            foreach (ushort id in new ushort[] { 0x1234, 0x9582 })
+            {
+                Board.Reset();
+                Smb.MBId = (int)MBIdentify.I_Z370;
+                Smb.Attach(0xCC).Words[0xED] = id;
+                Gv.Attach(0x1001, "TEST VGA");
+                LedObject led = Board.Scanned(new LedObject());
+                Assert.Equal(id == 0x9582, SpinWait.SpinUntil(() => led.lstExtLedDev.ToArray().Any(d => d.extLDev == ExtLedDev.LiteOn_PCIeSSD), 2000));
+            }
+        }
     }
 }
