@@ -1916,7 +1916,7 @@ namespace CalbeVex
                     Temp.Bg_Brush_Solid.Color = AColor;
                 }
                 Temp.Bri = Bri;
-                Temp.Speed = dSp;
+                Temp.Speed = (i == 7 || i == 8) ? dSp : aSp;
 
                 Temp.Sel_Item.Style = null;
                 Temp.Sel_Item.Background = Temp.Bg_Brush_Solid;
@@ -1925,7 +1925,7 @@ namespace CalbeVex
                 foreach (var item in Temp.But_Args)
                 {
                     item.Bri = Bri;
-                    item.Speed = dSp;
+                    item.Speed = Temp.Speed;
                 }
                 Area_class obj;
                 obj = new Area_class(Temp, i, null);
