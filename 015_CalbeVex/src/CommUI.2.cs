@@ -458,9 +458,8 @@ namespace CalbeVex
         public static void Change_AP_Name()
         {
             RegistryKey RegKey = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\NORRANO\AppCenter\ApInfo\RGBFusion");
-            // The Name value must already exist; otherwise GetValue returns null and ToString
-            // throws. The value is written only when it differs.
-            string Current_Name = RegKey.GetValue("Name").ToString();
+            // A missing Name reads as an empty string. The value is written only when it differs.
+            string Current_Name = RegKey.GetValue("Name", "").ToString();
             if (Current_Name.CompareTo("AmbientLED") != 0)
             {
                 RegKey.SetValue("Name", "AmbientLED");
