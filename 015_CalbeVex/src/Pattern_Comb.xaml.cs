@@ -102,12 +102,17 @@ namespace CalbeVex
                 {
                     // The caller's object is stored as-is, so later selection events hand that
                     // same instance to the host. The existing ComboBoxItem keeps its place and
-                    // only its text and background are copied. Nothing is removed or inserted, and
-                    // neither the closed box's background nor On_Pattern_Change is touched, even
-                    // when this entry is the selected one.
+                    // only its text and background are copied. Nothing is removed or inserted and
+                    // On_Pattern_Change is not raised; when this entry is the selected one,
+                    // Current_Pattern and the closed box's background follow it.
                     Pattern_Items[i] = Sel_Pattern_Comb_Item;
                     ((ComboBoxItem)(Pat_Comb.Items[i])).Content = Pattern_Items[i].Sel_Item.Content;
                     ((ComboBoxItem)(Pat_Comb.Items[i])).Background = Pattern_Items[i].Sel_Item.Background;
+                    if (i == Pat_Comb.SelectedIndex)
+                    {
+                        Current_Pattern = Pattern_Items[i];
+                        Pat_Comb.Background = (Pattern_Items[i].Type == (int)Pattern.V2_LIGHTING_PATTERN_COMMON || Pattern_Items[i].Type == (int)Pattern.LIGHTING_PATTERN_SCENES) ? Pattern_Items[i].Bg_Brush_Linear : Pattern_Items[i].Bg_Brush_Solid;
+                    }
                     // The method stops at the first match. When no Type matches, nothing changes.
                     return;
                 }
