@@ -63,10 +63,12 @@ namespace SelLedV2
                                     Ext_Area_index_num = -1;
                                     CommUI.Animation_Panel_Visibility(Setting_Grid, Visibility.Hidden, new TimeSpan(0, 0, 0, 0, 0));
                                     // Pro_index still names the profile being left, so the unsaved
-                                    // edits are written to that profile's file before the switch
+                                    // edits are written to that profile's files before the switch
                                     // below.
                                     Temp_Str = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion" + "\\" + "Pro" + Pro_index.ToString() + ".xml";
                                     CommUI.Export_to_xml(Area_info, Temp_Str);
+                                    Temp_Str = System.Environment.GetFolderPath(Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion" + "\\" + "ExtPro" + Pro_index.ToString() + ".xml";
+                                    CommUI.Export_to_xml(ExtArea_info, Temp_Str);
                                     needSaved = false;
                                     but_reset.IsEnabled = false;
                                     but_save.IsEnabled = false;
