@@ -1383,6 +1383,8 @@ namespace CalbeVex
                     CommUI.Animation_Panel_Visibility(Setting_Grid, Visibility.Hidden, new System.TimeSpan(0, 0, 0, 0, 0));
                     string file_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\Pro" + Pro_index.ToString() + ".xml"; ;
                     CommUI.Export_to_xml(Area_info, file_path);
+                    file_path = Environment.GetFolderPath(System.Environment.SpecialFolder.ProgramFilesX86) + "\\NORRANO\\RGBFusion\\ExtPro" + Pro_index.ToString() + ".xml";
+                    CommUI.Export_to_xml(ExtArea_info, file_path);
                     needSaved = false;
                     but_reset.IsEnabled = false;
                     but_save.IsEnabled = false;
