@@ -2917,7 +2917,8 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
             byte[] zero_buf = new byte[8];
             if (param.mode == LedUsbDongleMode_8297.SWave || param.mode == LedUsbDongleMode_8297.DWave1)
             {
-                iRealSpeed = param.speed / (int)DStrip1_WavObj.wStep;     //need to be independent to number of led
+                int div_ratio = 30 / (int)DStrip1_WavObj.wStep;     //need to be independent to number of led
+                iRealSpeed = param.speed / div_ratio;
             }
             else
             {
