@@ -407,12 +407,10 @@ namespace LedLib2
                     PphData.wTime_base2 = (UInt16)(LEDTiming.DDR_MeteorTiming[curSpeed, 2]);
                     PphData.wTime_base3 = 0;
 
-                    // In this overload KeepCurrentMode is not Meteor, so a timer refresh flips
-                    // Meteor to backward. The other overload guards against this and keeps the
-                    // previous direction.
+                    // KeepCurrentMode keeps the previous direction, as in the other overload.
                     if (_LMode == Peripheral_LedMode.Meteor)
                         PphData.CtrlVal0 = 7;   // Forward direction.
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;   // Backward direction.
                     break;
                 case Peripheral_LedMode.Ripple:
@@ -424,7 +422,7 @@ namespace LedLib2
 
                     if (_LMode == Peripheral_LedMode.Ripple)
                         PphData.CtrlVal0 = 7;   // Forward direction.
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;   // Backward direction.
                     break;
             }
@@ -458,8 +456,7 @@ namespace LedLib2
             // Reupdate timer if necessary
             if (pphSyncTimer.Enabled) pphSyncTimer.Stop();
 
-            // This overload does not touch bSyncLED. Otherwise it matches the overload above,
-            // apart from the KeepCurrentMode guards on direction for Meteor and Ripple.
+            // This overload does not touch bSyncLED. Otherwise it matches the overload above.
             if (_LMode != Peripheral_LedMode.KeepCurrentMode)
             {
                 bDFlash = false;
