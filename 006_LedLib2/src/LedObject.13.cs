@@ -553,7 +553,8 @@ namespace LedLib2
         /// overclocked, Blue for XMP on. Any other state leaves the default Color, which is
         /// transparent black with ARGB 0. Unlike the other conditions, all writes here are
         /// synchronous, the MCU list is written without checking bUseIT7236, the fan box and the
-        /// IT8295/IT8297 controllers are not touched, and lstMcu must hold at least one entry.
+        /// IT8295/IT8297 controllers are not touched, and AllStart runs only when lstMcu is not
+        /// empty.
         /// </summary>
         private bool Memory_Condition()
         {
@@ -601,7 +602,8 @@ namespace LedLib2
                 tmpMCU.ReloadSetting();
             }
 
-            lstMcu[0].AllStart();
+            if (lstMcu.Count > 0)
+                lstMcu[0].AllStart();
             ChkWLedState();
             return bRetVal;
         }
@@ -698,7 +700,7 @@ namespace LedLib2
                     {
                         SyncGskLDev(LedMode.StillMode, 0, false);
                         SyncGskLDev(LedMode.Unknown, hwmDayColor, false);
-                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)hwmDayColor, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
+                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
                     });
 
                     if (bUseIT7236)
@@ -720,7 +722,7 @@ namespace LedLib2
                         if (bUseIT8295)
                             mcu8295.SetLedMode(LMode_8295.Static, hwmDayColor, true, -1, true);
                         else if (bUseIT8297 || bUseIT5702)
-                            mcu8297.SetLedEffect(LMode_8297.Static, 0xffffff, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
+                            mcu8297.SetLedEffect(LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
                     }
 
                     // This initial day pass stores hwmDayColor, but the fade pass below compares
@@ -751,7 +753,7 @@ namespace LedLib2
                     Task.Factory.StartNew(() =>
                     {
                         SyncGskLDev(LedMode.Unknown, hwmDayColor, false);
-                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)hwmDayColor, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
+                        fanboxObj?.SetLedEffect(IT8297.LMode_8297.Static, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, true);
                     });
 
                     if (bUseIT7236)
@@ -774,7 +776,7 @@ namespace LedLib2
                             mcu8295.SetLedMode(LMode_8295.Static, hwmDayColor, true, -1, true);
                         }
                         else if (bUseIT8297 || bUseIT5702)
-                            mcu8297.SetLedEffect(LMode_8297.Transition, 0xffffff, -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
+                            mcu8297.SetLedEffect(LMode_8297.Transition, (int)(hwmDayColor & 0xffffff), -1, IT8297.LED_LEVEL_8297.LEVEL_MAX, -1, true);
                     }
                     hwmColorNow = 0xffffffff;
                 }

@@ -407,12 +407,10 @@ namespace LedLib2
                     PphData.wTime_base2 = (UInt16)(LEDTiming.DDR_MeteorTiming[curSpeed, 2]);
                     PphData.wTime_base3 = 0;
 
-                    // In this overload KeepCurrentMode is not Meteor, so a timer refresh flips
-                    // Meteor to backward. The other overload guards against this and keeps the
-                    // previous direction.
+                    // KeepCurrentMode keeps the previous direction, as in the other overload.
                     if (_LMode == Peripheral_LedMode.Meteor)
                         PphData.CtrlVal0 = 7;   // Forward direction.
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;   // Backward direction.
                     break;
                 case Peripheral_LedMode.Ripple:
@@ -424,7 +422,7 @@ namespace LedLib2
 
                     if (_LMode == Peripheral_LedMode.Ripple)
                         PphData.CtrlVal0 = 7;   // Forward direction.
-                    else
+                    else if (_LMode != Peripheral_LedMode.KeepCurrentMode)
                         PphData.CtrlVal0 = 0;   // Backward direction.
                     break;
             }
@@ -458,8 +456,7 @@ namespace LedLib2
             // Reupdate timer if necessary
             if (pphSyncTimer.Enabled) pphSyncTimer.Stop();
 
-            // This overload does not touch bSyncLED. Otherwise it matches the overload above,
-            // apart from the KeepCurrentMode guards on direction for Meteor and Ripple.
+            // This overload does not touch bSyncLED. Otherwise it matches the overload above.
             if (_LMode != Peripheral_LedMode.KeepCurrentMode)
             {
                 bDFlash = false;
@@ -847,9 +844,8 @@ namespace LedLib2
             if (u32Ret == ERROR_SUCCESS)
             {
                 Ret = uIT8295_ChipId == 0x9582 ? true : false;
-                // Ret is forced true whenever the read succeeds, so any successful read counts as
-                // a controller and the firmware version is read.
-                Ret = true; // For debug
+                // Only a matching chip id counts as a controller, and then the firmware version is
+                // read.
 
                 if (Ret == true)
                 {
@@ -878,11 +874,11 @@ namespace LedLib2
                 }
                 else if (phManufacturer == Peripheral_Manufacturer.VColor)
                 {
-                    uRet = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                    uRet = InvkSMBCtrl.Skx_SMB_ByteRW(0, (byte)Peripheral_Device.PCIe_SSD_Card, 0xE1, 0, ref pNull, 0);
 
                     if (uRet == ERROR_SUCCESS)
                     {
-                        uRet = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)phDevice, 0xE1, 0, ref pNull, 0);
+                        uRet = InvkSMBCtrl.Skx_SMB_ByteRW(1, (byte)Peripheral_Device.PCIe_SSD_Card, 0xE1, 0, ref pNull, 0);
                         // From here on the object talks to the SSD card address instead of the
                         // DRAM one. bIsWrongVColorModule keeps the Skx two-channel routing for it.
                         bIsWrongVColorModule = true;

@@ -285,5 +285,75 @@ namespace Tests.LedEngine
             Assert.Equal(0u, led.SaveSettingToMcu());
             Assert.Contains(Board.HidWrites().Skip(n), w => w[1] == 0x5E);
         }
+
+        [Fact]
+        public void IT8297BreathingSpeedChange()
+        {
+            LedObject led = Board.IT8297();
+            Assert.Equal(0u, led.SetIT8297LedMode(LedMode.BreathMode, 0xFF0000, 5, 9));
+            int n = Board.HidWrites().Count;
+            led.SetSpeed(0);
+            // The board's pulse record (mode 2) takes level 0's time base, which is above 255 ms.
+            byte[] w = Board.HidWrites().Skip(n).Last(r => r[1] == 0x20 && r[11] == 2);
+            Assert.Equal(LedLib2.IT8297.MCU_8297.PluseTiming[0, 0], BitConverter.ToUInt16(w, 22));
+        }
+
+        [Fact]
+        public void IT8297DirectControlStripGrowsWhileSending()
+        {
+            LedObject led = Board.IT8297();
+            Assert.True(led.InitDStripDirectCtrl(1, 20));
+            Assert.True(led.DStripDirectControlStart(1));
+            // The LED count goes up to 100 while frames go out: the last LED (bytes 297..299) reaches
+            // the strip in the report at offset 285 (0x011D), 15 bytes long.
+            Assert.True(led.InitDStripDirectCtrl(1, 100));
+            byte[] frame = new byte[300];
+            frame[299] = 0xAB;
+            led.UpdateDDCBuffer(1, frame);
+            bool sent = SpinWait.SpinUntil(() => Board.HidWrites().Any(r => r[0] == 0xCC && r[2] == 0x1D && r[3] == 1 && r[4] == 15 && r[19] == 0xAB), 3000);
+            led.SetLedEffect_v1(LedMode.Off, 0, 5, 9);   // ends direct control
+            Assert.True(sent);
+        }
+
+        [Fact]
+        public void SataAndMemoryConditionsOnIT8297Board()
+        {
+            // The easy mode's "other" conditions on an IT8297 board, which has no IT7236 MCU.
+            LedObject led = Board.IT8297();
+            Assert.Equal(0u, led.SetConditionMode((int)LedLib2.condition.ConditionMode.SataState));
+            Assert.Equal(0u, led.SetConditionMode((int)LedLib2.condition.ConditionMode.MemoryState));
+        }
+
+        [Fact]
+        public void IT8295BoardWithoutControllerObjectTakesEffect()
+        {
+            // SIV product 3, AX370 type 4: the LED id names an IT8295, but no controller object is made for it.
+            Board.Reset();
+            Smb.MBId = (int)MBIdentify.A_AX370;
+            Smb.SIVId = 0x30000000;
+            Smb.LEDId = 0x00400000;
+            Gv.Attach(0x1001, "TEST VGA");
+            LedObject led = Board.Scanned(new LedObject());
+            Assert.True(led.bUseIT8295);
+            // The whole-system effect still reaches the peripherals.
+            led.SetLedEffect_v1(LedMode.StillMode, 0x00FF00, 5, 9);
+            var vga = Gv.Devices[0x1001].Settings;
+            Assert.True(SpinWait.SpinUntil(() => vga.TryGetValue("GvLedSet", out object c) && ((LedLib2.JalmeVik.GVLED_CFG_V1)c).dwColor == 0x00FF00u, 5000));
+        }
+
+        [Fact]
+        public void PcieM2CardNeedsTheIT8295ChipId()
+        {
+            // The scan probes the PCIe M.2 card at SMBus 0xCC: a device there with another chip id is not driven.
+            foreach (ushort id in new ushort[] { 0x1234, 0x9582 })
+            {
+                Board.Reset();
+                Smb.MBId = (int)MBIdentify.I_Z370;
+                Smb.Attach(0xCC).Words[0xED] = id;
+                Gv.Attach(0x1001, "TEST VGA");
+                LedObject led = Board.Scanned(new LedObject());
+                Assert.Equal(id == 0x9582, SpinWait.SpinUntil(() => led.lstExtLedDev.ToArray().Any(d => d.extLDev == ExtLedDev.LiteOn_PCIeSSD), 2000));
+            }
+        }
     }
 }

@@ -431,6 +431,12 @@ namespace LedLib2.IT8297
             // and setting_buf.
             lock (lockObj3)
             {
+                if ((FlashThd != null) && FlashThd.IsAlive)
+                {
+                    FlashThd.Abort();
+                    FlashThd = null;
+                }
+
                 // The SWave thread rewrites setting_data in a loop, so it must stop before the new
                 // block is built, or its writes would overwrite the new effect.
                 if ((SWaveMode1Thd != null) && SWaveMode1Thd.IsAlive)
@@ -1313,60 +1319,59 @@ namespace LedLib2.IT8297
                     #endregion
 
                     #region --- Add for Digital/RGB strip ---
-                    // The strip effects pick the timing for speed_Lv straight from the table, not
-                    // the clamped sp_level, so speed_Lv must be 0..9 here. A value outside that
-                    // range throws.
+                    // The strip effects pick the timing for sp_level, so a speed_Lv outside 0..9
+                    // keeps the previous level.
                     case LMode_8297.SWave:
-                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, WaveTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.StarSlide:
                         // iColor is read as 0xAARRGGBB, so a plain 0x00RRGGBB value gives a colour
                         // with alpha 0. Only R, G and B are used for the strip.
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, StarSlideTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, StarSlideTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.SMeteor:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, MeteorTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, MeteorTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.Shaking:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ShakingTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ShakingTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.Recover:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, RecoverTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, RecoverTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.DoubleMeteor:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, DoubleMeteorTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, DoubleMeteorTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorStack:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorStack_Mono:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorStackTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorRain:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.ColorRain_Mono:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, ColorRainTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.DWave1:
-                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, WaveTiming[speed_Lv], 0);
+                        Set_Digital_LED_Strip(iStrip, mode, UIntToColor((UInt32)iColor), Color.Black, Brightness_Lv, WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.TriColor:
                         // TriColor takes its three colours from tri_color_data, which must be
                         // filled first (AdvancedSetMode does this); Direction 1 reverses the
                         // scene.
-                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, LEDTiming.TriColorTiming[speed_Lv], 1);
+                        Set_Digital_LED_Strip(iStrip, mode, Color.Black, Color.Black, Brightness_Lv, LEDTiming.TriColorTiming[sp_level], 1);
                         goto case LMode_8297.Beat;
                     #endregion
 
@@ -1568,9 +1573,9 @@ namespace LedLib2.IT8297
             sp_level = Valid_Speed(_Lv);
             if (setting_data.Mode_Sel == 2)
             {
-                setting_data.wTime_base0 = (byte)PluseTiming[sp_level, 0];
-                setting_data.wTime_base1 = (byte)PluseTiming[sp_level, 1];
-                setting_data.wTime_base2 = (byte)PluseTiming[sp_level, 2];
+                setting_data.wTime_base0 = (UInt16)PluseTiming[sp_level, 0];
+                setting_data.wTime_base1 = (UInt16)PluseTiming[sp_level, 1];
+                setting_data.wTime_base2 = (UInt16)PluseTiming[sp_level, 2];
             }
             else
             {
@@ -3795,6 +3800,7 @@ namespace LedLib2.IT8297
                 case LED_Strip.Strip_0:
                     if (mode == LMode_8297.TriColor)
                     {
+                        lstTriColor.Clear();
                         for (int i = 0; i < 3; i++)
                         {
                             Color tColor = UIntToColor(tri_color_data[i]);
@@ -3816,6 +3822,7 @@ namespace LedLib2.IT8297
                 case LED_Strip.Strip_1:
                     if (mode == LMode_8297.TriColor)
                     {
+                        lstTriColor.Clear();
                         for (int i = 0; i < 3; i++)
                         {
                             Color tColor = UIntToColor(tri_color_data[i]);
@@ -3855,7 +3862,13 @@ namespace LedLib2.IT8297
                 case LMode_8297.ColorRain_Mono:
                 case LMode_8297.DWave1:
                 case LMode_8297.TriColor:
-                    Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    ret_val = Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    if (ret_val != 0)
+                    {
+                        if (strip == LED_Strip.Strip_0) bSetDigitalMode_0 = false;
+                        else bSetDigitalMode_1 = false;
+                        return ret_val;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
 
@@ -3863,7 +3876,13 @@ namespace LedLib2.IT8297
                 case LMode_8297.ColorStack:
                 case LMode_8297.ColorRain:
                     InitRainbowColorData(strip, Brightness);
-                    Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    ret_val = Init_DLED_Effect(strip, mode, Brightness, fg_colorObj, bg_colorObj);
+                    if (ret_val != 0)
+                    {
+                        if (strip == LED_Strip.Strip_0) bSetDigitalMode_0 = false;
+                        else bSetDigitalMode_1 = false;
+                        return ret_val;
+                    }
                     SetDStripParam(strip, mode, Speed);
                     break;
 
@@ -4178,7 +4197,9 @@ namespace LedLib2.IT8297
             {
                 if (DStrip1_WavObj.wStep == 0) return;
 
-                re = param.speed / DStrip1_WavObj.wStep;
+                int setupDelay = 30 / DStrip1_WavObj.wStep;
+
+                re = param.speed / setupDelay;
             }
             else
                 re = param.speed;

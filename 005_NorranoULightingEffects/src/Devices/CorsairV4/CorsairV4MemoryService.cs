@@ -37,10 +37,10 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
                 return;
             }
 
-            // Supported only when initialization found at least one device of any type, not only
-            // memory modules; with none, the fields keep the Unknown/None/empty defaults set
+            // Supported only when initialization found at least one memory module; with none,
+            // the fields keep the Unknown/None/empty defaults set
             // above.
-            if (provider.Devices.Count() > 0)
+            if (provider.Devices.Count(d => d.DeviceType == CorsairDeviceType.MemoryModule) > 0)
             {
                 this.IsSupported = true;
                 this.Vendor = UleMemDeviceVendor.Corsair;
@@ -114,8 +114,9 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             switch (effectMode)
             {
                 case UleLightingEffectModes.Breath:
-                    // Negative speeds are clamped to 0 before conversion to a breath period.
-                    newSpeed = newSpeed < 0 ? 0 : newSpeed;
+                    // A speed of -1 reuses the previous level; other negative speeds are clamped
+                    // to 0 before conversion to a breath period.
+                    newSpeed = newSpeed == -1 ? ThreadEffectConfig.spLevel : (newSpeed < 0 ? 0 : newSpeed);
                     effectCfg.Speed = UleBreathTiming.To(newSpeed);
                     ThreadEffectConfig.gModeLedEffThd = new Thread((o) => LedEffBreathThd(effectCfg));
                     ThreadEffectConfig.gModeLedEffThd.IsBackground = true;
@@ -124,7 +125,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
 
                 case UleLightingEffectModes.Cycle:
                 case UleLightingEffectModes.Rainbow:
-                    newSpeed = newSpeed >= 0 ? newSpeed : 0;
+                    newSpeed = newSpeed == -1 ? ThreadEffectConfig.spLevel : (newSpeed >= 0 ? newSpeed : 0);
                     // Rainbow speed is doubled then capped at 9; for example a speed of 3 becomes
                     // 6 and a speed of 5 becomes 9.
                     newSpeed *= 2;
@@ -193,6 +194,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             // Always returns 0, whether or not the write reached the devices.
             int bRet = 0;
 
+            this.StopLedEffectThread();
             this.CorsairSetColor(Color.Black);
 
             return (uint)bRet;
@@ -219,6 +221,7 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
         {
             if (this.IsDisposed == false)
             {
+                this.StopLedEffectThread();
 
                 // Releasing the singleton disconnects the SDK for every holder of the shared
                 // provider, not only this service.
@@ -309,8 +312,8 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             // ms per step.
             loopDelay = newLedEffectConfig.Speed / 2 / loop;
             // The end pause is half the period minus the spLevel table entry; for example 1500 -
-            // 300 = 1200 ms. Only spLevel 0 to 5 is valid for this table.
-            normalDelay = (newLedEffectConfig.Speed / 2) - nDelay[ThreadEffectConfig.spLevel];
+            // 300 = 1200 ms. spLevel is held within 0 to 5 for this table.
+            normalDelay = (newLedEffectConfig.Speed / 2) - nDelay[Math.Min(Math.Max(ThreadEffectConfig.spLevel, 0), nDelay.Length - 1)];
 
             this.CorsairSetColor(color);
 
@@ -386,22 +389,23 @@ namespace Norrano.ULightingEffects.Devices.CorsairV4
             FlashCount = 1;
 
             Color color = Color.Black;
+            int spLevel = Math.Max(0, Math.Min(ThreadEffectConfig.spLevel, LEDTiming.FlashTiming.GetLength(0) - 1));
 
             if (ThreadEffectConfig.IsDoubleFlash == false)
             {
                 // Single Flash Mode
                 FlashCount = 1;
-                Flash_OnTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 0];
-                Flash_DurTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 1];
-                Flash_OffTiming = LEDTiming.FlashTiming[ThreadEffectConfig.spLevel, 2];
+                Flash_OnTiming = LEDTiming.FlashTiming[spLevel, 0];
+                Flash_DurTiming = LEDTiming.FlashTiming[spLevel, 1];
+                Flash_OffTiming = LEDTiming.FlashTiming[spLevel, 2];
             }
             else
             {
                 // Double Flash Mode
                 FlashCount = 2;
-                Flash_OnTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 0];
-                Flash_DurTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 1];
-                Flash_OffTiming = LEDTiming.DFlashTiming[ThreadEffectConfig.spLevel, 2];
+                Flash_OnTiming = LEDTiming.DFlashTiming[spLevel, 0];
+                Flash_DurTiming = LEDTiming.DFlashTiming[spLevel, 1];
+                Flash_OffTiming = LEDTiming.DFlashTiming[spLevel, 2];
             }
 
             // The dark gap within each flash is its duration minus the on time.
