@@ -372,13 +372,13 @@ namespace Norrano.ULightingEffects.Devices.ENE.DiskModule
             // 40 ms per step.
             tlen = (newLedEffectConfig.Speed / 2) / div;
 
-            int ccc = sp_level < 0 ? 0 : sp_level;
+            int timingIndex = sp_level < 0 ? 0 : sp_level;
             if (sp_level >= 6)
-                ccc = 5;
+                timingIndex = 5;
 
             // The hold at each end is half the period minus 300 ms; e.g. Speed 2000 gives 700 ms,
             // and no hold when the result is zero or negative.
-            tInter = (newLedEffectConfig.Speed / 2) - fixTiming[ccc];
+            tInter = (newLedEffectConfig.Speed / 2) - fixTiming[timingIndex];
 
             EneNativeMethods.AAC_SSD_SetMode((int)EneLedMode.Still, newColor.R, newColor.G, newColor.B, 0, newLedEffectConfig.Brightness);
 
