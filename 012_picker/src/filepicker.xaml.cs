@@ -96,10 +96,10 @@ namespace picker
                     // Drops one trailing backslash, e.g. "C:\Data\" becomes "C:\Data", so
                     // OpnTreePath's last segment is not empty.
                     string dPath = value;
-                    int xx = dPath.LastIndexOf('\\');
-                    if ((xx != -1) && (xx == dPath.Length-1))
+                    int lastSlash = dPath.LastIndexOf('\\');
+                    if ((lastSlash != -1) && (lastSlash == dPath.Length-1))
                     {
-                        dPath = dPath.Remove(xx);
+                        dPath = dPath.Remove(lastSlash);
                     }
                     defaultPath = dPath;
                 }
