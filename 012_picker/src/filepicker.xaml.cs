@@ -540,10 +540,10 @@ namespace picker
         private void GetTreePath(TreeViewItem vItem, ref string TrePath, ref string FullPath)
         {
             string sHdr = "", pHdr = "";
-            TreeViewItem pp = vItem.Parent as TreeViewItem;
-            if (pp == null) return;
+            TreeViewItem parent = vItem.Parent as TreeViewItem;
+            if (parent == null) return;
             
-            pHdr = pp.Header.ToString();
+            pHdr = parent.Header.ToString();
             // The parent is a drive, so this item is a top-level folder. Its name and the
             // three-character drive prefix complete the path and end the recursion.
             if (pHdr.Contains(@":\"))
@@ -564,7 +564,7 @@ namespace picker
             }
             FullPath = TrePath;
             if (!sHdr.Contains(@":\"))
-                GetTreePath(pp, ref TrePath, ref FullPath);
+                GetTreePath(parent, ref TrePath, ref FullPath);
         }
         /// <summary>
         /// 色彩顏色改變時觸發事件
