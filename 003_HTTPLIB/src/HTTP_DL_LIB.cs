@@ -465,8 +465,7 @@ public class HTTP_DL_LIB{
             string[] responseParts = response.Split(':');
             string ipText = responseParts[1].Substring(1);
             string[] ipParts = ipText.Split('<');
-            string ip = ipParts[0];
-            return ip;
+            return ipParts[0];
         }
         catch (Exception)
         {
