@@ -121,8 +121,7 @@ namespace FlashAIOImage.device
                 for (int i = 0; i < flashVersion.Length; i++) {
                     flashVersion[i] = (char)(flashData[i + 5]);
                 }
-                string tempVersion = new string(flashVersion);
-                return tempVersion;
+                return new string(flashVersion);
             } else {
                 return null;
             }
