@@ -316,13 +316,13 @@ namespace pcar2
                 {
                     // The return ends processing for this snapshot once a crash edge has been
                     // raised.
-                    if (cS.carDamage.mCrashState != 0 && crashState == false)
+                    if (cS.carDamage.mCrashState != CrashDamageState.CRASH_DAMAGE_NONE && crashState == false)
                     {
                         RaiseEvent(GameCrashed, new GameCrashedEventArgs(cS.carDamage));
                         crashState = true;
                         return;
                     }
-                    else if (cS.carDamage.mCrashState == 0 && crashState == true)
+                    else if (cS.carDamage.mCrashState == CrashDamageState.CRASH_DAMAGE_NONE && crashState == true)
                     {
                         RaiseEvent(GameCrashed, new GameCrashedEventArgs(cS.carDamage));
                         crashState = false;
@@ -332,13 +332,13 @@ namespace pcar2
                 else if (cS.state.mGameState == GameState.GAME_INGAME_PLAYING &&
                     cS.state.mSessionState == SessionState.SESSION_PRACTICE)
                 {
-                    if (cS.carDamage.mCrashState != 0 && crashState == false)
+                    if (cS.carDamage.mCrashState != CrashDamageState.CRASH_DAMAGE_NONE && crashState == false)
                     {
                         RaiseEvent(GameCrashed, new GameCrashedEventArgs(cS.carDamage));
                         crashState = true;
                         return;
                     }
-                    else if (cS.carDamage.mCrashState == 0 && crashState == true)
+                    else if (cS.carDamage.mCrashState == CrashDamageState.CRASH_DAMAGE_NONE && crashState == true)
                     {
                         RaiseEvent(GameCrashed, new GameCrashedEventArgs(cS.carDamage));
                         crashState = false;
