@@ -16,7 +16,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
         {
             IsDoubleFlash = false;
             IsSupported = false;
-            sp_level = (int)6;
+            sp_level = 6;
 
             // set COM register
             try
@@ -29,7 +29,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 // fills in the vendor and type.
                 int status = EneNativeMethods.AAC_PCIeSSD_Fun(6);
 
-                if (status == (int)-1)
+                if (status == -1)
                 {
                     IsSupported = false;
                 }
@@ -97,7 +97,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
 
             // -1 keeps the previous speed level, which the flash and breath threads index timing
             // tables with.
-            if (newSpeed != (int)-1)
+            if (newSpeed != -1)
             {
                 sp_level = newSpeed;
             }
@@ -123,7 +123,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             {
                 case EneLedMode.OFF:
                     // Off is sent as mode 1 with a black colour, not a separate off mode.
-                    EneNativeMethods.AAC_PCIeSSD_SetMode((int)1, (int)0, (int)0, (int)0, (int)0, (int)newBrightness);
+                    EneNativeMethods.AAC_PCIeSSD_SetMode(1, 0, 0, 0, 0, (int)newBrightness);
                     break;
                 case EneLedMode.Still:
                     EneNativeMethods.AAC_PCIeSSD_SetMode((int)newLedMode, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, (int)newSpeed, (int)newBrightness);
@@ -131,7 +131,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 case EneLedMode.Breath:
                     // Negative speeds clamp to 0 before indexing the timing table; there is no
                     // upper clamp here.
-                    newSpeed = (newSpeed < (int)0) ? (int)0 : newSpeed;
+                    newSpeed = (newSpeed < 0) ? 0 : newSpeed;
                     newLedEffectConfig.Speed = LEDTiming.ENE_PCIE_PluseTiming[newSpeed];
                     gModeLedEffThd = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart((o) => EneModeLedEffBreathThd(newLedEffectConfig)));
                     gModeLedEffThd.IsBackground = true;
@@ -141,15 +141,15 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 case EneLedMode.DoubleFlash:
                     // Flash speed is clamped to 0-9, but the thread reads its timings by sp_level
                     // instead.
-                    newSpeed = (newSpeed >= (int)0) ? newSpeed : (int)0;
-                    newLedEffectConfig.Speed = (newSpeed <= (int)9) ? newSpeed : (int)9;
+                    newSpeed = (newSpeed >= 0) ? newSpeed : 0;
+                    newLedEffectConfig.Speed = (newSpeed <= 9) ? newSpeed : 9;
                     gModeLedEffThd = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart((o) => EneModeLedEffFlashThd(newLedEffectConfig)));
                     gModeLedEffThd.IsBackground = true;
                     gModeLedEffThd.Start();
                     break;
                 case EneLedMode.Auto:
-                    newSpeed = (newSpeed >= (int)0) ? newSpeed : (int)0;
-                    newLedEffectConfig.Speed = (newSpeed <= (int)9) ? newSpeed : (int)9;
+                    newSpeed = (newSpeed >= 0) ? newSpeed : 0;
+                    newLedEffectConfig.Speed = (newSpeed <= 9) ? newSpeed : 9;
                     gModeLedEffThd = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart((o) => EneModeLedEffAutoThd(newLedEffectConfig)));
                     gModeLedEffThd.IsBackground = true;
                     gModeLedEffThd.Start();
@@ -157,7 +157,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 case EneLedMode.Wave:
                     // Wave passes the speed through with only a lower bound; the wave thread never
                     // reads it.
-                    newLedEffectConfig.Speed = (newSpeed >= (int)0) ? newSpeed : (int)0;
+                    newLedEffectConfig.Speed = (newSpeed >= 0) ? newSpeed : 0;
                     gModeLedEffThd = new System.Threading.Thread(new System.Threading.ParameterizedThreadStart((o) => EneModeLedEffWaveThd(newLedEffectConfig)));
                     gModeLedEffThd.IsBackground = true;
                     gModeLedEffThd.Start();
@@ -167,7 +167,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 // Unreachable for the modes ConvertToEne_LedMode returns, since every one has its
                 // own case.
                 default:
-                    EneNativeMethods.AAC_PCIeSSD_SetMode((int)1, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, (int)newSpeed, (int)newBrightness);
+                    EneNativeMethods.AAC_PCIeSSD_SetMode(1, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, (int)newSpeed, (int)newBrightness);
                     break;
             }
             return status;
@@ -326,23 +326,23 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             remainder_ms = 0;
             int dFlash_type = 1;
 
-            if (newLedEffectConfig.Speed <= (int)0)
-                it_dFlash = (int)0;
-            else if (newLedEffectConfig.Speed >= (int)9)
-                it_dFlash = (int)9;
+            if (newLedEffectConfig.Speed <= 0)
+                it_dFlash = 0;
+            else if (newLedEffectConfig.Speed >= 9)
+                it_dFlash = 9;
 
             int sp_lv = Math.Max(0, Math.Min(sp_level, LEDTiming.SSD_FlashTiming.GetLength(0) - 1));
             // IsDoubleFlash is set by SetLedEffect before this thread starts.
             if (IsDoubleFlash == false)     // Flash
             {
-                dFlash_type = (int)1;
+                dFlash_type = 1;
                 FlashingIntervalInMs = LEDTiming.SSD_FlashTiming[sp_lv, 0];
                 DarkIntervalInMs = LEDTiming.SSD_FlashTiming[sp_lv, 1];
                 FD_PeriodInMs = LEDTiming.SSD_FlashTiming[sp_lv, 2];
             }
             else    // DFlash
             {
-                dFlash_type = (int)2;
+                dFlash_type = 2;
                 FlashingIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 0];
                 DarkIntervalInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 1];
                 FD_PeriodInMs = LEDTiming.DDR_DFlashTiming[sp_lv, 2];
@@ -359,9 +359,9 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
                 fd_speed = 0;
                 for (; fd_speed < dFlash_type; fd_speed++)
                 {
-                    EneNativeMethods.AAC_PCIeSSD_SetMode((int)1, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, (int)0, (int)newLedEffectConfig.Brightness);
+                    EneNativeMethods.AAC_PCIeSSD_SetMode(1, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, 0, (int)newLedEffectConfig.Brightness);
                     System.Threading.Thread.Sleep(FlashingIntervalInMs);
-                    EneNativeMethods.AAC_PCIeSSD_SetMode((int)0, (int)0, (int)0, (int)0, (int)0, (int)newLedEffectConfig.Brightness);
+                    EneNativeMethods.AAC_PCIeSSD_SetMode(0, 0, 0, 0, 0, (int)newLedEffectConfig.Brightness);
 
                     System.Threading.Thread.Sleep(interval_ms);
                 }
@@ -412,7 +412,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             {
                 i = newHslObj.GetColor().ToArgb();
                 newUleColor = Color.FromArgb((int)(i >> 24 & (byte)0xFF), (int)(i >> 16 & (byte)0xFF), (int)(i >> 8 & (byte)0xFF), (int)(i & (byte)0xFF));
-                EneNativeMethods.AAC_PCIeSSD_SetMode((int)1, (int)newUleColor.R, (int)newUleColor.G, (int)newUleColor.B, (int)0, (int)newLedEffectConfig.Brightness);
+                EneNativeMethods.AAC_PCIeSSD_SetMode(1, (int)newUleColor.R, (int)newUleColor.G, (int)newUleColor.B, 0, (int)newLedEffectConfig.Brightness);
 
                 // Every 30th unit sleeps remainder_ms, which is 0 here, so that frame moves on
                 // without a pause.
@@ -457,10 +457,10 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
 
             speedline = 0;
             // speedline stays 0 unless the speed is 9 or more, in which case it is 9.
-            if (newLedEffectConfig.Speed <= (int)0)
-                speedline = (int)0;
-            else if (newLedEffectConfig.Speed >= (int)9)
-                speedline = (int)9;
+            if (newLedEffectConfig.Speed <= 0)
+                speedline = 0;
+            else if (newLedEffectConfig.Speed >= 9)
+                speedline = 9;
 
             spd_level = 3;
 
@@ -476,7 +476,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
             {
                 i = newHslObj.GetColor().ToArgb();
                 newUleColor = Color.FromArgb((int)(i >> 24 & (byte)0xFF), (int)(i >> 16 & (byte)0xFF), (int)(i >> 8 & (byte)0xFF), (int)(i & (byte)0xFF));
-                EneNativeMethods.AAC_PCIeSSD_SetMode((int)1, (int)newUleColor.R, (int)newUleColor.G, (int)newUleColor.B, (int)0, (int)newLedEffectConfig.Brightness);
+                EneNativeMethods.AAC_PCIeSSD_SetMode(1, (int)newUleColor.R, (int)newUleColor.G, (int)newUleColor.B, 0, (int)newLedEffectConfig.Brightness);
 
                 if (j % 30 != 0) { System.Threading.Thread.Sleep(dly1_ms); }
                 else { System.Threading.Thread.Sleep(dly2_ms); }
@@ -492,7 +492,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.PCIeModule
         private void EneModeLedEffWaveThd(UleLedEffectConfig newLedEffectConfig)
         {
             System.Threading.Thread.Sleep(3300);
-            EneNativeMethods.AAC_PCIeSSD_SetMode((int)5, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, (int)0, (int)newLedEffectConfig.Brightness);
+            EneNativeMethods.AAC_PCIeSSD_SetMode(5, (int)newLedEffectConfig.LedColor.Red, (int)newLedEffectConfig.LedColor.Green, (int)newLedEffectConfig.LedColor.Blue, 0, (int)newLedEffectConfig.Brightness);
         }
 
         /// <summary>
