@@ -194,13 +194,11 @@ namespace Norrano.ULightingEffects.Devices.Kingston.MemoryModule
         }
         private byte GetMSB(UInt16 uVal)
         {
-            var bRtnVal = (byte)((uVal) >> 8);
-            return bRtnVal;
+            return (byte)((uVal) >> 8);
         }
         private byte GetLSB(UInt16 uVal)
         {
-            var bRtnVal = (byte)(uVal);
-            return bRtnVal;
+            return (byte)(uVal);
         }
 
         private UInt32 InitGbtMode()
