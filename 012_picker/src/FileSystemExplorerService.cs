@@ -94,8 +94,7 @@ namespace picker
         public static IList<DriveInfo> GetRootDirectories()
         {
             // Includes drives that are not ready. Exceptions are not caught here.
-            var drives = DriveInfo.GetDrives().Select( x => x ).ToList();
-            return drives;
+            return DriveInfo.GetDrives().Select( x => x ).ToList();
         }
 
         
