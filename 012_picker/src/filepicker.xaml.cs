@@ -299,7 +299,7 @@ namespace picker
                             }
                             break;
                         case "Lang":
-                            Lang = (string)rk.GetValue("Lang", (Object)("eng"));
+                            Lang = (string)rk.GetValue("Lang", "eng");
                             break;
                         case "bgColor":
                             // The local bgColor hides the property of the same name, hence the
