@@ -460,7 +460,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             // make base color into HSL.
             ColorUtil.RGB2HSL(newColor, out H, out S, out L);
             // Six equal 300 ms reductions, one for each sp_level from 0 to 5.
-            ushort[] reDuCeArray = {300, 300, 300, 300, 300, 300};
+            ushort[] reduceArray = {300, 300, 300, 300, 300, 300};
 
             // Example: a Speed of 3000 gives (3000 / 2) / 25 = 60 ms per step and 1500 - 300 =
             // 1200 ms of hold. One dim-and-brighten cycle then takes about 2 × (25 × 60 + 1200) =
@@ -476,7 +476,7 @@ namespace Norrano.ULightingEffects.Devices.ENE.MemoryModule
             {
                 spx = 0;
             }
-            BREATH_RETAIN_TIME = (newLedEffectConfig.Speed / 2) - reDuCeArray[spx];
+            BREATH_RETAIN_TIME = (newLedEffectConfig.Speed / 2) - reduceArray[spx];
 
             EneNativeMethods.AACDDR_SetMode(1, newColor.R, newColor.G, newColor.B, 0, newLedEffectConfig.Brightness);
             // Thread.Sleep throws on negatives other than -1, and -1 would block forever. So the
