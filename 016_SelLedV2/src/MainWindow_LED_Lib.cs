@@ -10,10 +10,10 @@ namespace SelLedV2
     {
         private void Array_Color_Click(object sender, RoutedEventArgs e)
         {
-            int ms;
-            var iii =(System.Windows.Controls.Primitives.ToggleButton ) sender;
+            int index;
+            var button =(System.Windows.Controls.Primitives.ToggleButton ) sender;
             // A non-numeric Uid ignores the click.
-            if (Int32.TryParse(iii.Uid, out ms)) { Set_Array_Color_Button(ms); }
+            if (Int32.TryParse(button.Uid, out index)) { Set_Array_Color_Button(index); }
         }
 
         private void Array_Sel_Mouse_Leave(object sender, MouseEventArgs e)
@@ -22,25 +22,25 @@ namespace SelLedV2
 
         private void Array_Sel_Mouse_Click(object sender, RoutedEventArgs e)
         {
-            int ms = 0;
-            var iii =(Button ) sender;
-            if (Int32.TryParse(iii.Uid, out ms)) { Set_Array_But(ms); }
+            int index = 0;
+            var button =(Button ) sender;
+            if (Int32.TryParse(button.Uid, out index)) { Set_Array_But(index); }
         }
      
    
 
         private void Array_Pattern_but_Click(object sender, RoutedEventArgs e)
         {
-            int ms = 0 ;
+            int index = 0 ;
 
-            var iii = (Button)sender;
+            var button = (Button)sender;
             Display_Msg(1);
-            if (Int32.TryParse(iii.Uid, out ms))
+            if (Int32.TryParse(button.Uid, out index))
             {
 
                 // Uid 4 and 5 pick patterns 4 and 5 when the current picture is 7, otherwise 1 and
                 // 2; Uid 2 always picks 3.
-                switch (ms)
+                switch (index)
                 {
                     case 4:
 
