@@ -2485,23 +2485,23 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 lstRainbow.Clear();
             }
             //Red
-            myColorObj tmpCol = new myColorObj((byte)0xff, 0, 0, _brightness, Cal_For_DStrip0);
+            myColorObj tmpCol = new myColorObj(0xff, 0, 0, _brightness, Cal_For_DStrip0);
             lstRainbow.Add(tmpCol);
 
             //orange
-            tmpCol = new myColorObj((byte)0xff, 0x7f, 0, _brightness, Cal_For_DStrip0);
+            tmpCol = new myColorObj(0xff, 0x7f, 0, _brightness, Cal_For_DStrip0);
             lstRainbow.Add(tmpCol);
 
             //Yellow
-            tmpCol = new myColorObj((byte)0xff, 0xff, 0, _brightness, Cal_For_DStrip0);
+            tmpCol = new myColorObj(0xff, 0xff, 0, _brightness, Cal_For_DStrip0);
             lstRainbow.Add(tmpCol);
 
             //Green
-            tmpCol = new myColorObj(0, (byte)0xff, 0, _brightness, Cal_For_DStrip0);
+            tmpCol = new myColorObj(0, 0xff, 0, _brightness, Cal_For_DStrip0);
             lstRainbow.Add(tmpCol);
 
             //Blue
-            tmpCol = new myColorObj(0, 0, (byte)0xff, _brightness, Cal_For_DStrip0);
+            tmpCol = new myColorObj(0, 0, 0xff, _brightness, Cal_For_DStrip0);
             lstRainbow.Add(tmpCol);
 
             //Indigo
