@@ -55,7 +55,7 @@ namespace SelLedV2
                             else
                             {
 
-                                if (CommUI.Message_Box((string)Err_msg_save, 1, this, Lang_Obj.Right_To_Left) == true)
+                                if (CommUI.Message_Box(Err_msg_save, 1, this, Lang_Obj.Right_To_Left) == true)
                                 {
                                     // Deselecting the areas (-1) before the reload keeps later
                                     // handlers from indexing Area_info with the old selection.
