@@ -96,11 +96,11 @@ namespace SelLedV2
 
         private void Sp_Slider_LostMouseCapture(object sender, MouseEventArgs e)
         {
-            int ss = 5;
+            int speed = 5;
             // Value is a double, so only a whole value such as 4 prints as "4" and parses; 4.5
             // fails and the speed stays unchanged.
-            if (Int32.TryParse(((Slider)sender).Value.ToString(),out ss))
-                On_Sel_Speed(ss);
+            if (Int32.TryParse(((Slider)sender).Value.ToString(),out speed))
+                On_Sel_Speed(speed);
         }
     }
 
