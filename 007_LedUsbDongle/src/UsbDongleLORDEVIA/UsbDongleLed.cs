@@ -2059,13 +2059,13 @@ namespace LedUsbDongle.UsbDongleLORDEVIA
                 // These values split the frame into 57-byte report payloads for DStrip0_Out_LED
                 // and DStrip1_Out_LED. For example, 64 LEDs is 192 bytes, which gives 3 full
                 // reports plus 21 bytes.
-                times1 = (int)STRIP0_MAX_DATA_BYTES / 57;
-                iLed1 = (int)STRIP0_MAX_DATA_BYTES % 57;
+                times1 = STRIP0_MAX_DATA_BYTES / 57;
+                iLed1 = STRIP0_MAX_DATA_BYTES % 57;
             }
             else
             {
-                times2 = (int)STRIP1_MAX_DATA_BYTES / 57;
-                iLed2 = (int)STRIP1_MAX_DATA_BYTES % 57;
+                times2 = STRIP1_MAX_DATA_BYTES / 57;
+                iLed2 = STRIP1_MAX_DATA_BYTES % 57;
             }
 
             foreach (var item in lstStrScene)
