@@ -562,7 +562,7 @@ namespace SelLedV2
             for (int i = 0; i <= 6; i++)
             {
                 button_name = "But_Array_" + i.ToString();
-                Button but_array = (Button)this.FindName(button_name) as Button;
+                Button but_array = (Button)this.FindName(button_name);
 
                 if (but_array != null)
                 {
@@ -633,7 +633,7 @@ namespace SelLedV2
             // Cells are square, each sized from the canvas width alone: a 160-wide canvas with 8
             // columns gives 20 by 20 cells. ActualWidth is only known after layout, so before that
             // the cells come out zero-sized.
-            x1 = y1 =((Canvas)this.Array_led_Canvas).ActualWidth / cols;
+            x1 = y1 =this.Array_led_Canvas.ActualWidth / cols;
             get_column = 0;
             for (int b1 = 0; b1 < rows; b1++) //Row
             {
