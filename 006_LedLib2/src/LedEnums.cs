@@ -56,8 +56,9 @@ namespace LedLib2
     public enum ExtLedDev
     {
         None = -1,
-        // Numbered as the lighting UI compares them (RGB_UI.2.xaml.cs/.5.xaml.cs/.2.cs: zone counts the
-        // engine reserves, layouts, the ATC-700 and GameBox notes); cards 2-4 are the _2.._4 names.
+        // Numbered as the lighting UI compares them (RGB_UI.DeviceButtons.cs, RGB_UI.5.xaml.cs,
+        // RGB_UI.ColorSpeedBrightness.cs: zone counts the engine reserves, layouts, the ATC-700 and
+        // GameBox notes); cards 2-4 are the _2.._4 names.
         Keyboard_SELTEVIA_K7_104K = 9,
         Keyboard_SELTEVIA_K7_105K = 10,
         Keyboard_SELTEVIA_K9_104K = 14,
