@@ -36,7 +36,7 @@ namespace LedLib2
         RandomByIT8297 = 13,
         Wave2 = 14,
         SWaveMode1 = 15,
-        // Sharedmemory_Class.2.cs's names (out of the build) for the numbers Sharedmemory_Class.cs casts.
+        // Sharedmemory_Class.Old.cs's names (out of the build) for the numbers Sharedmemory_Class.cs casts.
         LED_MODE_FIREFLY = 0,
         LED_MODE_BREATH = 2,
         LED_MODE_FLASH = 3,

@@ -31,7 +31,7 @@ namespace CalbeVex
 
     /// <summary>
     /// Pattern types of the default pattern lists (Pattern_Comb); the numbers are the literal types
-    /// of Pattern_Comb.2.xaml.cs and CommUI's PatternType_* constants of the same name.
+    /// of Pattern_Comb.Old.cs and CommUI's PatternType_* constants of the same name.
     /// </summary>
     public enum Pattern
     {
