@@ -109,10 +109,10 @@ namespace CalbeVex
                 Button Ctrl_byButton = this.FindName("K_Color_" + i.ToString()) as Button;
                 if (Ctrl_byButton != null)
                 {
-                    var TT = Ctrl_byButton.Background as SolidColorBrush;
-                    if (TT != null)
+                    var brush = Ctrl_byButton.Background as SolidColorBrush;
+                    if (brush != null)
                     {
-                        if (TT.Color != Color.FromRgb(112, 112, 112))
+                        if (brush.Color != Color.FromRgb(112, 112, 112))
                         {
                             if (i == Uid)
                             {

@@ -643,8 +643,8 @@ namespace CalbeVex
                         double Offset = 1.0 / (CommUI.mColors5.Length - 1);
                         for (int i = CommUI.mColors4.Length - 1; i >= 0; i--)
                         {
-                            uint mor = CommUI.mColors4[i];
-                            Customized_Pattern.Bg_Brush_Linear.GradientStops.Add(new System.Windows.Media.GradientStop(CommUI.Int_To_Color(mor), Offset * (CommUI.mColors4.Length - 1 - i)));
+                            uint Stop_Color = CommUI.mColors4[i];
+                            Customized_Pattern.Bg_Brush_Linear.GradientStops.Add(new System.Windows.Media.GradientStop(CommUI.Int_To_Color(Stop_Color), Offset * (CommUI.mColors4.Length - 1 - i)));
                            
                         }
                         Customized_Pattern.Sel_Item.Background = Customized_Pattern.Bg_Brush_Linear;

@@ -17,63 +17,63 @@ namespace CalbeVex
 
     public class ScriptBar : UserControl, IComponentConnector
     {
-        private ScriptBar.But_Click_Event aq;
+        private ScriptBar.But_Click_Event ScenesBut_Click_Handlers;
 
         public event ScriptBar.But_Click_Event On_ScenesBut_Click
         {
             add
             {
-                ScriptBar.But_Click_Event d = this.aq;
+                ScriptBar.But_Click_Event d = this.ScenesBut_Click_Handlers;
                 ScriptBar.But_Click_Event e;
                 do
                 {
                     e = d;
                     ScriptBar.But_Click_Event x = (ScriptBar.But_Click_Event) Delegate.Combine((Delegate) e, (Delegate) value);
-                    d = Interlocked.CompareExchange<ScriptBar.But_Click_Event>(ref this.aq, x, e);
+                    d = Interlocked.CompareExchange<ScriptBar.But_Click_Event>(ref this.ScenesBut_Click_Handlers, x, e);
                 }
                 while (d != e);
             }
 
             remove
             {
-                ScriptBar.But_Click_Event d = this.aq;
+                ScriptBar.But_Click_Event d = this.ScenesBut_Click_Handlers;
                 ScriptBar.But_Click_Event e;
                 do
                 {
                     e = d;
                     ScriptBar.But_Click_Event x = (ScriptBar.But_Click_Event) Delegate.Remove((Delegate) e, (Delegate) value);
-                    d = Interlocked.CompareExchange<ScriptBar.But_Click_Event>(ref this.aq, x, e);
+                    d = Interlocked.CompareExchange<ScriptBar.But_Click_Event>(ref this.ScenesBut_Click_Handlers, x, e);
                 }
                 while (d != e);
             }
         }
 
-        private ScriptBar.Apply_Event ar;
+        private ScriptBar.Apply_Event Apply_Click_Handlers;
 
         public event ScriptBar.Apply_Event On_Apply_Click
         {
             add
             {
-                ScriptBar.Apply_Event d = this.ar;
+                ScriptBar.Apply_Event d = this.Apply_Click_Handlers;
                 ScriptBar.Apply_Event e;
                 do
                 {
                     e = d;
                     ScriptBar.Apply_Event x = (ScriptBar.Apply_Event) Delegate.Combine((Delegate) e, (Delegate) value);
-                    d = Interlocked.CompareExchange<ScriptBar.Apply_Event>(ref this.ar, x, e);
+                    d = Interlocked.CompareExchange<ScriptBar.Apply_Event>(ref this.Apply_Click_Handlers, x, e);
                 }
                 while (d != e);
             }
 
             remove
             {
-                ScriptBar.Apply_Event d = this.ar;
+                ScriptBar.Apply_Event d = this.Apply_Click_Handlers;
                 ScriptBar.Apply_Event e;
                 do
                 {
                     e = d;
                     ScriptBar.Apply_Event x = (ScriptBar.Apply_Event) Delegate.Remove((Delegate) e, (Delegate) value);
-                    d = Interlocked.CompareExchange<ScriptBar.Apply_Event>(ref this.ar, x, e);
+                    d = Interlocked.CompareExchange<ScriptBar.Apply_Event>(ref this.Apply_Click_Handlers, x, e);
                 }
                 while (d != e);
             }
@@ -155,7 +155,7 @@ namespace CalbeVex
             }
             this.Color_List = CommUI.Get_Colors(this.Sel_Pattern.But_Args);
             this.Print_Mult_Color_Bar(this.Sel_Pattern.Type, this.Sel_Pattern.But_Args);
-            this.ar.Invoke(this.Sel_Pattern, this.Select_But);
+            this.Apply_Click_Handlers.Invoke(this.Sel_Pattern, this.Select_But);
         }
 
         public void Dec_Color_Click()
@@ -180,7 +180,7 @@ namespace CalbeVex
             }
             this.Color_List = CommUI.Get_Colors(this.Sel_Pattern.But_Args);
             this.Print_Mult_Color_Bar(this.Sel_Pattern.Type, this.Sel_Pattern.But_Args);
-            this.ar.Invoke(this.Sel_Pattern, this.Select_But);
+            this.Apply_Click_Handlers.Invoke(this.Sel_Pattern, this.Select_But);
         }
 
         public void Show_Bar(Pattern_Comb_Item mSel_Pattern)
@@ -433,7 +433,7 @@ namespace CalbeVex
                         current.Color_But.BorderThickness = new Thickness(3.0);
                         current.Selected = true;
                         this.Select_But = current;
-                        this.aq.Invoke(this.Select_But);
+                        this.ScenesBut_Click_Handlers.Invoke(this.Select_But);
                     }
                     else
                     {
@@ -455,7 +455,7 @@ namespace CalbeVex
                     this.Select_But = current;
                     if (Post_flag)
                     {
-                        this.aq.Invoke(current);
+                        this.ScenesBut_Click_Handlers.Invoke(current);
                     }
                 }
                 else
@@ -603,7 +603,7 @@ namespace CalbeVex
                 this.Set_to_Sel_Pattern();
                 if (Set_to_Mcu)
                 {
-                    ar.Invoke(this.Sel_Pattern, this.Select_But);
+                    Apply_Click_Handlers.Invoke(this.Sel_Pattern, this.Select_But);
                 }
             }
         }
@@ -620,7 +620,7 @@ namespace CalbeVex
                 }
                 if (Set_to_Mcu)
                 {
-                    ar.Invoke(this.Sel_Pattern, this.Select_But);
+                    Apply_Click_Handlers.Invoke(this.Sel_Pattern, this.Select_But);
                 }
             }
         }
@@ -666,7 +666,7 @@ namespace CalbeVex
             this.Select_But.Color_But.ToolTip = this.Get_Tool_Tip(this.Select_But.ScenesType);
             this.Set_to_Sel_Pattern();
             this.Print_Select_But(this.Select_But, false);
-            this.ar.Invoke(this.Sel_Pattern, this.Select_But);
+            this.Apply_Click_Handlers.Invoke(this.Sel_Pattern, this.Select_But);
         }
 
         private void Button_Click(object sender, RoutedEventArgs e) { }

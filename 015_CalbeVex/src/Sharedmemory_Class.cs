@@ -160,9 +160,9 @@ namespace CalbeVex
                             Import_Led_Struce.Fun_Type = Fun_Type_Ready;
                             // The peer's state is echoed back as Ready, but Support_Flag stays as
                             // this side detected it.
-                            var K = Outport_Led_Struce.Support_Flag;
+                            var Own_Support_Flag = Outport_Led_Struce.Support_Flag;
                             Outport_Led_Struce = Import_Led_Struce;
-                            Outport_Led_Struce.Support_Flag = K;
+                            Outport_Led_Struce.Support_Flag = Own_Support_Flag;
                             Write_to_Map_File(mmf);
                         }
                         else
@@ -176,9 +176,9 @@ namespace CalbeVex
                                 {
                                     timeout = 100;
                                     Import_Led_Struce.Fun_Type = Fun_Type_Ready;
-                                    var K = Outport_Led_Struce.Support_Flag;
+                                    var Own_Support_Flag = Outport_Led_Struce.Support_Flag;
                                     Outport_Led_Struce = Import_Led_Struce;
-                                    Outport_Led_Struce.Support_Flag = K;
+                                    Outport_Led_Struce.Support_Flag = Own_Support_Flag;
                                     Write_to_Map_File(mmf);
                                 }
                             }
