@@ -822,7 +822,7 @@ namespace CalbeVex
            
             Pattern_Comb_Control.Show_Pattern(); //Rander => Dream Color、Heartbeat、Wave、Pulse、Color Cycle、Double Flash、Single Rainbow
             //Set Status
-            if (Area_info[Area_index].Pattern_info.Type == 7)
+            if (Area_info[Area_index].Pattern_info.Type == CommUI.PatternType_Scenes)
             {
                 // Customize+ (Type 7) never shows the speed/brightness grid. Types 6, 12, 13, 14
                 // and 15 show it, loaded from the zone, and every other type hides it.
@@ -2496,7 +2496,7 @@ namespace CalbeVex
                 // device and later edits go to it.
                 Ext_Area_index_num = index;
                 Pattern_Comb_Control.Show_Pattern();
-                if (Led_Fun.LEd_Layout.Ext_Led_Array[index].Ext_Area.Pattern_info.Type == 7)
+                if (Led_Fun.LEd_Layout.Ext_Led_Array[index].Ext_Area.Pattern_info.Type == CommUI.PatternType_Scenes)
                 {
                     but_apply.Visibility = Visibility.Hidden;
                 }

@@ -156,7 +156,7 @@ namespace CalbeVex
                         // takes this branch.
                         if (Led_Fun.Check_Mcu(2))
                         {
-                            if (Led_Fun.Current_Pattern == 4 || Led_Fun.Current_Pattern == 11)
+                            if (Led_Fun.Current_Pattern == CommUI.PatternType_Flash || Led_Fun.Current_Pattern == CommUI.PatternType_DFlash)
                             {
                                 Ani_Col_Sel.Background = new SolidColorBrush(Temp_c);
                             }
@@ -169,7 +169,7 @@ namespace CalbeVex
                         }
                         else if (Led_Fun.Check_Mcu(1))
                         {
-                            if (Led_Fun.Current_Pattern == 4 || Led_Fun.Current_Pattern == 11)
+                            if (Led_Fun.Current_Pattern == CommUI.PatternType_Flash || Led_Fun.Current_Pattern == CommUI.PatternType_DFlash)
                             {
                                 // Colours with lightness under 0.5 drive the LEDs black while the
                                 // preview still shows the colour.
@@ -323,7 +323,7 @@ namespace CalbeVex
             // Only areas of pattern type 49 are considered; card numbers outside 1..4 are skipped.
             foreach (var Comb_item in ExtArea_info)
             {
-                if (Comb_item.Pattern_info.Type == 49)
+                if (Comb_item.Pattern_info.Type == CommUI.PatternType_VGA_Monitor)
                 {
                     switch (Led_Fun.Get_Card_Number((int)Comb_item.Ext_Area_id))
                     {
@@ -520,7 +520,7 @@ namespace CalbeVex
                 // A PoweronStatus of 0 selects pattern 8.
                 if (Led_Fun.Led_Ezsetup_Obj.PoweronStatus == 0)
                 {
-                    Led_Fun.Current_Pattern = 8;
+                    Led_Fun.Current_Pattern = CommUI.PatternType_off;
                 }
 
                 Led_Fun.LEd_Layout.Set_Support_Flag();

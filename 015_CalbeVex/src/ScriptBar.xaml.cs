@@ -378,7 +378,7 @@ namespace CalbeVex
             if (res.Show_time != -1)
             {
                 res.Color_But.Content = res.Show_time + "s";
-                if (PatternType == 7)
+                if (PatternType == PatternType_Scenes)
                 {
                     res.Color_But.Tag = this.Get_But_image(SceneType);
                     res.Color_But.ToolTip = this.Get_Tool_Tip(SceneType);
@@ -594,7 +594,7 @@ namespace CalbeVex
 
         public void Set_TransitionsTeime(int Value, bool Set_to_Mcu)
         {
-            if (this.Sel_Pattern != null && this.Sel_Pattern.Type == 7)
+            if (this.Sel_Pattern != null && this.Sel_Pattern.Type == PatternType_Scenes)
             {
                 foreach (But_class current in this.But_Array)
                 {
@@ -610,7 +610,7 @@ namespace CalbeVex
 
         public void Set_Show_Time(int Value, bool Set_to_Mcu)
         {
-            if (this.Sel_Pattern != null && this.Sel_Pattern.Type == 7)
+            if (this.Sel_Pattern != null && this.Sel_Pattern.Type == PatternType_Scenes)
             {
                 if (this.Select_But.Show_time != Value)
                 {
