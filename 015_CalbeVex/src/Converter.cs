@@ -314,8 +314,7 @@ namespace CalbeVex
         public object[] ConvertBack(object value, Type[] targetType, object parameter, CultureInfo culture)
         {
             // Returns two null entries because binding back is not used.
-            object[] retArray=new object[2];
-            return retArray;
+            return new object[2];
         }
     }
 

@@ -247,13 +247,13 @@ namespace CalbeVex
                     From_Color = mColors[0];
                     Return_HSL = From_HSL;
                 }
-                System.Threading.Thread.Sleep((int)Steps);
+                System.Threading.Thread.Sleep(Steps);
             }
 
             private int Get_Flah_Off_Timer()
             {
 
-                return wtBase1 * (int)Steps;
+                return wtBase1 * Steps;
             }
             /// <summary>
             /// One burst is Steps flashes: the From colour for wtBase0 ms, then the To lightness

@@ -184,7 +184,7 @@ namespace CalbeVex
                     break;
                 // Sel 1 and any unlisted value fall back to Dark_Color.
                 default:
-                    brush = new System.Windows.Media.SolidColorBrush(CommUI.Int_To_Color((uint)Dark_Color));
+                    brush = new System.Windows.Media.SolidColorBrush(CommUI.Int_To_Color(Dark_Color));
                     Ani_Col_Sel.Background = brush;
                     break;
             }

@@ -489,7 +489,7 @@ namespace CalbeVex
             this.But_Hheight = (int)this.Bar_Cav.Height;
             this.Gap_Height = this.But_Hheight - 10;
             this.But_Width = 16;
-            double width = (double)this.Bar_Cav.Width - (double)this.But_Width;
+            double width = this.Bar_Cav.Width - (double)this.But_Width;
             width -= (double)((Col_num - 1) * this.But_Width);
             this.Col_width = width / (double)(Col_num - 1);
         }
