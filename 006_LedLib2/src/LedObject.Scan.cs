@@ -59,7 +59,7 @@ namespace LedLib2
 		#endregion
 		
 		#region LedObject Initial		
-            private void ScanXXXPeriph()
+            private void ScanPeripheralsTask()
             {
                 bool wait_spd_timeout = true;
                 bool bFound = false;

@@ -494,7 +494,7 @@ namespace LedLib2
             LogFile.wrLog("[msg_340]: ScanPeripherals() start.", false);
             Task.Factory.StartNew(() =>
             {
-                ScanXXXPeriph();
+                ScanPeripheralsTask();
             });
         }
         /// <summary>
