@@ -113,18 +113,18 @@ namespace LedLib2.RAMLed
             }
             // Each channel takes three writes to one address: 0x4F, then a register (0x60 red,
             // 0x61 green, 0x62 blue), then the value. The order within each triple must be kept.
-            foreach (byte aa in lstAvaAddr)
+            foreach (byte bAddr in lstAvaAddr)
             {
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x4F, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x60, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x4F, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x60, 0x00, ref pNull, 1, 0);
                 // Values above 255 are truncated by the byte cast, so 256 becomes 0.
-                ret = InvkSMBCtrl.MCU_Rw(aa, (byte)R, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x4F, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x61, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, (byte)G, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x4F, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x62, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, (byte)B, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, (byte)R, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x4F, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x61, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, (byte)G, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x4F, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x62, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, (byte)B, 0x00, ref pNull, 1, 0);
             }
             // A stored write is only shown once a mode is applied, so each colour change ends by
             // re-sending the mode. Unknown falls back to Breah.
@@ -189,11 +189,11 @@ namespace LedLib2.RAMLed
                 return ERROR_INVALID_OPERATION;
             }
             byte pMode = (byte)m;
-            foreach (byte aa in lstAvaAddr)
+            foreach (byte bAddr in lstAvaAddr)
             {
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x4F, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, 0x63, 0x00, ref pNull, 1, 0);
-                ret = InvkSMBCtrl.MCU_Rw(aa, pMode, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x4F, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, 0x63, 0x00, ref pNull, 1, 0);
+                ret = InvkSMBCtrl.MCU_Rw(bAddr, pMode, 0x00, ref pNull, 1, 0);
             }
             CurrentLedMode = m;
             return ret;
