@@ -406,7 +406,7 @@ namespace LedLib2.LED_V4
                     }
                 }
 
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)0xF0, 0x00, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 WaitPageSwitch(0);
 
