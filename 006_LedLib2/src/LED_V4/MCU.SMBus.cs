@@ -175,7 +175,7 @@ namespace LedLib2.LED_V4
             try
             {
                 // 取得 MCU start flag
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, 0, ref value, 1, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, 0, ref value, 1, 0);
                 // Any value other than LED_START counts as not running, including other HTCTL bits
                 // such as the reload-busy flag.
                 if(value == LED_START)
@@ -210,7 +210,7 @@ namespace LedLib2.LED_V4
 
             // HTCTL command 0x04 switches this MCU's LEDs off; the zone modes are recorded as Off
             // only when bSave is set, so a temporary off keeps the last mode for restoring.
-            rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, 0x04, ref pNull, 0, 0);
+            rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, 0x04, ref pNull, 0, 0);
             if(bSave)
             {
                 Divis_0.DivMode = LedMode.Off;
@@ -232,28 +232,28 @@ namespace LedLib2.LED_V4
                 // 關閉MCU
                 if (iDivs == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
 
                     // Clearing MN to 0 leaves heartbeat mode before the pattern change is loaded.
                     Divis_0.ActMode = McuActMode.Normal;
                     // load pattern change of division
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, 0x8A, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, 0x8A, ref pNull, 0, 0);
                     WaitforLoadPatternFinish(0);
                     // set darkoff
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x10, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x10, ref pNull, 0, 0);
                     Divis_0.DivMode = LedMode.DarkOff;
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
 
                     Divis_1.ActMode = McuActMode.Normal;
                     // load pattern change of division
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PN, 0x8A, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PN, 0x8A, ref pNull, 0, 0);
                     // 16 is the LED2PN offset 0x10, so the wait polls division 1's PN register.
                     WaitforLoadPatternFinish(16);
                     // set darkoff
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x10, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x10, ref pNull, 0, 0);
                     Divis_1.DivMode = LedMode.DarkOff;
                 }
             }
@@ -281,7 +281,7 @@ namespace LedLib2.LED_V4
             try
             {
                 // set table-fill-page
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x01, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x01, ref pNull, 0, 0);
                 // Give the MCU time to act on the page write before WaitPageSwitch reads the page
                 // back.
                 System.Threading.Thread.Sleep(50);
@@ -290,18 +290,18 @@ namespace LedLib2.LED_V4
                     return ERROR_INVALID_OPERATION;
                 }
                 // start fill color table
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, _color.R, ref pNull, 0, 0);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, _color.G, ref pNull, 0, 0);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1CR, _color.B, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, _color.R, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, _color.G, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1CR, _color.B, ref pNull, 0, 0);
                 // A time of 0 is written as 1; any other value is truncated to one byte, so 256
                 // becomes 0.
                 if (iTime == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 1, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 1, ref pNull, 0, 0);
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, (byte)iTime, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, (byte)iTime, ref pNull, 0, 0);
                 }
 
                 Divis_0.DivColor = _color;
@@ -321,7 +321,7 @@ namespace LedLib2.LED_V4
                 Divis_1.DivColor = _color;
 
                 // 切換顯示頁面
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 // The result of switching back is not checked; a failure here is only logged
                 // inside WaitPageSwitch.
@@ -336,14 +336,14 @@ namespace LedLib2.LED_V4
                 }
                 else
                 {
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0, ref regVal, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0, ref regVal, 1, 0);
                     regVal |= 0x10;
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0, ref regVal2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0, ref regVal2, 1, 0);
                     regVal2 |= 0x10;
                 }
                 
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, regVal, ref pNull, 0, 0);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, regVal2, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, regVal, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, regVal2, ref pNull, 0, 0);
             }
             catch(Exception)
             {
@@ -367,7 +367,7 @@ namespace LedLib2.LED_V4
             byte regVal2 = 0;
             try
             {
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x01, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x01, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 if (!WaitPageSwitch(1))
                 {
@@ -375,14 +375,14 @@ namespace LedLib2.LED_V4
                 }
                 if (iDivis == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, _color.R, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, _color.G, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1CR, _color.B, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, _color.R, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, _color.G, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1CR, _color.B, ref pNull, 0, 0);
                     // Unlike FillMCUColorTable, a time of 0 leaves the entry's time byte
                     // unchanged, and any non-zero time writes 1.
                     if (iTime != 0)
                     {
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 1, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 1, ref pNull, 0, 0);
                     }
                     // The colour is saved only when bSave is set, so scene steps passed bSave
                     // false leave the stored zone colour unchanged.
@@ -406,28 +406,28 @@ namespace LedLib2.LED_V4
                     }
                 }
 
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 WaitPageSwitch(0);
 
                 // 讀取現在狀態
                 if (iDivis == 0)
                 {
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0, ref regVal, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0, ref regVal, 1, 0);
                     // 0x9B clears bits 0x04, 0x20 and 0x40 (auto and blending bits) so a plain
                     // colour fill leaves any cycling effect; 0x80 and the breath/flash bits stay.
                     regVal &= 0x9B;
                     regVal |= 0x10;
 
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, regVal, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, regVal, ref pNull, 0, 0);
                 }
                 else
                 {
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0, ref regVal2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0, ref regVal2, 1, 0);
                     regVal2 &= 0x9B;
                     regVal2 |= 0x10;
 
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, regVal2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, regVal2, ref pNull, 0, 0);
                 }
             }
             catch (Exception)
@@ -536,7 +536,7 @@ namespace LedLib2.LED_V4
             {
                 // start MCU
                 LogFile.wrLog($"{m_MCUAddr:X}, Start().Start called", false);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, LED_START, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, LED_START, ref pNull, 0, 0);
                 m_bRunning = bStart;
 
                 // The white-light bit in FE1R is restored on a worker thread after start, and the
@@ -549,7 +549,7 @@ namespace LedLib2.LED_V4
             else
             {
                 LogFile.wrLog($"{m_MCUAddr:X}, Start().Stop called", false);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, LED_STOP, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, LED_STOP, ref pNull, 0, 0);
                 m_bRunning = bStart;
             }
         }
@@ -568,7 +568,7 @@ namespace LedLib2.LED_V4
             }
 
             LogFile.wrLog($"MCU_{m_MCUAddr:X}, AllStart() is called.", false);
-            uint rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, (byte)LED_ALL_START, ref pNull, 0, 0);
+            uint rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, LED_ALL_START, ref pNull, 0, 0);
             m_bRunning = true;
 
             Task.Factory.StartNew(() =>
@@ -594,7 +594,7 @@ namespace LedLib2.LED_V4
                     LogFile.wrLog($"####### MCU = {m_MCUAddr:x}, StartLED().START is called #######", false);
 
                     // start MCU
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, (byte)LED_START, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, LED_START, ref pNull, 0, 0);
                     m_bRunning = bStart;
                     Task.Factory.StartNew(() =>
                     {
@@ -665,7 +665,7 @@ namespace LedLib2.LED_V4
                 {
                     LogFile.wrLog($"####### MCU = {m_MCUAddr:x}, StartLED().STOP is called #######", false);
 
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, (byte)LED_STOP, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, LED_STOP, ref pNull, 0, 0);
                     m_bRunning = bStart;
                     SceneTaskStop();
                 }
@@ -689,15 +689,15 @@ namespace LedLib2.LED_V4
             {
                 // HTCTL command 0x02 reloads the settings; bit 0x02 stays set while the reload
                 // runs.
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, 0x02, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, 0x02, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, 0x00, ref value, 1, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, 0x00, ref value, 1, 0);
                 // Polls up to 10 more times at 50 ms, so about 550 ms at most. A timeout is not
                 // reported, and success is returned.
                 while ( ((value & 0x02) != 0) && (timeout > 0) )
                 {
                     System.Threading.Thread.Sleep(50);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)HTCTL, 0x00, ref value, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, HTCTL, 0x00, ref value, 1, 0);
                     timeout--;
                 }
             }
@@ -739,25 +739,25 @@ namespace LedLib2.LED_V4
                 // Any index other than 0 selects division 1.
                 if (iDiv == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     // Only the white-light bit 0x80 survives; 0x10 alone means still colour.
                     value &= 0x80;
                     value |= (byte)0x10;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     Divis_0.DivMode = LedMode.StillMode;
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80;
                     value2 |= (byte)0x10;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
                     Divis_1.DivMode = LedMode.StillMode;
                 }
             }
@@ -784,34 +784,34 @@ namespace LedLib2.LED_V4
             {
                 if (iDiv == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80;
                     // 0x08 (SYNCLEDPA) is added only in sync mode; division 1 never receives it,
                     // even when bSync is true.
                     if (bSync)
                     {
                         value |= 0x19;
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
                     else
                     {
                         value |= 0x11;
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
                     Divis_0.DivMode = LedMode.BreathMode;
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80;
                     value2 |= (byte)0x11;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
                     Divis_1.DivMode = LedMode.BreathMode;
                 }
                 // The breath timing is written after the mode; a missing speed entry makes it
@@ -837,7 +837,7 @@ namespace LedLib2.LED_V4
                 if (iDiv == 0)
                 {
                     ClearDFlashBit(iDiv);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x02, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x02, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Beat;
                     Divis_0.DivMode = LedMode.BeatMode;
                 }
@@ -849,7 +849,7 @@ namespace LedLib2.LED_V4
                     {
                         ClearDFlashBit(iDiv);
                     }
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x02, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x02, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Beat;
                     Divis_1.DivMode = LedMode.BeatMode;
                 }
@@ -879,30 +879,30 @@ namespace LedLib2.LED_V4
                 // 設定分區 Flash
                 if (iDiv == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Normal;
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80;
                     if (bSync)
                     {
                         value |= 0x1A;
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
                     else
                     {
                         value |= 0x12;
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
                     byte value3 = 0;
                     // Bit 0x40 of FE2R selects double flash. It is rewritten only when it has to
                     // change, so an unchanged state costs no bus write.
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, 0x00, ref value3, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, 0x00, ref value3, 1, 0);
                     if(bDFlash)
                     {
                         if((value3 & 0x40) == 0)
                         {
                             value3 |= 0x40;
-                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, value3, ref pNull, 0, 0);
+                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, value3, ref pNull, 0, 0);
                         }
                         Divis_0.DivMode = LedMode.DFlashMode;
                     }
@@ -912,28 +912,28 @@ namespace LedLib2.LED_V4
                         {
                             // 0xBF clears only bit 0x40.
                             value3 &= 0xBF;
-                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, value3, ref pNull, 0, 0);
+                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, value3, ref pNull, 0, 0);
                         }
                         Divis_0.DivMode = LedMode.FlashMode;
                     }
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Normal;
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     // Division 1 never receives the sync bit 0x08, even when bSync is true.
                     value2 &= 0x80;
                     value2 |= (byte)0x12;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
                     byte value4 = 0;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, 0x00, ref value4, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, 0x00, ref value4, 1, 0);
                     if (bDFlash)
                     {
                         if ((value4 & 0x40) == 0)
                         {
                             value4 |= 0x40;
-                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, value4, ref pNull, 0, 0);
+                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, value4, ref pNull, 0, 0);
                         }
                         Divis_1.DivMode = LedMode.DFlashMode;
                     }
@@ -942,7 +942,7 @@ namespace LedLib2.LED_V4
                         if ((value4 & 0x40) != 0)
                         {
                             value4 &= 0xBF;
-                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, value4, ref pNull, 0, 0);
+                            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, value4, ref pNull, 0, 0);
                         }
                         Divis_1.DivMode = LedMode.FlashMode;
                     }
@@ -973,40 +973,40 @@ namespace LedLib2.LED_V4
             {
                 if (iDiv == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
                     // load pattern change
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, 0x88, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, 0x88, ref pNull, 0, 0);
                     WaitforLoadPatternFinish(0);
 
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80; // clear mode
                     if (bSync)
                     {
                         value |= 0x1C; // load auto mode
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
                     else
                     {
                         value |= 0x14; // load auto mode
-                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                        InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                     }
 
                     Divis_0.DivMode = LedMode.AutoMode;
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
                     // load pattern change
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PN, 0x88, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PN, 0x88, ref pNull, 0, 0);
                     WaitforLoadPatternFinish(16);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80; // clear mode
                     value2 |= 0x14; // load auto mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
 
                     Divis_1.DivMode = LedMode.AutoMode;
                 }
@@ -1033,35 +1033,35 @@ namespace LedLib2.LED_V4
             {
                 if (iDiv == 0)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1MN, 0x00, ref pNull, 0, 0);
                     Divis_0.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
                     // load pattern change
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, 0x88, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, 0x88, ref pNull, 0, 0);
                     WaitforLoadPatternFinish(0);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80; // clear mode
                     value |= 0x50;
                     // The constant 0x50 is written, not the masked value, so the white-light bit
                     // is cleared in wave mode; division 1 likewise writes a fixed 0x10.
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x50, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1NR, (byte)iIdx, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x50, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1NR, (byte)iIdx, ref pNull, 0, 0);
 
                     Divis_0.DivMode = LedMode.WaveMode;
                 }
                 else
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2MN, 0x00, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2MN, 0x00, ref pNull, 0, 0);
                     Divis_1.ActMode = McuActMode.Normal;
                     ClearDFlashBit(iDiv);
                     // load pattern change
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PN, 0x88, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PN, 0x88, ref pNull, 0, 0);
                     WaitforLoadPatternFinish(16);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80; // clear mode
                     value2 |= 0x10;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x10, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2NR, (byte)(iIdx-1), ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x10, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2NR, (byte)(iIdx-1), ref pNull, 0, 0);
 
                     Divis_1.DivMode = LedMode.WaveMode;
                     
@@ -1231,8 +1231,8 @@ namespace LedLib2.LED_V4
                     ushort utTime = (ushort)Get_Div_TransimitionTime(iDivision, iTr);
                     byte low = (byte)(utTime);
                     byte high = (byte)(utTime >> 8);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_HB, high, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_LB, low, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_HB, high, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_LB, low, ref pNull, 0, 0);
 
                     // Marks DT3R as no longer holding the default value, so it is known to need
                     // restoring.
@@ -1240,11 +1240,11 @@ namespace LedLib2.LED_V4
                     // 設定結束的顏色，只能設定直接切換
                     // 最後結束索引值
                     byte endIdx = (byte)(lstCSData.Count - 1 + 0x10);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, endIdx, ref pNull, 0, 0);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, endIdx, ref pNull, 0, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80; // clear mode
                     value |= 0x14; // load auto mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                 }
                 else
                 {
@@ -1265,18 +1265,18 @@ namespace LedLib2.LED_V4
                     ushort utTime = (ushort)Get_Div_TransimitionTime(iDivision, iTr);
                     byte low = (byte)(utTime);
                     byte high = (byte)(utTime >> 8);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_HB, high, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_LB, low, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_HB, high, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_LB, low, ref pNull, 0, 0);
 
                     LED2DT3R_Changed = true;
                     // 設定結束的顏色，只能設定直接切換
                     // 最後結束索引值
                     byte endIdx = (byte)(lstCSData.Count - 1 + 0x10);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, endIdx, ref pNull, 0, 0);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, endIdx, ref pNull, 0, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80; // clear mode
                     value2 |= 0x14; // load auto mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
 
                 }
             }
@@ -1390,11 +1390,11 @@ namespace LedLib2.LED_V4
 
                     // FE2R 0x12 and FE1R 0x34 (0x10 | 0x04 auto | 0x20 blending) run a two-colour
                     // blend.
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, 0x12, ref pNull, 0, 0);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, 0x12, ref pNull, 0, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                     value &= 0x80; // clear mode
                     value |= 0x34; // load auto mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
                 }
                 else
                 {
@@ -1421,11 +1421,11 @@ namespace LedLib2.LED_V4
 
                     FillDivsColorBlendingPattern(iDivis, lstDFCL);
 
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, 0x12, ref pNull, 0, 0);
-                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, 0x12, ref pNull, 0, 0);
+                    rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 &= 0x80; // clear mode
                     value2 |= 0x34; // load auto mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
 
                 }
             }
@@ -1590,20 +1590,20 @@ namespace LedLib2.LED_V4
                 if(bSetMode)
                 {
                     // 設定MCU1 Mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE2R, 0x12, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE2R, 0x12, ref pNull, 0, 0);
                     // 設定MCU2 Mode
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE2R, 0x12, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE2R, 0x12, ref pNull, 0, 0);
                 }
 
                 // 啟動color table blending
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value, 1, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value, 1, 0);
                 value &= 0x80; // clear mode
                 value |= 0x34; // load auto mode
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value, ref pNull, 0, 0);
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value, 1, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value, ref pNull, 0, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value, 1, 0);
                 value &= 0x80; // clear mode
                 value |= 0x34; // load auto mode
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value, ref pNull, 0, 0);
             }
             catch (Exception ex)
             {
@@ -1634,28 +1634,28 @@ namespace LedLib2.LED_V4
             byte value1 = 0;
             byte value2 = 0;
 
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value1, 1, 0);
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value1, 1, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
 
             // The pattern is reloaded only for zones whose FE1R auto bit 0x04 is set; FE1R is then
             // rewritten with 0x10 to trigger the change.
             if((value1 & 0x04) != 0)
             {
                 // load pattern change
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PN, 0x88, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PN, 0x88, ref pNull, 0, 0);
                 WaitforLoadPatternFinish(0);
             }
             if ((value2 & 0x04) != 0)
             {
                 // load pattern change
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PN, 0x88, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PN, 0x88, ref pNull, 0, 0);
                 WaitforLoadPatternFinish(0x10);
             }
 
             value1 |= 0x10;
             value2 |= 0x10;
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value1, ref pNull, 0, 0);
-            return InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value1, ref pNull, 0, 0);
+            return InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
         }
 
         #endregion
@@ -1680,24 +1680,24 @@ namespace LedLib2.LED_V4
             // set GR_Point
             if (iDivi == 0)
             {
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PD1R, (byte)val_GR, ref pNull, 0, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PD1R, (byte)val_GR, ref pNull, 0, 0);
                 // read MCU1 reg 0x0D value
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PD2R, 0x00, ref regVal, 1, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PD2R, 0x00, ref regVal, 1, 0);
                 // Only the low nibble is replaced so the upper four bits of PD2R are kept.
                 regVal &= 0xF0; // clear bit0~3
                 regVal |= (byte)val_B;
                 //  update MCU1 0x0D reg
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1PD2R, regVal, ref pNull, 0, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1PD2R, regVal, ref pNull, 0, 0);
             }
             else
             {
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PD1R, (byte)val_GR, ref pNull, 0, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PD1R, (byte)val_GR, ref pNull, 0, 0);
                 // read MCU1 reg 0x1D value
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PD2R, 0x00, ref regVal, 1, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PD2R, 0x00, ref regVal, 1, 0);
                 regVal &= 0xF0; // clear bit0~3
                 regVal |= (byte)val_B;
                 //  update MCU1 0x1D reg
-                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2PD2R, regVal, ref pNull, 0, 0);
+                rtnVal = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2PD2R, regVal, ref pNull, 0, 0);
             }
 
             return rtnVal;
@@ -1782,8 +1782,8 @@ namespace LedLib2.LED_V4
         /// <returns></returns>
         public uint RestoreLED1DT3RValue()
         {
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_HB, (byte)def_LEDDT3R_HB, ref pNull, 0, 0);
-            uint rtn = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_LB, (byte)def_LEDDT3R_LB, ref pNull, 0, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_HB, def_LEDDT3R_HB, ref pNull, 0, 0);
+            uint rtn = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_LB, def_LEDDT3R_LB, ref pNull, 0, 0);
 
             LED1DT3R_Changed = false;
             return rtn;
@@ -1795,8 +1795,8 @@ namespace LedLib2.LED_V4
         /// <returns></returns>
         public uint RestoreLED2DT3RValue()
         {
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_HB, (byte)def_LEDDT3R_HB, ref pNull, 0, 0);
-            uint rtn = InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_LB, (byte)def_LEDDT3R_LB, ref pNull, 0, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_HB, def_LEDDT3R_HB, ref pNull, 0, 0);
+            uint rtn = InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_LB, def_LEDDT3R_LB, ref pNull, 0, 0);
 
             LED2DT3R_Changed = false;
             return rtn;
@@ -1905,25 +1905,25 @@ namespace LedLib2.LED_V4
             {
                 if (WLED2_On)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value1, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value1, 1, 0);
                     value1 |= 0x80;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value1, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value1, ref pNull, 0, 0);
                 }
             }
             else
             {
                 if (WLED1_On)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, 0x00, ref value1, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, 0x00, ref value1, 1, 0);
                     value1 |= 0x80;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE1R, value1, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE1R, value1, ref pNull, 0, 0);
                 }
 
                 if (WLED2_On)
                 {
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, 0x00, ref value2, 1, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, 0x00, ref value2, 1, 0);
                     value2 |= 0x80;
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2FE1R, value2, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2FE1R, value2, ref pNull, 0, 0);
                 }
             }
         }
@@ -1972,7 +1972,7 @@ namespace LedLib2.LED_V4
             uint rtnVal = ERROR_SUCCESS;
             try
             {
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x01, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x01, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 if (!WaitPageSwitch(1))
                 {
@@ -2025,7 +2025,7 @@ namespace LedLib2.LED_V4
                         InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)(0x4F + offset), low, ref pNull, 0, 0);
                     }
                 }
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 WaitPageSwitch(0);
             }
@@ -2048,7 +2048,7 @@ namespace LedLib2.LED_V4
             try
             {
                 // write transition color to mcu
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x01, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x01, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 if (!WaitPageSwitch(1))
                 {
@@ -2083,7 +2083,7 @@ namespace LedLib2.LED_V4
                     InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)(0x4E + offset), high, ref pNull, 0, 0);
                     InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)(0x4F + offset), low, ref pNull, 0, 0);
                 }
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref pNull, 0, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref pNull, 0, 0);
                 System.Threading.Thread.Sleep(50);
                 WaitPageSwitch(0);
             }
@@ -2360,8 +2360,8 @@ namespace LedLib2.LED_V4
                     low = (byte)(iTransition);
                     // Writes DT3R after the half-auto mix so the blend runs for the scene's
                     // transition time and not the default.
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_LB, low, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1DT3R_HB, high, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_LB, low, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1DT3R_HB, high, ref pNull, 0, 0);
                     LED1DT3R_Changed = true;
                 }
                 else
@@ -2372,8 +2372,8 @@ namespace LedLib2.LED_V4
                     Set_Div_HalfAutoMix(1, td.cStart, td.cEnd, lstTD_D1[idx].difColor.uTime);
                     high = (byte)(iTransition >> 8);
                     low = (byte)(iTransition);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_LB, low, ref pNull, 0, 0);
-                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED2DT3R_HB, high, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_LB, low, ref pNull, 0, 0);
+                    InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED2DT3R_HB, high, ref pNull, 0, 0);
                     LED2DT3R_Changed = true;
                 }
                 // Reload makes the new table and timing take effect; this is done while holding
@@ -2617,7 +2617,7 @@ namespace LedLib2.LED_V4
         private void GetBrightness()
         {
             byte value = 0;
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE3R, 0x00, ref value, 1, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE3R, 0x00, ref value, 1, 0);
 
             // Only the low two bits hold the brightness level.
             m_brightness = (int)(value & 0x03);
@@ -2634,7 +2634,7 @@ namespace LedLib2.LED_V4
             // give results above 3.
             m_brightness = 3 - brig;
 
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)LED1FE3R, (byte)m_brightness, ref pNull, 0, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, LED1FE3R, (byte)m_brightness, ref pNull, 0, 0);
         }
 
         private uint GetRegVal(string ValName, ref object obj)
@@ -2808,11 +2808,11 @@ namespace LedLib2.LED_V4
             int timeout = 10;
             // Polls up to 10 more times at 50 ms for the page register to read back _page; callers
             // must not touch page-specific registers on false.
-            InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref curPage, 1, 0);
+            InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref curPage, 1, 0);
             while ((curPage != _page) && (timeout > 0))
             {
                 Thread.Sleep(50);
-                InvkSMBCtrl.MCU_Rw(m_MCUAddr, (byte)PAGE_REG, 0x00, ref curPage, 1, 0);
+                InvkSMBCtrl.MCU_Rw(m_MCUAddr, PAGE_REG, 0x00, ref curPage, 1, 0);
                 timeout--;
             }
 
