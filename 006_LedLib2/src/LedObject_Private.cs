@@ -66,41 +66,41 @@ namespace LedLib2
                                 // same mode.
                                 if (bX299_Ues_IT8297)  //GX-299
                                 {
-                                    lstSkip.Add((int)1);
-                                    lstSkip.Add((int)6);
-                                    lstSkip.Add((int)7);
+                                    lstSkip.Add(1);
+                                    lstSkip.Add(6);
+                                    lstSkip.Add(7);
                                     if (iNoExpect != -1)
                                         lstSkip.Add(iNoExpect);
                                 }
                                 else
                                 {
-                                    lstSkip.Add((int)1);
-                                    lstSkip.Add((int)5);
-                                    lstSkip.Add((int)6);
+                                    lstSkip.Add(1);
+                                    lstSkip.Add(5);
+                                    lstSkip.Add(6);
                                     if (iNoExpect != -1)
                                         lstSkip.Add(iNoExpect);
                                 }
                                 break;
 
                             case 2:     //Mem/VGA beat
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //Marquee
-                                lstSkip.Add((int)1);
+                                lstSkip.Add(1);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -116,31 +116,31 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)8);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
+                                lstSkip.Add(8);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 11:     //Colorful
                             case 5: //marquee
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6: //dual color
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -159,11 +159,11 @@ namespace LedLib2
                         {
                             if (LedFuncType == 1)
                             {
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                             }
@@ -177,11 +177,11 @@ namespace LedLib2
                         {
                             if (LedFuncType == 5) //Marquee
                             {
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                             }
@@ -197,10 +197,10 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -214,42 +214,42 @@ namespace LedLib2
                                 break;
                                 
                             case 7: //BIOS/OS
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 8: //VGA
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)8);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
+                                lstSkip.Add(8);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 9: //RGB Music
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
-                                lstSkip.Add((int)8);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(4);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
+                                lstSkip.Add(8);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 10: //DIY
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -265,18 +265,18 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //Marquee
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -292,28 +292,28 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 1:
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2:
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(3);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3:
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)5);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(1);
+                                lstSkip.Add(5);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -331,15 +331,15 @@ namespace LedLib2
                             case 7:                 //BIOS/OS
                             case 8:                 //VGA
                             case 9:                 //Marquee
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 10:     //RGB Music
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -350,11 +350,11 @@ namespace LedLib2
                                 break;
 
                             case 12:     //Colorful
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(3);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -371,11 +371,11 @@ namespace LedLib2
                         // including the previous zone.
                         if (LedFuncType == 1) //Colorful
                         {
-                            lstSkip.Add((int)0);
-                            lstSkip.Add((int)1);
-                            lstSkip.Add((int)3);
-                            lstSkip.Add((int)6);
-                            lstSkip.Add((int)7);
+                            lstSkip.Add(0);
+                            lstSkip.Add(1);
+                            lstSkip.Add(3);
+                            lstSkip.Add(6);
+                            lstSkip.Add(7);
                             if (iNoExpect != -1)
                                 lstSkip.Add(iNoExpect);
                         }
@@ -388,11 +388,11 @@ namespace LedLib2
                         {
                             if (LedFuncType == 1) //Colorful
                             {
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                             }
@@ -406,7 +406,7 @@ namespace LedLib2
                         {
                             if (LedFuncType == 1) //Colorful
                             {
-                                lstSkip.Add((int)2);
+                                lstSkip.Add(2);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                             }
@@ -420,9 +420,9 @@ namespace LedLib2
                         {
                             if (LedFuncType == 1) //Colorful
                             {
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1); //no music/beat LED
-                                lstSkip.Add((int)3);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1); //no music/beat LED
+                                lstSkip.Add(3);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                             }
@@ -438,29 +438,29 @@ namespace LedLib2
                             {
                                 case 7: //BIOS/OS
                                 case 8: //VGA
-                                    lstSkip.Add((int)1);
-                                    lstSkip.Add((int)5);
-                                    lstSkip.Add((int)6);
+                                    lstSkip.Add(1);
+                                    lstSkip.Add(5);
+                                    lstSkip.Add(6);
                                     if (iNoExpect != -1)
                                         lstSkip.Add(iNoExpect);
                                     break;
 
                                 case 9: //Marquee
-                                    lstSkip.Add((int)2);
-                                    lstSkip.Add((int)3);
-                                    lstSkip.Add((int)4);
-                                    lstSkip.Add((int)5);
-                                    lstSkip.Add((int)6);
-                                    lstSkip.Add((int)8);
+                                    lstSkip.Add(2);
+                                    lstSkip.Add(3);
+                                    lstSkip.Add(4);
+                                    lstSkip.Add(5);
+                                    lstSkip.Add(6);
+                                    lstSkip.Add(8);
                                     if (iNoExpect != -1)
                                         lstSkip.Add(iNoExpect);
                                     break;
 
                                 case 10: //Dual color
-                                    lstSkip.Add((int)1);
-                                    lstSkip.Add((int)2);
-                                    lstSkip.Add((int)5);
-                                    lstSkip.Add((int)6);
+                                    lstSkip.Add(1);
+                                    lstSkip.Add(2);
+                                    lstSkip.Add(5);
+                                    lstSkip.Add(6);
                                     if (iNoExpect != -1)
                                         lstSkip.Add(iNoExpect);
                                     break;
@@ -477,42 +477,42 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 1:
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2:
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3:
                             case 4:
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5:
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6:
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(1);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -533,16 +533,16 @@ namespace LedLib2
                                 break;
                             case 2:
                             case 4:
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(1);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
                             case 3:
-                                lstSkip.Add((int)1);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(1);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -558,20 +558,20 @@ namespace LedLib2
                         {
                             case 1:
                                 //CPU LED没回應Music beat
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //Spectrum and VGA
-                                lstSkip.Add((int)2);
+                                lstSkip.Add(2);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //Spectrum and VGA
-                                lstSkip.Add((int)0);
+                                lstSkip.Add(0);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -586,62 +586,62 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5:     //Marquee
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6:     //Dual color
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 7:     //RGB Music
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 8:     //BIOS/OS
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 9:     //VGA
-                                lstSkip.Add((int)3);
+                                lstSkip.Add(3);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 10:     //DIY
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 11:     //Colorful
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -656,34 +656,34 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5:     //Marquee
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6:     //Dual color
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
                             case 7:     //DIY
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -697,23 +697,23 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 6: //Dual color
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
                             case 7: //Marquee
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
                             case 8: //DIY
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -727,29 +727,29 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 4:     //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5:     //Comet
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6:     //Marquee
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 7:     //RBG Music
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -765,8 +765,8 @@ namespace LedLib2
                         // including the previous zone.
                         if (LedFuncType == 1)
                         {
-                            lstSkip.Add((int)3);
-                            lstSkip.Add((int)7);
+                            lstSkip.Add(3);
+                            lstSkip.Add(7);
                             if (iNoExpect != -1)
                                 lstSkip.Add(iNoExpect);
                         }
@@ -776,85 +776,85 @@ namespace LedLib2
                         switch (LedFuncType)
                         {
                             case 1: //Music Beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //Mems/VGA Beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //Dual color
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4: //Meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //Marquee
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 6: //RGB Music
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 7: //DIY
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 8: //RGB VGA
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 9: //RGB CPU
-                                lstSkip.Add((int)3);
+                                lstSkip.Add(3);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 10: //RGB Memory
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 11: //RGB PCH
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -871,21 +871,21 @@ namespace LedLib2
                         switch(LedFuncType)
                         {
                             case 1: //music beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //mem/vga
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -898,42 +898,42 @@ namespace LedLib2
                         switch(LedFuncType)
                         {
                             case 1: //music beat
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //dual color
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //marquee
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4: //meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //rgb music
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -946,32 +946,32 @@ namespace LedLib2
                         switch(LedFuncType)
                         {
                             case 1: //music/beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //dual color
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4: //spectrum
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //marquee
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(2);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -979,7 +979,7 @@ namespace LedLib2
                             case 6: //diy1
                             case 7: //diy2
                             case 8: //diy3
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -990,8 +990,8 @@ namespace LedLib2
                                 break;
 
                             case 10: //super rainbow
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -1004,41 +1004,41 @@ namespace LedLib2
                         switch(LedFuncType)
                         {
                             case 1: //music beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)4);
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(4);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //dual color
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)2);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(2);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //meteor
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4: //diy
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //rgb music
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
@@ -1051,36 +1051,36 @@ namespace LedLib2
                         switch(LedFuncType)
                         {
                             case 1: //music beat
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 2: //dual color
-                                lstSkip.Add((int)0);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(0);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 3: //meteor
-                                lstSkip.Add((int)3);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(3);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 4: //rgb music
-                                lstSkip.Add((int)6);
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(6);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;
 
                             case 5: //super rainbow
-                                lstSkip.Add((int)7);
+                                lstSkip.Add(7);
                                 if (iNoExpect != -1)
                                     lstSkip.Add(iNoExpect);
                                 break;

@@ -520,14 +520,14 @@ namespace LedLib2
             }
             if (_Brig != -1)
             {
-                if (_Brig > (Int32)9) _Brig = 9;
+                if (_Brig > 9) _Brig = 9;
 
-                curBrightness = ((Int32)_Brig);
+                curBrightness = _Brig;
                 PphData.MaxBrightness = MCU_8295.LedBrightness[curBrightness];
             }
 
             if (_Speed != -1)
-                curSpeed = ((_Speed > (Int32)9) ? (Int32)9 : _Speed);
+                curSpeed = ((_Speed > 9) ? 9 : _Speed);
 
             switch ((Peripheral_LedMode)PphData.Mode_Sel)
             {
@@ -816,7 +816,7 @@ namespace LedLib2
             // gives 1 * 10 + 9 = 19.
             u8Tmp = (byte)(u16fwVer >> 8);
             Int32 _B7 = (Int32)(u16fwVer & 0xff);
-            iFwVerOnMcu = (Int32)_B7 * (Int32)10 + (Int32)u8Tmp;
+            iFwVerOnMcu = _B7 * 10 + (Int32)u8Tmp;
         }
 
         private bool FindIT8295()

@@ -26,7 +26,7 @@ namespace LedLib2.IT8297
         public MCU_8297(int iHandle, UInt16 FeatrueLen, UInt32 uLedId, MBIdentify _mbid, string cur_path, string model_name)
         {
             devHandle = iHandle;
-            McuIndex = (Int32)0;
+            McuIndex = 0;
             uFeatureLength = FeatrueLen;
             uFwVer = (UInt32)0;
             bClearParam = false;
@@ -73,7 +73,7 @@ namespace LedLib2.IT8297
         public MCU_8297(int iHandle, UInt16 FeatrueLen, UInt32 uLedId, MBIdentify _mbid, string cur_path, string model_name, McuType mType)
         {
             devHandle = iHandle;
-            McuIndex = (Int32)0;
+            McuIndex = 0;
             uFeatureLength = FeatrueLen;
             uFwVer = (UInt32)0;
             bClearParam = false;
