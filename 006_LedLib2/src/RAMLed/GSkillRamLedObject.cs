@@ -97,8 +97,7 @@ namespace LedLib2.RAMLed {
 
 		#region SetPattern
 		public uint SetPattern(int iPattn) {
-			uint ret = 0;
-			return ret;
+			return 0;
 		}
 		#endregion
 		#region private_method

@@ -107,8 +107,7 @@ namespace LedLib2.RAMLed {
 
 		#region SetPattern
 		public uint SetPattern(int iPattn) {
-			uint ret = 0;
-			return ret;
+			return 0;
 		}
 		#endregion
 		#region private_method
