@@ -45,7 +45,7 @@ namespace LedLib2.IT8297
         /// Three bytes per LED, split into full 57-byte packets plus a remainder. E.g. 100 LEDs
         /// give 300 bytes, which is 5 packets and 15 bytes.
         /// </summary>
-        public void ResizeCtrlLen(int nLeds) //#72 bug fix- resizing Dled crash
+        public void ResizeCtrlLen(int nLeds) // bug fix- resizing Dled crash
         {
             lock (buff_token)
             {

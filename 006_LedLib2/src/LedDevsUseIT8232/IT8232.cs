@@ -134,7 +134,7 @@ namespace LedLib2.LedDevsUseIT8232
                     _bri_Lv = 9;
                 }
                 // Level 0..9 maps to 0x0F..0x64, e.g. level 4 gives 0x32 (50).
-                cfg_8232.MaxBrightness = LedBrightness[_bri_Lv];//Fix issue - #23, use contrast table instead of set brightness, IT8224 didn't support brightness, 2020.05.28
+                cfg_8232.MaxBrightness = LedBrightness[_bri_Lv];//use contrast table instead of set brightness, IT8224 didn't support brightness, 2020.05.28
             }
 
             if (_sp_Lv != -1)
