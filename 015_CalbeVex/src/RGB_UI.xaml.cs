@@ -517,7 +517,7 @@ namespace CalbeVex
                 // instance.
                 Led_Fun = CommUI.Get_Easy_Pattern_color_Key(Led_Fun);
 
-                // A PoweronStatus of 0 selects pattern 8.
+                // A PoweronStatus of 0 selects the off pattern.
                 if (Led_Fun.Led_Ezsetup_Obj.PoweronStatus == 0)
                 {
                     Led_Fun.Current_Pattern = CommUI.PatternType_off;
