@@ -116,7 +116,9 @@ namespace LiveUpdate
                         string Reg_Value = (string)Sub_Key.GetValue("Version", "");
                         if (Reg_Value.Length != 0)
                         {//exist
-                            if (New_Ver.CompareTo(Reg_Value) > 0)
+                            Version New_Version = null;
+                            Version Old_Version = null;
+                            if (Version.TryParse(New_Ver, out New_Version) && Version.TryParse(Reg_Value, out Old_Version) ? New_Version.CompareTo(Old_Version) > 0 : New_Ver.CompareTo(Reg_Value) > 0)
                             {//new > old
                                 return true; ;
                             }

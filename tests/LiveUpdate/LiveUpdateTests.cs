@@ -69,6 +69,15 @@ namespace Tests.LiveUpdate
         }
 
         [Fact]
+        public void TwoDigitPartIsNewer()
+        {
+            server.Files["RGBFusion/ver.ini"] = Encoding.ASCII.GetBytes("[Info]\r\nVer=1.10.0\r\n");
+            Installed("1.9.0");
+            Assert.True(lu.Get_AP_From_List());
+            Assert.Equal(App_Liveupdate.DL_APIni_Number, Next().DL_number);
+        }
+
+        [Fact]
         public void WrongPackSizeIsNotRun()
         {
             server.Files["RGBFusion/UpdPack.exe"] = new byte[10];
