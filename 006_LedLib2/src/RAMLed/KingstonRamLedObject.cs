@@ -35,7 +35,7 @@ namespace LedLib2.RAMLed
         /// </summary>
         private int ramPatt = 2;
         private int ksColor = 0;
-        private int sp_level = 6;
+        private int sp_level = 5;
         private int ksBrig_Lv = 9;
         private UInt32 MbMcuFwVer = 0;
 
