@@ -717,8 +717,8 @@ namespace LedLib2.LedDevsUseIT8295
                 }
 
                 
-                // Valid_Speed keeps only 0 to 5 and otherwise reuses the previous level, so table
-                // rows 6 to 9 are never reached through this path.
+                // Valid_Speed keeps 0 to 9, one level per table row, and otherwise reuses the
+                // previous level.
                 sp_level = Valid_Speed(speed);
                 switch (mode)
                 {
@@ -1004,9 +1004,8 @@ namespace LedLib2.LedDevsUseIT8295
                         goto case LMode_8297.Beat;
 
                     case LMode_8297.SWave:
-                        // The software effects index their tables with the raw speed, not
-                        // sp_level (which keeps only 0 to 5); a speed outside 0 to 9 falls back
-                        // to sp_level.
+                        // The software effects index their tables with the raw speed; a speed
+                        // outside 0 to 9 falls back to sp_level.
                         Set_Digital_LED_Strip(ledstrip, mode, System.Drawing.Color.Black, System.Drawing.Color.Black, Brightness, (speed >= 0 && speed < WaveTiming.Length) ? WaveTiming[speed] : WaveTiming[sp_level], 0);
                         goto case LMode_8297.Beat;
 
@@ -1470,12 +1469,12 @@ namespace LedLib2.LedDevsUseIT8295
         }
 
         /// <summary>
-        /// An out-of-range speed keeps the last accepted level instead of being clamped; sp_level
+        /// A speed outside 0 to 9 keeps the last accepted level instead of being clamped; sp_level
         /// starts at 5.
         /// </summary>
         private int Valid_Speed(int _sp)
         {
-            if (_sp >= 0 && _sp < 6)
+            if (_sp >= 0 && _sp < 10)
             {
                 return _sp;
             }
