@@ -323,7 +323,7 @@ namespace LedLib2.RAMLed
                     // With no pattern given, the colour is sent with the mode that
                     // ConvertToAACDDRLedMode returns for -1, which is Still. With a pattern and no
                     // colour, the remembered m_R, m_G and m_B go with it. When both a pattern and
-                    // a colour are given, nothing is sent.
+                    // a colour are given, both are sent.
                     if (Pattern == -1)
                     {
                         ene_ram_led.SetLedEffect(R, G, B, ConvertToAACDDRLedMode(Pattern), Speed);
@@ -333,6 +333,10 @@ namespace LedLib2.RAMLed
                         if (R == -1)
                         {
                             ene_ram_led.SetLedEffect(m_R, m_G, m_B, ConvertToAACDDRLedMode(Pattern), Speed);
+                        }
+                        else
+                        {
+                            ene_ram_led.SetLedEffect(R, G, B, ConvertToAACDDRLedMode(Pattern), Speed);
                         }
                     }
                     break;
