@@ -423,6 +423,7 @@ namespace CalbeVex
             {
                 int iDuation = 0;
                 int wuDuation = 0;
+                int iAngle = 0;
 
                 List<Area_class> TempArea = new List<Area_class>();
                 foreach (VGA_Area_Class TempAreaItem in VGA3FAN.Area_List)
@@ -441,9 +442,19 @@ namespace CalbeVex
                                     break;
                                 case 6:
                                     // The selected angle (0, 90, 180 or 270) is stored. The
-                                    // customized entry stores its Index of -1 here, not the text
-                                    // in KB_value.
-                                    TempArgsItem.Colorindex = ((Profile_Comb_Class)KB_Comb.SelectedItem).Index;
+                                    // customized entry (Index -1) stores the angle typed in
+                                    // KB_value; text that doesn't parse leaves Colorindex unchanged.
+                                    if (((Profile_Comb_Class)KB_Comb.SelectedItem).Index == -1)
+                                    {
+                                        if (int.TryParse(KB_value.Text, out iAngle))
+                                        {
+                                            TempArgsItem.Colorindex = iAngle;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        TempArgsItem.Colorindex = ((Profile_Comb_Class)KB_Comb.SelectedItem).Index;
+                                    }
                                     break;
                                 case 30:
                                     // A W_value that doesn't parse leaves Colorindex unchanged.
