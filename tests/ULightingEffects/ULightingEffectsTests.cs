@@ -123,6 +123,21 @@ namespace Tests.ULighting
         }
 
         [Fact]
+        public void EneKitTakesColourAndPatternTogether()
+        {
+            Board.Ddr4Kit(0x00, 0x04F1, 0x04F1);
+            Board.ene_reset();
+            Board.ene_attach(0, 1, 2, 8);
+            var pdm = Board.DetectRam();
+            Assert.Equal(UleMemDeviceVendor.ENE, pdm.Manufacturer);
+
+            Assert.Equal(0u, pdm.SetLEDEffect(0xFF, 0, 0, 5, (int)UleLightingEffectModes.Still));
+            int[] state = new int[6];
+            Assert.Equal(1, Board.ene_state(0, state));
+            Assert.Equal(new[] { 1, 0xFF, 0, 0 }, state.Take(4));
+        }
+
+        [Fact]
         public void MixedVendorKitIsRefused()
         {
             Board.Ddr4Kit(0x95, 0x04CD, 0x0198);
@@ -168,6 +183,20 @@ namespace Tests.ULighting
             int[] state = new int[6];
             Board.ene_state(2, state);
             Assert.Equal(new[] { 1, 0x11, 0x22, 0x33 }, state.Take(4));
+        }
+
+        [Fact]
+        public void EnePcieCardTakesColourAndPatternTogether()
+        {
+            Board.ene_reset();
+            Board.ene_attach(2, 0, 0, 0);
+            var pdm = new PeripheralDeviceManagement();
+            pdm.Miscellaneous_LED_Object();
+
+            Assert.Equal(0u, pdm.SetLEDEffect(0xFF, 0, 0, 5, (int)UleLightingEffectModes.Still));
+            int[] state = new int[6];
+            Assert.Equal(1, Board.ene_state(2, state));
+            Assert.Equal(new[] { 1, 0xFF, 0, 0 }, state.Take(4));
         }
 
         [Fact]

@@ -1659,7 +1659,7 @@ namespace Norrano.ULightingEffects.Devices
                 this.mNewColor = newColor;
             }
 
-            // Each vendor takes exactly one kind of change per call, checked in the order shown.
+            // Kingston, Corsair and Apacer take one kind of change per call, checked in the order shown.
             // For Kingston, a colour wins over a pattern, which wins over a speed; the other
             // values in the same call are ignored.
             switch (this.Manufacturer)
@@ -1728,7 +1728,7 @@ namespace Norrano.ULightingEffects.Devices
                 case UleMemDeviceVendor.Seltevia_ENE:
                     // With no new pattern, a real colour is sent, or the remembered one if
                     // newColor is -1. With a new pattern and no colour, the remembered colour is
-                    // sent. A call that gives both a pattern and a colour sends nothing to ENE.
+                    // sent. A call that gives both a pattern and a colour sends both.
                     if (Pattern == -1)
                     {
                         if (newColor != -1)
@@ -1745,6 +1745,10 @@ namespace Norrano.ULightingEffects.Devices
                     else if (Red == -1)
                     {
                         this.eneDeviceObj.SetLedEffect(mode, this.mNewColor, 50, Speed);
+                    }
+                    else
+                    {
+                        this.eneDeviceObj.SetLedEffect(mode, newColor, 50, Speed);
                     }
                     break;
                 case UleMemDeviceVendor.Galax:
@@ -1874,6 +1878,10 @@ namespace Norrano.ULightingEffects.Devices
                     else if (Red == -1)
                     {
                         this.eneMiscellaneousObj.SetLedEffect(mode, this.mNewColor, 50, Speed);
+                    }
+                    else
+                    {
+                        this.eneMiscellaneousObj.SetLedEffect(mode, newColor, 50, Speed);
                     }
                     break;
             }
