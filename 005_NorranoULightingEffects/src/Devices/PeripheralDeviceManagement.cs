@@ -1824,12 +1824,16 @@ namespace Norrano.ULightingEffects.Devices
                     if (Pattern == -1)
                     {
                         // Phison disks use a fixed brightness of 90. A call that gives both a
-                        // pattern and a colour sends nothing here.
+                        // pattern and a colour sends both.
                         this.phisonDiskObj.SetLedEffect(mode, newColor, 90, Speed);
                     }
                     else if (Red == -1)
                     {
                         this.phisonDiskObj.SetLedEffect(mode, this.mNewColor, 90, Speed);
+                    }
+                    else
+                    {
+                        this.phisonDiskObj.SetLedEffect(mode, newColor, 90, Speed);
                     }
                     break;
                 default:
